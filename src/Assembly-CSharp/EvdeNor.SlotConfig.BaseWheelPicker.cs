@@ -1,0 +1,7 @@
+namespace EvdeNor.SlotConfig {
+	using UnityEngine;
+
+	public abstract class BaseWheelPicker {
+	    public RtpStrategy strategy;
+	}
+}

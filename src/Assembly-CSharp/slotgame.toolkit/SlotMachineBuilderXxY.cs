@@ -1,0 +1,7 @@
+using UnityEngine;
+
+namespace slotgame.toolkit
+{
+	public class SlotMachineBuilderXxY : MonoBehaviour {
+	}
+}

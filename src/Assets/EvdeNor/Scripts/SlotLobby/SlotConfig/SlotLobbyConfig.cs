@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace EvdeNor.SlotConfig
+{
+    public class Lobby
+    {
+
+    }
+}

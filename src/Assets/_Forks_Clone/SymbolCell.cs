@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace slotgame.toolkit.editor
+{
+    public class ToolkitEditorPackage : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace slotgame.toolkit
+{
+    public class Template : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+using UnityAndroidTookit;
+
+public class AccessAndroidTookit
+{
+
+	public AccessAndroidTookit ()
+	{
+
+	}
+}

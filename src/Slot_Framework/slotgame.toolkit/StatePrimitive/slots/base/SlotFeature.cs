@@ -1,0 +1,10 @@
+using UnityEngine;
+using EvdeNor.SlotConfig;
+
+namespace slotgame.toolkit
+{
+    public class SlotFeature
+    {
+        public SlotFeature() { }
+    }
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class SlotTileView : MonoBehaviour
+{
+    public SlotTile attachedTile;
+    
+    public virtual void AnimateTile()
+    {
+    }
+
+    public virtual void CancelAnimateTile()
+    {
+    }
+}
