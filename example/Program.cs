@@ -1,0 +1,99 @@
+// The stand-in player: the host's part of the game. It registers which views make up each scene, loads the first
+// scene, LoadLobby, and runs frames; typed commands on standard input let a person use the game.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+public static class Program
+{
+    // The views that make up each scene, instantiated at its roots in this order.
+    static readonly Dictionary<string, string[]> scenes = new Dictionary<string, string[]>
+    {
+        { "LoadLobby", new string[0] },
+        { "Lobby", new string[0] },
+        { "LoadSlot", new string[0] },
+        { "Slots", new string[0] },
+        { "Slot33_2", new string[0] },
+        { "TestOpenSlots3x3", new string[0] },
+    };
+
+    public static void Main(string[] args)
+    {
+        StandIn.Reset(null);
+        foreach (var scene in scenes) StandIn.RegisterScene(scene.Key, scene.Value);
+        SceneManager.activeSceneChanged += (from, to) => Console.WriteLine("scene: " + to.name);
+        SceneManager.LoadScene("LoadLobby");
+        StandIn.RunFrame();
+
+        string line;
+        while (!StandIn.hasQuit && (line = Console.ReadLine()) != null)
+        {
+            string[] parts = line.Trim().Split(new[] { ' ' }, 2);
+            string arg = parts.Length > 1 ? parts[1].Trim() : "";
+            switch (parts[0])
+            {
+                case "":
+                    break;
+                case "click":
+                    Click(arg);
+                    StandIn.RunFrame();
+                    break;
+                case "key":
+                    KeyCode key;
+                    if (Enum.TryParse(arg, true, out key))
+                    {
+                        StandIn.PressKey(key);
+                        StandIn.RunFrame();
+                    }
+                    else Console.WriteLine("unknown key: " + arg);
+                    break;
+                case "wait":
+                    float seconds;
+                    if (float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds)) StandIn.RunSeconds(seconds);
+                    else Console.WriteLine("wait SECONDS");
+                    break;
+                case "show":
+                    Show(arg);
+                    break;
+                case "quit":
+                    StandIn.Quit();
+                    break;
+                default:
+                    Console.WriteLine("commands: click PATH, key KEY, wait SECONDS, show PATH, quit");
+                    break;
+            }
+        }
+        StandIn.Quit();
+    }
+
+    static void Click(string path)
+    {
+        GameObject go = GameObject.Find(path);
+        Button button = go == null ? null : go.GetComponent<Button>();
+        if (button == null || !button.isActiveAndEnabled || !button.interactable)
+        {
+            Console.WriteLine("no button to click at " + path);
+            return;
+        }
+        button.onClick.Invoke();
+    }
+
+    static void Show(string path)
+    {
+        GameObject go = GameObject.Find(path);
+        if (go == null)
+        {
+            Console.WriteLine("nothing active at " + path);
+            return;
+        }
+        foreach (Text text in go.GetComponentsInChildren<Text>())
+        {
+            string name = text.name;
+            for (Transform t = text.transform.parent; t != null && t != go.transform.parent; t = t.parent) name = t.name + "/" + name;
+            Console.WriteLine(name + ": " + text.text);
+        }
+    }
+}

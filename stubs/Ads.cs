@@ -1,0 +1,105 @@
+// Stand-in for the ad SDKs: Google Mobile Ads (GoogleMobileAds.Api, old interstitial API)
+// and the Facebook Audience Network (AudienceNetwork).
+// No ad is ever filled: LoadAd reports "No fill" at once (synchronously) through the failure
+// event / delegate, IsLoaded() is false, Show does nothing. Only the members the game calls are here.
+using System;
+using UnityEngine;
+
+namespace GoogleMobileAds.Api
+{
+    public class AdRequest
+    {
+        private AdRequest()
+        {
+        }
+
+        public class Builder
+        {
+            public Builder()
+            {
+            }
+
+            public AdRequest Build()
+            {
+                return new AdRequest();
+            }
+        }
+    }
+
+    public class AdFailedToLoadEventArgs : EventArgs
+    {
+        public string Message { get; set; }
+    }
+
+    public class InterstitialAd
+    {
+        // Raised by every LoadAd: no ad is ever filled.
+        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
+
+        public InterstitialAd(string adUnitId)
+        {
+        }
+
+        public bool IsLoaded()
+        {
+            return false;
+        }
+
+        public void LoadAd(AdRequest request)
+        {
+            if (OnAdFailedToLoad != null)
+            {
+                AdFailedToLoadEventArgs args = new AdFailedToLoadEventArgs();
+                args.Message = "No fill";
+                OnAdFailedToLoad(this, args);
+            }
+        }
+
+        public void Show()
+        {
+        }
+
+        public void Destroy()
+        {
+        }
+    }
+}
+
+namespace AudienceNetwork
+{
+    public class InterstitialAd : IDisposable
+    {
+        // Never called: no ad is ever filled, shown or clicked.
+        public Action InterstitialAdDidLoad;
+        public Action InterstitialAdWillLogImpression;
+        public Action InterstitialAdDidClick;
+        public Action InterstitialAdDidClose;
+
+        // Called by every LoadAd.
+        public Action<string> InterstitialAdDidFailWithError;
+
+        public InterstitialAd(string placementId)
+        {
+        }
+
+        public void Register(GameObject gameObject)
+        {
+        }
+
+        public void LoadAd()
+        {
+            if (InterstitialAdDidFailWithError != null)
+            {
+                InterstitialAdDidFailWithError("No fill");
+            }
+        }
+
+        public void Show()
+        {
+        }
+
+        public void Dispose()
+        {
+        }
+    }
+}
