@@ -1,7 +1,6 @@
 using System.Collections;
 using DG.Tweening;
 using VeldaTix.Framework;
-using EvdeNor.Toolkit;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,5 +1,4 @@
 using System;
-using EvdeNor.Toolkit;
 using slotgame.toolkit;
 using UnityEngine;
 

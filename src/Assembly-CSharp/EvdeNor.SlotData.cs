@@ -2,7 +2,6 @@ namespace EvdeNor {
 	using System;
 	using System.Collections.Generic;
 	using UnityEngine;
-	using UI;
 	using SimpleJSON;
 
 	public class SlotData {

@@ -1,5 +1,4 @@
 using DG.Tweening;
-using slotgame.toolkit.common;
 using UnityEngine;
 
 namespace slotgame.toolkit.line.particleline

@@ -1,4 +1,3 @@
-using slotgame.toolkit.common;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

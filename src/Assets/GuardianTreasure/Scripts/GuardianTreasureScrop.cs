@@ -6,7 +6,6 @@ namespace slot.DuradianTreasure
 	using EvdeNor.SlotConfig;
     using UnityEngine.UI;
     using VeldaTix.Framework;
-    using EvdeNor.Facebook;
 		
     public class GuardianTreasureScrop : AbsPreviousResultSlotGame<GuardianTreasureResult>
     {

@@ -1,6 +1,6 @@
 using AccessAdsSdk;
 using AccessFacebookSdk;
-using AccessStasticsSdk;
+using static AccessStasticsSdk;
 using VeldaTix.Framework;
 using GameAnalyticsSDK;
 using GameAnalyticsSDK.Events;
@@ -21,7 +21,7 @@ public class GameContext : MonoSingleton<GameContext>
 
     public static readonly PresetAssetBundleManager PresetBundles = new PresetAssetBundleManager();
 
-    public SlotConfig.RtpStrategy rtpStrategy;
+    public EvdeNor.SlotConfig.RtpStrategy rtpStrategy;
 
     public RealisationStrategy realisationStrategy;
 
@@ -106,7 +106,7 @@ public class GameContext : MonoSingleton<GameContext>
     public void UsePresetRtp()
     {
         rtpStrategy =
-            SlotConfig.RtpStrategy.ChooseRtpStrategy(Resources.Load<TextAsset>(ResReslover.ResolveRes("Configs/rtp_strategy")).text);
+            EvdeNor.SlotConfig.RtpStrategy.ChooseRtpStrategy(Resources.Load<TextAsset>(ResReslover.ResolveRes("Configs/rtp_strategy")).text);
     }
 
     public void UsePresetRealisation()

@@ -1,5 +1,5 @@
 using AccessFacebookSdk;
-using AccessStasticsSdk;
+using static AccessStasticsSdk;
 using VeldaTix.Framework;
 using GameAnalyticsSDK;
 using EvdeNor;

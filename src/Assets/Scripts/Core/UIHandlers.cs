@@ -46,7 +46,7 @@ public class UIHandlers
 
     public void OnBuyBtnClick()
     {
-        AccessStasticsSdk.StasticsReporter.reportShowStore(
+        AccessStasticsSdk.reportShowStore(
             AccessStasticsSdk.Store.Normal, 
             AccessStasticsSdk.ShowStoreReason.ClickBuy);
         Mall.Instance.BuyCoins();

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Actions;
 using UnityEngine.UI;
 
 public class AccessRtpj:MonoBehaviour

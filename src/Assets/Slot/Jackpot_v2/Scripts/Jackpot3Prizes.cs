@@ -126,7 +126,7 @@ public class Jackpot3Prizes : MonoBehaviour
 
         long[] prizes = slotGameJackpot.GetJackpotPrizes(bet);
 
-        SlotConfig.Jackpot[] confJackpots = slotGameJackpot.GetConfig().jackpots;
+        EvdeNor.SlotConfig.Jackpot[] confJackpots = slotGameJackpot.GetConfig().jackpots;
 
         for (int i = 0; i < 3; i++)
         {

@@ -200,7 +200,7 @@ public class DebugPanel
 
     void DebugGUIView() {
         GameContext context = GameContext.Instance;
-        SlotConfig.RtpStrategy strategy = context.rtpStrategy;
+        EvdeNor.SlotConfig.RtpStrategy strategy = context.rtpStrategy;
         int index = VeldaTix.Framework.PersistenceData.GetInt("rtp_strategy_index", -1);
         int level = -1;
         if (strategy != null) {

@@ -1,5 +1,5 @@
 using AccessAdsSdk;
-using AccessStasticsSdk;
+using static AccessStasticsSdk;
 using DG.Tweening;
 using VeldaTix.Framework;
 using slotgame.toolkit.coroutine;

@@ -6,7 +6,7 @@ using UnityEngine;
 public class SlotGameSymbol : MonoBehaviour
 {
     [HideInInspector]
-    public SlotConfig.Symbol symbol;
+    public EvdeNor.SlotConfig.Symbol symbol;
 
     private GameObject cellContent;
 
@@ -44,7 +44,7 @@ public class SlotGameSymbol : MonoBehaviour
         symbolImgTf = cellContent.transform;
     }
 
-    public void SetSymbol(SlotConfig.Symbol symbol, SymbolCellPool cellPool)
+    public void SetSymbol(EvdeNor.SlotConfig.Symbol symbol, SymbolCellPool cellPool)
     {
         ReturnCellContent(cellPool);
         this.symbol = symbol;

@@ -61,7 +61,7 @@ namespace EvdeNor
             }
 
             /// 根据jackpot的开启情况来决定是否显示JackpotGameObject
-            if (information.jackpot != SlotsJackpot.None)
+            if (information.jackpot != SlotJackpot.None)
             {
                 GameObject jackpotGameObject = UnityEngine.Object.Instantiate(prefab_jackpot, root);
                 jackpotGameObject.GetComponent<VerticalJackpotPool>().SetSlotJackpot(information.jackpot);

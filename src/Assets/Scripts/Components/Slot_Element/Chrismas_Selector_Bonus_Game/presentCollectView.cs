@@ -1,7 +1,5 @@
 using UnityEngine;
-using CONDOR;
 using DG.Tweening;
-using CONDOR.UI;
 using UnityEngine.UI;
 public class presentCollectView : MonoBehaviour
 {

@@ -1,0 +1,6 @@
+namespace EvdeNor
+{
+    public interface IAssetBundleManager
+    {
+    }
+}

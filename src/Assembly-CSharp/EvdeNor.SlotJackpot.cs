@@ -1,0 +1,12 @@
+namespace EvdeNor
+{
+    public enum SlotJackpot
+    {
+        None,
+        Leprechuan,
+        OceanWorld,
+        GemsWorld,
+        DragonLegend,
+        Empty = None
+    }
+}

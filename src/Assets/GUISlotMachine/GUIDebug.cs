@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public static class GUIDebug
+{
+    public static void LogError(string message)
+    {
+        Debug.LogError(message);
+    }
+}

@@ -1,0 +1,9 @@
+namespace EvdeNor
+{
+    public enum EvdeNorAFX
+    {
+        LobbyBGM,
+        SlotsBGM,
+        SpinClick
+    }
+}

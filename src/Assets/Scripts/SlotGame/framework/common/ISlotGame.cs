@@ -1,0 +1,6 @@
+namespace slotgame.toolkit
+{
+    public interface ISlotGame
+    {
+    }
+}

@@ -1,0 +1,8 @@
+namespace EvdeNor
+{
+    public enum SpinState
+    {
+        Idle,
+        Spinning
+    }
+}

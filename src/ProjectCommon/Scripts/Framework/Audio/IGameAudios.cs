@@ -1,0 +1,6 @@
+namespace VeldaTix.Framework.Audio
+{
+    public interface IGameAudios<T> where T : IAFX
+    {
+    }
+}
