@@ -4,24 +4,31 @@ using Xunit;
 public class BaseLayerTests
 {
     [Fact]
-    public void GameDataKeepsCoinsAndLevelAcrossSaveAndFreshLoad()
+    public void GameDataKeepsCoinsAndLevelAcrossRuns()
     {
-        string dir = World.Fresh();
+        string dir = App.NewDir();
+        App.Run(this, nameof(PlayAndSave), dir);
+        App.Run(this, nameof(ReadBack), dir);
+    }
+
+    void PlayAndSave()
+    {
         GameData.Instance.Coins = 4321;
         GameData.Instance.UpdateLevel(1000000);
-        int level = GameData.Instance.Level;
-        Assert.True(level > 1);
+        Assert.Equal(8, GameData.Instance.Level);
         GameData.Instance.Save();
+    }
 
-        World.Restart(dir);
+    void ReadBack()
+    {
         Assert.Equal(4321, GameData.Instance.Coins);
-        Assert.Equal(level, GameData.Instance.Level);
+        Assert.Equal(8, GameData.Instance.Level);
     }
 
     [Fact]
     public void SoundSettingReachesAudioManagerThroughTheBus()
     {
-        World.Fresh();
+        if (App.Start(this)) return;
         var go = new GameObject("Audio");
         var source = go.AddComponent<AudioSource>();
         go.AddComponent<AudioManager>();

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// The loading page under "Canvas/Loading".
+/// </summary>
+public class loadingHandler : MonoBehaviour
+{
+}
