@@ -9,10 +9,12 @@ using UnityEngine.UI;
 
 public static class Program
 {
+    const string LoadLobby = "Assets/_EvdeNor/Scenes/LoadLobby/";
+
     // The views that make up each scene, instantiated at its roots in this order.
     static readonly Dictionary<string, string[]> scenes = new Dictionary<string, string[]>
     {
-        { "LoadLobby", new string[0] },
+        { "LoadLobby", new[] { LoadLobby + "_GameScrop.prefab", LoadLobby + "MonoSingletionRoot.prefab", LoadLobby + "TapCanvas.prefab" } },
         { "Lobby", new string[0] },
         { "LoadSlot", new string[0] },
         { "Slots", new string[0] },
@@ -20,13 +22,19 @@ public static class Program
         { "TestOpenSlots3x3", new string[0] },
     };
 
-    public static void Main(string[] args)
+    // Registers the scenes and loads the first one.
+    public static void Boot()
     {
-        StandIn.Reset(null);
         foreach (var scene in scenes) StandIn.RegisterScene(scene.Key, scene.Value);
         SceneManager.activeSceneChanged += (from, to) => Console.WriteLine("scene: " + to.name);
         SceneManager.LoadScene("LoadLobby");
         StandIn.RunFrame();
+    }
+
+    public static void Main(string[] args)
+    {
+        StandIn.Reset(null);
+        Boot();
 
         string line;
         while (!StandIn.hasQuit && (line = Console.ReadLine()) != null)

@@ -78,12 +78,8 @@ namespace DG.Tweening
             get { return duration <= 0 ? 0 : loops < 0 ? float.PositiveInfinity : duration * loops; }
         }
 
-        public bool IsPlaying() { return active && !finished; }
-        public bool IsComplete() { return finished; }
-        public int CompletedLoops() { return completedLoops; }
-
         // Kill(true) first sends the tween to its end (not possible with infinite loops), which runs OnComplete.
-        public void Kill(bool complete = false)
+        internal void DoKill(bool complete)
         {
             if (!active) return;
             if (complete && !float.IsInfinity(FullDuration))
@@ -95,11 +91,11 @@ namespace DG.Tweening
             Call(onKill);
         }
 
-        public void Complete()
+        internal void DoComplete()
         {
             if (!active || float.IsInfinity(FullDuration)) return;
             Goto(FullDuration, false);
-            if (active && parent == null) Kill();
+            if (active && parent == null) DoKill(false);
         }
 
         internal abstract void Startup();
@@ -193,7 +189,7 @@ namespace DG.Tweening
                 dt = delayElapsed - delay;
             }
             Goto(time + dt, false);
-            if (active && finished) Kill();
+            if (active && finished) DoKill(false);
         }
     }
 
@@ -327,6 +323,16 @@ namespace DG.Tweening
         }
     }
 
+    // As in DOTween, these answer safely on a null tween.
+    public static class TweenExtensions
+    {
+        public static bool IsPlaying(this Tween t) { return t != null && t.active && !t.finished; }
+        public static bool IsComplete(this Tween t) { return t != null && t.finished; }
+        public static int CompletedLoops(this Tween t) { return t == null ? 0 : t.completedLoops; }
+        public static void Kill(this Tween t, bool complete = false) { if (t != null) t.DoKill(complete); }
+        public static void Complete(this Tween t) { if (t != null) t.DoComplete(); }
+    }
+
     internal static class TweenManager
     {
         static readonly List<Tween> tweens = new List<Tween>();
@@ -373,7 +379,7 @@ namespace DG.Tweening
             foreach (Tween t in tweens.ToArray())
             {
                 if (!t.active || t.parent != null || !ReferenceEquals(t.target, target)) continue;
-                t.Kill(complete);
+                t.DoKill(complete);
                 killed++;
             }
             return killed;

@@ -16,7 +16,7 @@ static class App
 
         protected override Assembly Load(AssemblyName name)
         {
-            if (name.Name == "Game" || name.Name == "Stubs")
+            if (name.Name == "Game" || name.Name == "Stubs" || name.Name == "SlotsPlayer")
                 return LoadFromAssemblyPath(Path.Combine(AppContext.BaseDirectory, name.Name + ".dll"));
             return null;
         }

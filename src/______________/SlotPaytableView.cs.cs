@@ -73,7 +73,7 @@ public class SlotPaytableView : MonoBehaviour
     public void backToGame()
     {
         SoundManager.Instance.PlayAudioEffect("paytable_close");
-        GUIView.HideExistedView(gameObject.GetComponent<RectTransform>());
+        GUIView.HideExistedView(gameObject.GetComponent<RectTransform>(), 0.2f, true, true);
     }
 }
 

@@ -37,7 +37,7 @@ public class BoomCoins : EasyMonoBehaviour
                 fx.Stop();
     }
 
-    public void StartBoomCoins(Transform targetTf)
+    public void StartBoomCoins(Transform targetTf = null)
     {
         if (targetTf != null) this.targetTf = targetTf;
         PlayFX(true);

@@ -669,7 +669,7 @@ public class GUISlotMachine : MonoBehaviour
     {   // tip player that no money to spin
         if (GUIView.ContainView(outOfMoneyViewPath))
         {
-            GUIView.DisplayExistedView(GUIView.subviews[outOfMoneyViewPath]);
+            GUIView.DisplayExistedView(GUIView.subviews[outOfMoneyViewPath], Vector3.one, 0.2f, true, true);
         }
         else
         {
