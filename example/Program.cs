@@ -15,7 +15,7 @@ public static class Program
     static readonly Dictionary<string, string[]> scenes = new Dictionary<string, string[]>
     {
         { "LoadLobby", new[] { LoadLobby + "_GameScrop.prefab", LoadLobby + "MonoSingletionRoot.prefab", LoadLobby + "TapCanvas.prefab" } },
-        { "Lobby", new string[0] },
+        { "Lobby", new[] { "Assets/_EvdeNor/Scenes/Lobby/Lobby.prefab" } },
         { "LoadSlot", new string[0] },
         { "Slots", new string[0] },
         { "Slot33_2", new string[0] },
@@ -60,7 +60,7 @@ public static class Program
                     break;
                 case "wait":
                     float seconds;
-                    if (float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds)) StandIn.RunSeconds(seconds);
+                    if (float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds)) Wait(seconds);
                     else Console.WriteLine("wait SECONDS");
                     break;
                 case "show":
@@ -77,6 +77,19 @@ public static class Program
         StandIn.Quit();
     }
 
+    // Runs the frames of that many seconds at the pace of the wall clock, which some of the game's counters follow.
+    static void Wait(float seconds)
+    {
+        var clock = System.Diagnostics.Stopwatch.StartNew();
+        int frames = (int)Math.Round(seconds / StandIn.frameDeltaTime);
+        for (int i = 1; i <= frames && !StandIn.hasQuit; i++)
+        {
+            StandIn.RunFrame();
+            int ahead = (int)(i * StandIn.frameDeltaTime * 1000 - clock.ElapsedMilliseconds);
+            if (ahead > 0) System.Threading.Thread.Sleep(ahead);
+        }
+    }
+
     static void Click(string path)
     {
         GameObject go = GameObject.Find(path);
@@ -86,7 +99,14 @@ public static class Program
             Console.WriteLine("no button to click at " + path);
             return;
         }
-        button.onClick.Invoke();
+        try
+        {
+            button.onClick.Invoke();
+        }
+        catch (Exception e)
+        {
+            Console.Error.WriteLine("Exception: " + e);
+        }
     }
 
     static void Show(string path)

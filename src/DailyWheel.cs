@@ -371,7 +371,7 @@ namespace EvdeNor
                 {
                     returnJumpTxt.Jump(loyaltyReward * vipOdds, true);
                     wheelJumpTxt.Jump((long)(wheelReward * vipOdds), true);
-                    rewardJumpTxt.Jump(finalReward * vipOdds, true);
+                    rewardJumpTxt.Jump(finalReward *= vipOdds, true);
                     monoCtx.DelayInvoke(
                         0.5f,
                         () => { tip.SetActive(true); }

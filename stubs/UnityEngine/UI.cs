@@ -12,10 +12,31 @@ namespace UnityEngine.Events
 
     public abstract class UnityEventBase
     {
+        // A call set in the editor (a view): a method of a component, with at most one argument.
+        internal class PersistentCall
+        {
+            public Object target;
+            public string method;
+            public object argument;
+        }
+
+        internal readonly List<PersistentCall> persistent = new List<PersistentCall>();
         protected readonly List<Delegate> listeners = new List<Delegate>();
 
         public void RemoveAllListeners() { listeners.Clear(); }
-        public int GetPersistentEventCount() { return 0; }
+        public int GetPersistentEventCount() { return persistent.Count; }
+
+        protected void InvokePersistent(object[] args)
+        {
+            foreach (PersistentCall call in persistent.ToArray())
+            {
+                if (call.target == null) continue;
+                object[] a = call.argument != null ? new[] { call.argument } : args;
+                System.Reflection.MethodInfo m = Lifecycle.Find(call.target.GetType(), call.method, a == null ? 0 : a.Length);
+                if (call.argument != null) a = new[] { Convert.ChangeType(call.argument, m.GetParameters()[0].ParameterType) };
+                m.Invoke(call.target, a);
+            }
+        }
     }
 
     [Serializable]
@@ -26,6 +47,7 @@ namespace UnityEngine.Events
 
         public void Invoke()
         {
+            InvokePersistent(null);
             foreach (Delegate d in listeners.ToArray()) ((UnityAction)d)();
         }
     }
@@ -38,6 +60,7 @@ namespace UnityEngine.Events
 
         public void Invoke(T0 arg0)
         {
+            InvokePersistent(new object[] { arg0 });
             foreach (Delegate d in listeners.ToArray()) ((UnityAction<T0>)d)(arg0);
         }
     }
@@ -50,6 +73,7 @@ namespace UnityEngine.Events
 
         public void Invoke(T0 arg0, T1 arg1)
         {
+            InvokePersistent(new object[] { arg0, arg1 });
             foreach (Delegate d in listeners.ToArray()) ((UnityAction<T0, T1>)d)(arg0, arg1);
         }
     }
