@@ -1,5 +1,6 @@
 // The stand-in player: the host's part of the game. It registers which views make up each scene, loads the first
-// scene, LoadLobby, and runs frames; typed commands on standard input let a person use the game.
+// scene (LoadLobby, or the scene named on the command line, as the editor plays the scene it has open) and runs
+// frames; typed commands on standard input let a person use the game.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -10,6 +11,7 @@ using UnityEngine.UI;
 public static class Program
 {
     const string LoadLobby = "Assets/_EvdeNor/Scenes/LoadLobby/";
+    const string Slot33 = "Assets/_EvdeNor/Scenes/Slot33_2/";
 
     // The views that make up each scene, instantiated at its roots in this order.
     static readonly Dictionary<string, string[]> scenes = new Dictionary<string, string[]>
@@ -18,23 +20,23 @@ public static class Program
         { "Lobby", new string[0] },
         { "LoadSlot", new string[0] },
         { "Slots", new string[0] },
-        { "Slot33_2", new string[0] },
-        { "TestOpenSlots3x3", new string[0] },
+        { "Slot33_2", new[] { Slot33 + "Canvas.prefab", Slot33 + "SlotGameMenus.prefab", Slot33 + "TestOpenSlots3x3.prefab" } },
+        { "TestOpenSlots3x3", new[] { LoadLobby + "_GameScrop.prefab", LoadLobby + "MonoSingletionRoot.prefab", "Assets/_EvdeNor/Scenes/TestOpenSlots3x3/TestOpenSlots3x3.prefab" } },
     };
 
     // Registers the scenes and loads the first one.
-    public static void Boot()
+    public static void Boot(string firstScene = "LoadLobby")
     {
         foreach (var scene in scenes) StandIn.RegisterScene(scene.Key, scene.Value);
         SceneManager.activeSceneChanged += (from, to) => Console.WriteLine("scene: " + to.name);
-        SceneManager.LoadScene("LoadLobby");
+        SceneManager.LoadScene(firstScene);
         StandIn.RunFrame();
     }
 
     public static void Main(string[] args)
     {
         StandIn.Reset(null);
-        Boot();
+        Boot(args.Length > 0 ? args[0] : "LoadLobby");
 
         string line;
         while (!StandIn.hasQuit && (line = Console.ReadLine()) != null)

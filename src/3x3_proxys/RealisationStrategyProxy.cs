@@ -65,7 +65,7 @@ namespace import3x3slot.proxy
         private void OnBuyCoins(EventArgs e)
         {
             CoinsEvent coinsE = (CoinsEvent)e;
-            PlayerDataUpdater.Instance.UpdateMoney(coinsE.current - coinsE.old);
+            PlayerDataUpdater.Instance.UpdateMoney(coinsE.current);
         }
 
         /// <summary>

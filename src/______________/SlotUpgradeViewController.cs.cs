@@ -50,7 +50,6 @@ public class SlotUpgradeViewController : MonoBehaviour {
     {
         if (didComfirm) { return; }
         didComfirm = true;
-        PlayerData.Instance.Money += PlayerData.Instance.levelUPBonusCoins();
         ComfirmUpgradeEvent();
         GenerateFilpCoin();
         hide();

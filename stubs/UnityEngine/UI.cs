@@ -14,8 +14,37 @@ namespace UnityEngine.Events
     {
         protected readonly List<Delegate> listeners = new List<Delegate>();
 
+        // The listeners set in the Inspector (a view's event field): each a target, its method and a fixed argument.
+        // They run before the listeners added by code and are kept by Instantiate; RemoveAllListeners leaves them.
+        internal readonly List<PersistentCall> persistentCalls = new List<PersistentCall>();
+
         public void RemoveAllListeners() { listeners.Clear(); }
-        public int GetPersistentEventCount() { return 0; }
+        public int GetPersistentEventCount() { return persistentCalls.Count; }
+
+        protected void InvokePersistentCalls()
+        {
+            foreach (PersistentCall call in persistentCalls.ToArray()) call.Invoke();
+        }
+    }
+
+    internal class PersistentCall
+    {
+        public Object target;
+        public System.Reflection.MethodInfo method;
+        public object argument;
+
+        public void Invoke()
+        {
+            if (target == null) return;
+            try
+            {
+                method.Invoke(target, method.GetParameters().Length == 0 ? null : new[] { argument });
+            }
+            catch (System.Reflection.TargetInvocationException e)
+            {
+                System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+            }
+        }
     }
 
     [Serializable]
@@ -26,6 +55,7 @@ namespace UnityEngine.Events
 
         public void Invoke()
         {
+            InvokePersistentCalls();
             foreach (Delegate d in listeners.ToArray()) ((UnityAction)d)();
         }
     }
@@ -38,6 +68,7 @@ namespace UnityEngine.Events
 
         public void Invoke(T0 arg0)
         {
+            InvokePersistentCalls();
             foreach (Delegate d in listeners.ToArray()) ((UnityAction<T0>)d)(arg0);
         }
     }
@@ -50,6 +81,7 @@ namespace UnityEngine.Events
 
         public void Invoke(T0 arg0, T1 arg1)
         {
+            InvokePersistentCalls();
             foreach (Delegate d in listeners.ToArray()) ((UnityAction<T0, T1>)d)(arg0, arg1);
         }
     }

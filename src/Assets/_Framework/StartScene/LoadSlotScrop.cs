@@ -59,7 +59,7 @@ public class LoadSlotScrop : MonoBehaviour
 
         LoadLoadingPage();
         GameContext.PresetBundles.onLoadedAll += OnSlotBundleLoadedFor3x3;
-        GameContext.PresetBundles.Load(PresetGameAssetBundle.slotmenus.ToString());
+        GameContext.PresetBundles.Load(new string[] { PresetGameAssetBundle.slotmenus.ToString() });
     }
 
     void OnSlotBundleLoadedFor3x3(string[] ids)

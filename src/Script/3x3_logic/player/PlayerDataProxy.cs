@@ -43,7 +43,7 @@ namespace import3x3slot.proxy
                 bets.Add(bet);
 
                 //设置上次玩过的oneLine
-                if (bet == PaylineBet.GetSharedPaylineBet().OneLineBet)
+                if (PaylineBet.GetSharedPaylineBet() != null && bet == PaylineBet.GetSharedPaylineBet().OneLineBet)
                 {
                     SlotBetInfo.targetBetPerLine = bet;
                 }

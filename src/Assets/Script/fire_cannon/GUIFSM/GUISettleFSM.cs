@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using UnityEngine;
+using import3x3slot.proxy;
 
 public class GUISettleFSM : GUIFSM
 {
@@ -9,14 +11,20 @@ public class GUISettleFSM : GUIFSM
     // 结算期间额外赢的钱(如圣诞bonus game), 已由发放方加到玩家身上
     public int extraIncome;
 
-    // 有赢钱时, 在进入下一个状态前展示赢钱的时间
-    private const float WinShowInterval = 1f;
+    // 结算依次做的事: 赢钱动画, 圣诞礼物收集(可能进入bonus game), 变现策略, 升级弹窗; 每件做完调用NextStep
+    private const int SettleSteps = 4;
+    private int settleStep;
 
     public GUISettleFSM(GUISlotMachine sm)
     {
         slotMachine = sm;
         stateType = ProcessState.Settle;
         StateTypeString = "Settle";
+    }
+
+    private int win
+    {
+        get { return result.rewardMoney + result.scatterWinMoney; }
     }
 
     #region implement abstract fuctions
@@ -28,8 +36,9 @@ public class GUISettleFSM : GUIFSM
         GameEventHandler.Instance.EnterStateEvent(StateTypeString);
 
         result = slotMachine.CalculateReward();
-        GameEventHandler.Instance.SlotResultFixedAt(result.rewardMoney + result.scatterWinMoney);
+        GameEventHandler.Instance.SlotResultFixedAt(win);
         destinationState = chooseDestinationState();
+        settleStep = 0;
         NextStep();
     }
 
@@ -62,28 +71,123 @@ public class GUISettleFSM : GUIFSM
 
     public override void NextStep()
     {
-        if (ContinueThisState())
-        {
-            slotMachine.Invoke("exitSettle", WinShowInterval);
-        }
-        else
+        if (!ContinueThisState())
         {
             slotMachine.exitSettle();
+            return;
         }
+        settleStep++;
+        switch (settleStep)
+        {
+            case 1:
+                playWinAnimation();
+                break;
+            case 2:
+                collectGifts();
+                break;
+            case 3:
+                handleRealisation();
+                break;
+            default:
+                popLevelUp();
+                break;
+        }
+    }
+
+    private void playWinAnimation()
+    {
+        if (win <= 0)
+        {
+            NextStep();
+            return;
+        }
+        SlotResultAnimationController animation = SlotResultAnimationController.Instance;
+        animation.AnimateLevel = result.winLevel;
+        animation.money = win;
+        animation.oddLevel = result.winRatio;
+        animation.AnimationDidFinishEvent += NextStep;
+        animation.StartAnimation();
+    }
+
+    // MerryChirsmas: payline上的wild播放圣诞老人动画, payline上symbol带的礼物飞进收集框, 集满触发bonus game
+    private void collectGifts()
+    {
+        MerryChirsmasAnimationController santa = GUIAnimationFactory.AnimationForScene(slotMachine.SlotScene) as MerryChirsmasAnimationController;
+        if (santa == null)
+        {
+            NextStep();
+            return;
+        }
+        MerryChirsmasSymbolEntityManager symbolManager = MerryChirsmasSymbolEntityManager.Instance;
+        List<GameObject> gifts = new List<GameObject>();
+        bool haveWild = false;
+        for (int i = 0; i < slotMachine.AllLines.Length; i++)
+        {
+            SlotLine line = slotMachine.AllLines[i];
+            if (line.OutCome[1] == symbolManager.ghostIdx)
+            {
+                continue;
+            }
+            SlotTile middleTile = line.tiles[1];
+            if (middleTile.otherImages.Count != 0)
+            {
+                gifts.Add(middleTile.otherImages[0].gameObject);
+            }
+            if (symbolManager.symbolIsType(line.OutCome[1], MerryChirsmasSymbolEntityManager.CategoryTypeWild))
+            {
+                haveWild = true;
+                santa.PlaySantaAnimationAt(i);
+            }
+        }
+        if (haveWild)
+        {
+            santa.PlaySantaGreeting();
+        }
+        if (gifts.Count == 0)
+        {
+            NextStep();
+            return;
+        }
+        presentCollectView.Instance.UpdateTotalMoveObject(gifts.Count);
+        presentCollectView.Instance.UpdateFinishAction(NextStep);
+        foreach (GameObject gift in gifts)
+        {
+            presentCollectView.Instance.MoveGameobject(gift);
+        }
+    }
+
+    private void handleRealisation()
+    {
+        if (win <= 0)
+        {
+            NextStep();
+            return;
+        }
+        RealisationStrategyProxy.Instance.Handle(win, SlotBetInfo.TotalBet, NextStep);
+    }
+
+    private void popLevelUp()
+    {
+        if (!slotMachine.Spin.levelUp)
+        {
+            NextStep();
+            return;
+        }
+        MonoSingletion<PlayerData>.Instance.levelup();
+        SlotUpgradeViewController.UpgradeViewWillDisappear += NextStep;
+        SlotUpgradeViewController.Pop(fromState.fromState.stateType == ProcessState.AutoSpin);
     }
 
     public override void LeaveTo(GUIFSM destinationState)
     {
         GUIDebug.LogError("离开Settle");
-        slotMachine.totalWinThisSlot += result.rewardMoney + result.scatterWinMoney + extraIncome;
         GameEventHandler.Instance.ExitStateEvent(StateTypeString);
         destinationState.EnterFrom(this);
     }
 
     public override bool ContinueThisState()
     {
-        // 有赢钱时停留一会儿展示
-        return result.rewardMoney + result.scatterWinMoney > 0;
+        return settleStep < SettleSteps;
     }
 
     public override void Tap()
