@@ -12,29 +12,37 @@ namespace UnityEngine.Events
 
     public abstract class UnityEventBase
     {
-        // A call set in the editor (a view): a method of a component, with at most one argument.
-        internal class PersistentCall
-        {
-            public Object target;
-            public string method;
-            public object argument;
-        }
-
-        internal readonly List<PersistentCall> persistent = new List<PersistentCall>();
         protected readonly List<Delegate> listeners = new List<Delegate>();
 
-        public void RemoveAllListeners() { listeners.Clear(); }
-        public int GetPersistentEventCount() { return persistent.Count; }
+        // The listeners set in the Inspector (a view's event field): each a target, its method and a fixed argument.
+        // They run before the listeners added by code and are kept by Instantiate; RemoveAllListeners leaves them.
+        internal readonly List<PersistentCall> persistentCalls = new List<PersistentCall>();
 
-        protected void InvokePersistent(object[] args)
+        public void RemoveAllListeners() { listeners.Clear(); }
+        public int GetPersistentEventCount() { return persistentCalls.Count; }
+
+        protected void InvokePersistentCalls()
         {
-            foreach (PersistentCall call in persistent.ToArray())
+            foreach (PersistentCall call in persistentCalls.ToArray()) call.Invoke();
+        }
+    }
+
+    internal class PersistentCall
+    {
+        public Object target;
+        public System.Reflection.MethodInfo method;
+        public object argument;
+
+        public void Invoke()
+        {
+            if (target == null) return;
+            try
             {
-                if (call.target == null) continue;
-                object[] a = call.argument != null ? new[] { call.argument } : args;
-                System.Reflection.MethodInfo m = Lifecycle.Find(call.target.GetType(), call.method, a == null ? 0 : a.Length);
-                if (call.argument != null) a = new[] { Convert.ChangeType(call.argument, m.GetParameters()[0].ParameterType) };
-                m.Invoke(call.target, a);
+                method.Invoke(target, method.GetParameters().Length == 0 ? null : new[] { argument });
+            }
+            catch (System.Reflection.TargetInvocationException e)
+            {
+                System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
             }
         }
     }
@@ -47,7 +55,7 @@ namespace UnityEngine.Events
 
         public void Invoke()
         {
-            InvokePersistent(null);
+            InvokePersistentCalls();
             foreach (Delegate d in listeners.ToArray()) ((UnityAction)d)();
         }
     }
@@ -60,7 +68,7 @@ namespace UnityEngine.Events
 
         public void Invoke(T0 arg0)
         {
-            InvokePersistent(new object[] { arg0 });
+            InvokePersistentCalls();
             foreach (Delegate d in listeners.ToArray()) ((UnityAction<T0>)d)(arg0);
         }
     }
@@ -73,7 +81,7 @@ namespace UnityEngine.Events
 
         public void Invoke(T0 arg0, T1 arg1)
         {
-            InvokePersistent(new object[] { arg0, arg1 });
+            InvokePersistentCalls();
             foreach (Delegate d in listeners.ToArray()) ((UnityAction<T0, T1>)d)(arg0, arg1);
         }
     }
