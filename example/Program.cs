@@ -10,14 +10,17 @@ using UnityEngine.UI;
 public static class Program
 {
     const string LoadLobby = "Assets/_EvdeNor/Scenes/LoadLobby/";
+    const string LoadSlot = "Assets/_EvdeNor/Scenes/LoadSlot/";
+    const string Slots = "Assets/_EvdeNor/Scenes/Slots/";
 
     // The views that make up each scene, instantiated at its roots in this order.
     static readonly Dictionary<string, string[]> scenes = new Dictionary<string, string[]>
     {
         { "LoadLobby", new[] { LoadLobby + "_GameScrop.prefab", LoadLobby + "MonoSingletionRoot.prefab", LoadLobby + "TapCanvas.prefab" } },
         { "Lobby", new string[0] },
-        { "LoadSlot", new string[0] },
-        { "Slots", new string[0] },
+        { "LoadSlot", new[] { LoadSlot + "Canvas.prefab" } },
+        { "Slots", new[] { Slots + "_GameContexts.prefab", Slots + "SlotGameUICanvas.prefab", Slots + "GameCanvas.prefab", Slots + "SlotGameMenus.prefab",
+                           Slots + "FloatingOverlayCanvas.prefab", Slots + "BoomCoinsUI.prefab", Slots + "TournamentCanvas.prefab" } },
         { "Slot33_2", new string[0] },
         { "TestOpenSlots3x3", new string[0] },
     };

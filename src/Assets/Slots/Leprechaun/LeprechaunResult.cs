@@ -112,6 +112,12 @@ namespace slot.Leprechaun
             return 2;
         }
 
+        // The Wild Streak starts only from the last reel, out of the features.
+        public override bool NextMayStartReSpin(int x)
+        {
+            return x == symbolGrid.finder.xcount - 2 && !IsFreeSpinResult() && !IsReSpinResult();
+        }
+
         public int GetFirstAllWildReelIndex()
         {
             for (int i = 1; i < 5; i++)

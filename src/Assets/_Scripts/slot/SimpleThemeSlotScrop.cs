@@ -132,7 +132,7 @@ namespace slot.SimpleTheme
 
         public override void OnLoopTurnComplete(int x)
         {
-            bonusFX.Show(x);
+            bonusFX.Show(x, false);
 
             // may refind wild top simbol
             nowResult.symbolGrid.Refind();

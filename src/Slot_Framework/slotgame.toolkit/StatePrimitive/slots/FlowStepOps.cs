@@ -68,8 +68,10 @@ namespace slotgame.toolkit
 
         public void Next()
         {
-            if (null != this.action)
-                this.action();
+            System.Action action = this.action;
+            Clear();
+            if (null != action)
+                action();
         }
 
         public void Clear()

@@ -51,7 +51,7 @@ namespace slotgame.toolkit
             {
                 return;
             }
-            machineReels.EndTurnFirstLoopTurning();
+            machineReels.EndTurnFirstLoopTurning(0);
         }
     }
 }

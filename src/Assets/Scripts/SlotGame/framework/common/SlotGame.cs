@@ -598,7 +598,7 @@ namespace slotgame.toolkit
 
         protected void NextStep(float delay, Action action)
         {
-            nextFlowStep.nextStep = DelayInvoke(delay, action);
+            nextFlowStep.nextStep = DelayInvoke(delay, nextFlowStep.Next);
             nextFlowStep.action = action;
         }
 
@@ -626,7 +626,7 @@ namespace slotgame.toolkit
         }
 
         #region shared
-        public long ComputeUserWin(int totalOdds, int multipiler)
+        public long ComputeUserWin(int totalOdds, int multipiler = 1)
         {
             return totalOdds * paylineBet.OneLineBet * multipiler;
         }

@@ -18,7 +18,7 @@ namespace slotgame.toolkit
             if (notIn == null)
             {
                 this.effectiveSymbolCount = payline.Length;
-                odds = this.EffectiveCount(grid, payline, wilds);
+                odds = wilds[0].paytable[payline.Length];
             }
             else
             {
