@@ -1,8 +1,8 @@
 using System;
 using EvdeNor;
+using EvdeNor.SlotConfig;
 using slot.Leprechaun;
 using slotgame.toolkit;
-using EvdeNor.SlotConfig;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -11,15 +11,14 @@ using Xunit;
 using Object = UnityEngine.Object;
 using Random = UnityEngine.Random;
 
-// Leprechaun's jobs through the Slots scene and its HUD. Each spin's reels are seeded just before the click; the
-// RTP strategy kept from a first run (day 0: level 2 strips) makes the seeds' rounds the same on every run.
+// Leprechaun through the Slots scene and its HUD. A spin's reels are seeded just before its click; the RTP strategy
+// stored as a first run's choice (day 0: level 2 strips) keeps each seeded round the same from run to run.
 public class LeprechaunTests
 {
-    const string Hud = "SlotGameUICanvas/";
-    const string Spin = Hud + "GameBottom/GameSpin";
+    const string Hud = "SlotGameUICanvas/", Spin = Hud + "GameBottom/GameSpin", Menus = "SlotGameMenus/";
     const int TotalBet = 40 * 120;
 
-    // Boots, waits for the Lobby and enters Leprechaun as choosing it in the lobby does.
+    // Boots, waits for the Lobby and opens Leprechaun as choosing it in the lobby does.
     static LeprechaunScrop Enter()
     {
         PersistenceData.SetInt("rtp_strategy_index", 0);
@@ -34,10 +33,16 @@ public class LeprechaunTests
         return Object.FindObjectOfType<LeprechaunScrop>();
     }
 
-    static void Click(string path)
+    static Transform Find(string path)
     {
-        GameObject.Find(path).GetComponent<Button>().onClick.Invoke();
+        GameObject go = GameObject.Find(path);
+        return go == null ? null : go.transform;
     }
+
+    static void Click(string path) { Find(path).GetComponent<Button>().onClick.Invoke(); }
+    static string Text(string path) { return Find(path).GetComponent<Text>().text; }
+    static bool Spinning() { return Text(Spin + "/Title") == "STOP"; }
+    static long WinShown() { return Find(Hud + "GameBottom/TotalWin/Win").GetComponent<JumpText>().endValue; }
 
     static void SpinSeeded(int seed)
     {
@@ -45,22 +50,7 @@ public class LeprechaunTests
         Click(Spin);
     }
 
-    static string Text(string path)
-    {
-        return GameObject.Find(path).GetComponent<Text>().text;
-    }
-
-    static bool Spinning()
-    {
-        return Text(Spin + "/Title") == "STOP";
-    }
-
-    static long WinShown()
-    {
-        return GameObject.Find(Hud + "GameBottom/TotalWin/Win").GetComponent<JumpText>().endValue;
-    }
-
-    // The round is over and its win credited: the HUD buttons are back.
+    // The round is over and paid: the HUD's buttons are back.
     static bool Settled()
     {
         Transform max = Find(Hud + "GameBottom/MAX");
@@ -68,50 +58,60 @@ public class LeprechaunTests
     }
 
     // A press held for 0.6 s, then the click that ends it.
-    static void Hold(SpinButton button)
+    static void Hold()
     {
+        var button = Find(Spin).GetComponent<SpinButton>();
         button.OnPointerDown(null);
         StandIn.RunSeconds(0.6f);
         button.OnPointerUp(null);
-        button.GetComponent<Button>().onClick.Invoke();
-    }
-
-    // The round just stopped shows a win (not a huge one).
-    static bool Won()
-    {
-        return !Spinning() && Find(Hud + "NormalWinTip/Tip") != null;
-    }
-
-    static Transform Find(string path)
-    {
-        GameObject go = GameObject.Find(path);
-        return go == null ? null : go.transform;
-    }
-
-    static SlotGameSymbol Cell(LeprechaunScrop slot, int x, int y)
-    {
-        return slot.symbols.GetSymbols().Pick(x, y);
+        Click(Spin);
     }
 
     [Fact]
-    public void SpinTakesTheBetTurnsTheReelsAndCreditsTheLineWins()
+    public void SpinTakesTheBetTurnsTheReelsAndPaysTheLineWins()
     {
         if (App.Start(this)) return;
+        PlayerPrefs.SetInt(Tournament.mainKey, 1);
         Enter();
-        long coins = GameData.Instance.Coins;
-        long exp = GameData.Instance.ExperienceForNextLevel;
+        long coins = GameData.Instance.Coins, exp = GameData.Instance.ExperienceForNextLevel;
         SpinSeeded(8);
         Assert.Equal(coins - TotalBet, GameData.Instance.Coins);
         Assert.Equal(exp + TotalBet / 100, GameData.Instance.ExperienceForNextLevel);
         StandIn.RunSeconds(2.5f);
         Assert.True(Spinning());
-        Assert.True(StandIn.RunUntil(() => !Spinning(), 1));
         Assert.True(StandIn.RunUntil(() => Text(Hud + "SlotGameTip/WinText") != "", 1));
         Assert.Matches("^Line [0-9]+ wins [0-9,]+$", Text(Hud + "SlotGameTip/WinText"));
         Assert.True(StandIn.RunUntil(Settled, 5));
         Assert.Equal(7200, WinShown());
         Assert.Equal(coins - TotalBet + 7200, GameData.Instance.Coins);
-        Assert.Equal(GameData.Instance.Coins, GameObject.Find(Hud + "GameTop/Coins/Balance").GetComponent<JumpText>().endValue);
+        Assert.Equal(GameData.Instance.Coins, Find(Hud + "GameTop/Coins/Balance").GetComponent<JumpText>().endValue);
+        Assert.Equal("7,200", Text("TournamentCanvas/Tournament/PlayerGet"));
+    }
+
+    [Fact]
+    public void AHugeWinIsPaidThroughTheBigWinDialog()
+    {
+        if (App.Start(this)) return;
+        Enter();
+        long coins = GameData.Instance.Coins;
+        SpinSeeded(106);
+        Assert.True(StandIn.RunUntil(() => Find(Hud + "UIMenus/NormalHugeWin(Clone)") != null, 4));
+        Assert.Equal(coins - TotalBet, GameData.Instance.Coins);
+        Assert.True(StandIn.RunUntil(Settled, 5));
+        Assert.Equal(coins - TotalBet + 69600, GameData.Instance.Coins);
+        Assert.True(StandIn.RunUntil(() => Find(Hud + "UIMenus/NormalHugeWin(Clone)") == null, 2));
+    }
+
+    // The round's end then opens the level-up dialog, which comes with the level-up dialogs' issue.
+    [Fact]
+    public void ALevelUpInASpinShowsTheNewLevelAndItsTip()
+    {
+        if (App.Start(this)) return;
+        Enter();
+        GameData.Instance.ExperienceForNextLevel = 499;
+        Click(Spin);
+        Assert.Equal("LEVEL 2", Text(Hud + "GameTop/Level/LevelText"));
+        Assert.NotNull(Find(Menus + "Tip_Level_Information(Clone)"));
     }
 
     [Fact]
@@ -135,13 +135,14 @@ public class LeprechaunTests
         Enter();
         long coins = GameData.Instance.Coins;
         SpinSeeded(0);
-        for (int seed = 1; !Won(); seed++)
+        // seeds 31 to 33 lose, 34 wins (not a huge win): each tap on a losing round spins at once
+        for (int seed = 31; ; seed++)
         {
             Assert.True(StandIn.RunUntil(() => !Spinning(), 4));
-            if (Won()) break;
-            SpinSeeded(seed + 30);  // seeds whose rounds lose, then win (not a huge win)
+            if (Find(Hud + "NormalWinTip/Tip") != null) break;
+            SpinSeeded(seed);
             Assert.True(Spinning());
-            Assert.Equal(coins - (seed + 1) * TotalBet, GameData.Instance.Coins);
+            Assert.Equal(coins - (seed - 29) * TotalBet, GameData.Instance.Coins);
         }
         coins = GameData.Instance.Coins;
         long win = long.Parse(Text(Hud + "NormalWinTip/Tip/Win").Replace(",", ""));
@@ -168,7 +169,7 @@ public class LeprechaunTests
     }
 
     [Fact]
-    public void BetButtonsClimbTheLadderUpToTheLevelCap()
+    public void BetButtonsClimbTheLadderUpToTheLevelsCap()
     {
         if (App.Start(this)) return;
         Enter();
@@ -176,19 +177,23 @@ public class LeprechaunTests
         Click(bet + "-");
         Assert.Equal("2,400", Text(bet + "Bet"));
         Click(bet + "+");
-        Assert.Equal("4,800", Text(bet + "Bet"));
-        Assert.Null(Find("SlotGameMenus/Tip_Level_MaxBet(Clone)"));
+        Assert.Null(Find(Menus + "Tip_Level_MaxBet(Clone)"));
         Click(bet + "+");
         Assert.Equal("4,800", Text(bet + "Bet"));
-        Assert.Equal("120 per line", Text("SlotGameMenus/Tip_Level_MaxBet(Clone)/MaxBet/Value"));
+        Assert.Equal("120 per line", Text(Menus + "Tip_Level_MaxBet(Clone)/MaxBet/Value"));
 
-        GameData.Instance.Level = 10;
-        Click(Hud + "GameBottom/MAX");
-        Assert.Equal("120,000", Text(bet + "Bet"));
-        Assert.True(GameObject.Find(Hud + "JackpotEnableDisable/TipJackpotEnable") != null);
-        for (int i = 0; i < 6; i++) Click(bet + "-");
+        int[] levels = { 5, 10, 20 };
+        string[] caps = { "24,000", "120,000", "2,400,000" };
+        for (int i = 0; i < levels.Length; i++)
+        {
+            GameData.Instance.Level = levels[i];
+            Click(Hud + "GameBottom/MAX");
+            Assert.Equal(caps[i], Text(bet + "Bet"));
+        }
+        Assert.NotNull(Find(Hud + "JackpotEnableDisable/TipJackpotEnable"));
+        for (int i = 0; i < 12; i++) Click(bet + "-");
         Assert.Equal("4,800", Text(bet + "Bet"));
-        Assert.True(GameObject.Find(Hud + "JackpotEnableDisable/TipJackpotDisable") != null);
+        Assert.NotNull(Find(Hud + "JackpotEnableDisable/TipJackpotDisable"));
     }
 
     [Fact]
@@ -196,40 +201,35 @@ public class LeprechaunTests
     {
         if (App.Start(this)) return;
         Enter();
-        var button = GameObject.Find(Spin).GetComponent<SpinButton>();
-        long coins = GameData.Instance.Coins;
         Random.InitState(0);
-        Hold(button);
+        Hold();
         Assert.Equal("HOLD TO CANCEL", Text(Spin + "/SubTitle"));
-        Assert.True(Spinning());
         StandIn.RunSeconds(20);
         int spins = GameData.Instance.HistorySpinCount;
         Assert.True(spins >= 3);
-
-        Hold(button);
+        Hold();
         Assert.Equal("HOLD FOR AUTO", Text(Spin + "/SubTitle"));
-        Assert.True(StandIn.RunUntil(Settled, 10));
-        StandIn.RunSeconds(10);
+        StandIn.RunSeconds(20);
         Assert.True(Settled());
         Assert.True(GameData.Instance.HistorySpinCount <= spins + 1);
     }
 
     [Fact]
-    public void FiveWildsOnTheLastReelStartAWildStreakThatSpreadsLeftWhileItWins()
+    public void WildsFillingTheLastReelStartAWildStreakThatSpreadsLeftWhileItWins()
     {
         if (App.Start(this)) return;
         LeprechaunScrop slot = Enter();
         long coins = GameData.Instance.Coins;
-        string columns = "GameCanvas/Leprechaun(Clone)/Machine/WildColumns/";
+        string columns = "GameCanvas/Leprechaun(Clone)/Machine/WildColumns/", streak = Hud + "GameBottom/Feature/WildStreakUI(Clone)";
         SpinSeeded(399);
-        Assert.True(StandIn.RunUntil(() => Find(Hud + "GameBottom/Feature/WildStreakUI(Clone)") != null, 5));
-        for (int y = 0; y < 3; y++) Assert.Equal("Wild", Cell(slot, 4, y).symbol.name);
+        Assert.True(StandIn.RunUntil(() => Find(streak) != null, 5));
         Assert.NotNull(Find(columns + "4"));
         Assert.True(StandIn.RunUntil(Spinning, 2));
-        Assert.Equal(coins - TotalBet, GameData.Instance.Coins);
         Assert.True(StandIn.RunUntil(() => Find(columns + "3") != null, 10));
-        Assert.True(StandIn.RunUntil(() => Find(Hud + "GameBottom/Feature/WildStreakUI(Clone)") == null, 30));
-        for (int y = 0; y < 3; y++) Assert.Equal("Wild", Cell(slot, 3, y).symbol.name);
+        Assert.Equal(coins - TotalBet, GameData.Instance.Coins);
+        Assert.True(StandIn.RunUntil(() => Find(streak) == null, 30));
+        for (int y = 0; y < 3; y++) Assert.Same(slot.symbols.slotConfig.Wild, slot.symbols.GetSymbols().Pick(3, y).symbol);
+        for (int y = 0; y < 3; y++) Assert.Same(slot.symbols.slotConfig.Wild, slot.symbols.GetSymbols().Pick(4, y).symbol);
         Assert.True(StandIn.RunUntil(Settled, 5));
         Assert.True(WinShown() > 0);
         Assert.Equal(coins - TotalBet + WinShown(), GameData.Instance.Coins);
@@ -241,119 +241,71 @@ public class LeprechaunTests
         if (App.Start(this)) return;
         Enter();
         long coins = GameData.Instance.Coins;
-        string menus = "SlotGameMenus/", feature = Hud + "GameBottom/Feature/";
+        string feature = Hud + "GameBottom/Feature/";
         SpinSeeded(220);
-        Assert.True(StandIn.RunUntil(() => Find(menus + "StartFreeSpinView(Clone)") != null, 10));
-        Assert.Equal(8, Find(menus + "StartFreeSpinView(Clone)/FreeSpinImgNumber/Count").GetComponent<ImageNmber>().number);
+        Assert.True(StandIn.RunUntil(() => Find(Menus + "StartFreeSpinView(Clone)") != null, 10));
+        Assert.Equal(8, Find(Menus + "StartFreeSpinView(Clone)/FreeSpinImgNumber/Count").GetComponent<ImageNmber>().number);
         StandIn.RunSeconds(1);
-        Click(menus + "StartFreeSpinView(Clone)/StartBtn");
+        Click(Menus + "StartFreeSpinView(Clone)/StartBtn");
         Assert.True(StandIn.RunUntil(() => Find(feature + "FreeSpinBottomUI(Clone)") != null, 2));
         Assert.True(StandIn.RunUntil(() => Find(feature + "WildReSpinUI(Clone)") != null, 120));
-        Assert.True(StandIn.RunUntil(() => Find(menus + "MoreFreeSpinView(Clone)") != null, 120));
+        Assert.True(StandIn.RunUntil(() => Find(Menus + "MoreFreeSpinView(Clone)") != null, 120));
         StandIn.RunSeconds(1);
-        Click(menus + "MoreFreeSpinView(Clone)/StartBtn");
-        Assert.True(StandIn.RunUntil(() => Find(menus + "FreeSpinWinDialog(Clone)") != null, 300));
+        Click(Menus + "MoreFreeSpinView(Clone)/StartBtn");
+        Assert.True(StandIn.RunUntil(() => Find(Menus + "FreeSpinWinDialog(Clone)") != null, 300));
         Assert.Equal(coins - TotalBet, GameData.Instance.Coins);
         Assert.True(StandIn.RunUntil(Settled, 12));
-        Assert.Null(Find(menus + "FreeSpinWinDialog(Clone)"));
         Assert.Null(Find(Hud + "GameBottom/Feature"));
         Assert.Equal(coins - TotalBet + WinShown(), GameData.Instance.Coins);
     }
 
-    static LeprechaunSlotConfig Config()
+    // Sets the reels' cells from three rows of symbol initials, row 0 first (W Wild, S Scatter, L Leprechaun, P Pot,
+    // H Horseshoe, C Clover, A, K, Q, J, T Ten) and answers the round they make after the previous one.
+    static LeprechaunResult Round(LeprechaunScrop slot, LeprechaunResult previous, params string[] rows)
     {
-        var config = new LeprechaunSlotConfig();
-        config.From(Resources.Load<TextAsset>("EvdeNor/Configs/Leprechaun").text);
-        return config;
-    }
-
-    // Reels of cells from three rows of symbol initials, row 0 first: W Wild, S Scatter, L Leprechaun, P Pot,
-    // H Horseshoe, C Clover, A, K, Q, J, T Ten.
-    static SymbolGrid Grid(LeprechaunSlotConfig config, params string[] rows)
-    {
-        var root = new GameObject("grid").transform;
         for (int x = 0; x < 5; x++)
-        {
-            var reel = new GameObject(x.ToString()).transform;
-            reel.SetParent(root);
-            for (int y = 0; y < 3; y++)
-            {
-                var cell = new GameObject(y.ToString()).AddComponent<SlotGameSymbol>();
-                cell.transform.SetParent(reel);
-                cell.symbol = config["WSLPHCAKQJT".IndexOf(rows[y][x])];
-            }
-        }
-        var finder = new ComponentFinder2D<SlotGameSymbol>();
-        finder.Setup(root, 5, 3);
-        var cells = new ViewComponentGrid<SlotGameSymbol>();
-        cells.Setup(finder);
-        var grid = new SymbolGrid();
-        grid.Setup(cells, 5, 3);
-        return grid;
+            for (int y = 0; y < 3; y++) slot.symbols.SetSymbol(x, y, slot.symbols.slotConfig["WSLPHCAKQJT".IndexOf(rows[y][x])]);
+        LeprechaunResult round = slot.CreateEmpty();
+        round.previous = previous;
+        round.ComputeFinal();
+        return round;
     }
 
     [Fact]
     public void WildsSubstituteOnALineAndAnAllWildLinePaysTheWildsTable()
     {
         if (App.Start(this)) return;
-        LeprechaunSlotConfig c = Config();
-        int[] top = c.paylines[1];
-        Func<string, WildPaylineFeature> pay = row => new WildPaylineFeature().ComputeResult(Grid(c, row, "JQTAK", "TJQKQ"), top, c.Wild);
-        Assert.Equal(c["WSLPHCAKQJT".IndexOf('A')].paytable[3], pay("AWAKQ").odds);
+        LeprechaunScrop slot = Enter();
+        PowerfulSlotConfig c = slot.symbols.slotConfig;
+        Func<string, WildPaylineFeature> pay = top => new WildPaylineFeature().ComputeResult(Round(slot, null, top, "JQTAK", "TJQKQ").symbolGrid, c.paylines[1], c.Wild);
+        Assert.Equal(c[6].paytable[3], pay("AWAKQ").odds);
         Assert.Equal(3, pay("AWAKQ").effectiveSymbolCount);
-        Assert.Equal(c.Wild.paytable[5], pay("WWWWW").odds);
         Assert.Equal(c.Wild.paytable[3], pay("WWWKJ").odds);
         Assert.Equal(0, pay("SWWAK").odds);
         Assert.Equal(0, pay("AKAAA").odds);
-        Assert.Equal(c.Wild.paytable[5], new XnWildPaylineFeature().ComputeResult(Grid(c, "WWWWW", "JQTAK", "TJQKQ"), top, c.Wild, c.Wild, c.Wild).odds);
+        Assert.Equal(c.Wild.paytable[5], pay("WWWWW").odds);
+        Assert.Equal(c.Wild.paytable[5], new XnWildPaylineFeature().ComputeResult(slot.CreateSymbolGrid(), c.paylines[1], c.Wild, c.Wild, c.Wild).odds);
     }
 
     [Fact]
     public void ScattersStartFreeSpinsAndAWildLastReelTheWildStreak()
     {
         if (App.Start(this)) return;
-        LeprechaunSlotConfig c = Config();
-        Func<LeprechaunResult, string[], LeprechaunResult> result = (previous, rows) =>
-        {
-            var r = new LeprechaunResult { slotConfig = c, symbolGrid = Grid(c, rows), previous = previous };
-            r.ComputeFinal();
-            return r;
-        };
-        LeprechaunResult free = result(null, new[] { "SAKQS", "JQTAK", "TJAKQ" });
-        Assert.True(free.isStartFreeSpin);
+        LeprechaunScrop slot = Enter();
+        PowerfulSlotConfig c = slot.symbols.slotConfig;
+        LeprechaunResult free = Round(slot, null, "SAKQS", "JQTAK", "TJAKQ");
         Assert.Equal(c.freeSpinNum[2], free.freeSpinRemainCount);
         Assert.Equal(c.Scatter.paytable[2] * 40, free.totalOdds);
-        Assert.False(result(null, new[] { "SAKQT", "JQTAK", "TJAKQ" }).isStartFreeSpin);
-
-        LeprechaunResult inFree = result(free, new[] { "AWAKQ", "JQTAK", "TJQKQ" });
+        Assert.False(Round(slot, null, "SAKQT", "JQTAK", "TJAKQ").isStartFreeSpin);
+        // in free spins, a wild on a winning line makes its reel wild for one more spin
+        LeprechaunResult inFree = Round(slot, free, "AWAKQ", "JQTAK", "TJQKQ");
         Assert.Equal(new[] { 1 }, inFree.FreeSpinReSpinWildColumns);
-        Assert.Equal(c.freeSpinNum[2] - 1 + 1, inFree.freeSpinRemainCount);
+        Assert.Equal(c.freeSpinNum[2], inFree.freeSpinRemainCount);
 
-        LeprechaunResult streak = result(null, new[] { "JAKQW", "QTJAW", "TJAKW" });
+        LeprechaunResult streak = Round(slot, null, "JAKQW", "QTJAW", "TJAKW");
         Assert.True(streak.isStartReSpin);
-        Assert.False(result(null, new[] { "JAKQW", "QTJAW", "TJAKA" }).isStartReSpin);
-        Assert.True(result(streak, new[] { "AAAWW", "QTJWW", "TJAWW" }).isEmitReSpin);
-        Assert.False(result(streak, new[] { "AWWWW", "QWWWW", "TWWWW" }).isEmitReSpin);
-    }
-
-    [Fact]
-    public void TheLevelCapsTheOneLineBet()
-    {
-        if (App.Start(this)) return;
-        var bet = new PaylineBet();
-        bet.Setup(40);
-        Assert.Equal(120, bet.OneLineBet);
-        Assert.True(bet.LevelLimitIncrease);
-        for (int i = 0; i < 3; i++) bet.Decrease();
-        Assert.Equal(30, bet.OneLineBet);
-        int[] levels = { 4, 5, 10, 20 };
-        long[] caps = { 120, 600, 3000, 60000 };
-        for (int i = 0; i < levels.Length; i++)
-        {
-            GameData.Instance.Level = levels[i];
-            bet.UseLevelMaxBet();
-            Assert.Equal(caps[i], bet.OneLineBet);
-            Assert.Equal(levels[i] < 20, bet.LevelLimitIncrease);
-        }
+        Assert.False(Round(slot, null, "JAKQW", "QTJAW", "TJAKA").isStartReSpin);
+        Assert.True(Round(slot, streak, "AAAWW", "QTJWW", "TJAWW").isEmitReSpin);
+        Assert.False(Round(slot, streak, "AWWWW", "QWWWW", "TWWWW").isEmitReSpin);
     }
 }

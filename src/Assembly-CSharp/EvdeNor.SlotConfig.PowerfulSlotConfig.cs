@@ -11,9 +11,11 @@ namespace EvdeNor.SlotConfig {
 	///   "freeSpinNum": [...], "freeSpinNumInFreeSpin": [...], "freeSpinMultipilier": [...],   by scatter (or bonus) count
 	///   "allWheels": [ { "base_wheel": [[...], ...], "freespin_wheel": ..., "wildstreak_wheel": ..., "respin_wheel": ... }, ... ] }
 	/// </code>
-	/// Symbol ids are their index in "symbols"; a paytable and a count table run from count 0 to the most that can show.
-	/// "allWheels" holds the strips of each RTP level the strategy can choose. A symbol fills the config's field
-	/// of its name (Wild, Scatter, Bounus, Wild_1..3, or a subclass's own).
+	/// Symbol ids are their index in "symbols" (and in the slot's cell prefabs); "payMode" is "line" or "scatter";
+	/// a symbol may also give "type" and "wildMultiplier". Paytables and count tables run from count 0 to the most
+	/// that can show. "allWheels" holds the strips of each RTP level the strategy can choose, a slot's unused kinds
+	/// left out; PirateLife's levels also hold their "treasureBonus". A symbol fills the config's field of its name
+	/// (Wild, Scatter, Bounus, Wild_1..3, or a subclass's own).
 	/// </summary>
 	public class PowerfulSlotConfig {
 	    public Symbol Wild;
