@@ -23,7 +23,7 @@ public static class Program
         { "LoadSlot", new[] { LoadSlot + "Canvas.prefab" } },
         { "Slots", new[] { Slots + "_GameContexts.prefab", Slots + "SlotGameUICanvas.prefab", Slots + "GameCanvas.prefab", Slots + "SlotGameMenus.prefab",
                            Slots + "FloatingOverlayCanvas.prefab", Slots + "BoomCoinsUI.prefab", Slots + "TournamentCanvas.prefab" } },
-        { "Slot33_2", new[] { Slot33 + "Canvas.prefab", Slot33 + "SlotGameMenus.prefab", Slot33 + "TestOpenSlots3x3.prefab" } },
+        { "Slot33_2", new[] { Slot33 + "Canvas.prefab", Slot33 + "SlotGameMenus.prefab", Slot33 + "SlotMachine.prefab" } },
         { "TestOpenSlots3x3", new[] { LoadLobby + "_GameScrop.prefab", LoadLobby + "MonoSingletionRoot.prefab", "Assets/_EvdeNor/Scenes/TestOpenSlots3x3/TestOpenSlots3x3.prefab" } },
     };
 
@@ -31,6 +31,9 @@ public static class Program
     public static void Boot(string firstScene = "LoadLobby")
     {
         foreach (var scene in scenes) StandIn.RegisterScene(scene.Key, scene.Value);
+        // Started from the 3x3 launcher, as in the project it comes from, its machine scene goes back to the launcher.
+        if (firstScene == "TestOpenSlots3x3")
+            StandIn.RegisterScene("Slot33_2", Slot33 + "Canvas.prefab", Slot33 + "SlotGameMenus.prefab", Slot33 + "TestOpenSlots3x3.prefab");
         SceneManager.activeSceneChanged += (from, to) => Console.WriteLine("scene: " + to.name);
         SceneManager.LoadScene(firstScene);
         StandIn.RunFrame();

@@ -187,23 +187,16 @@ public class Slot3x3Tests
     }
 
     [Fact]
-    public void OpensAsLoadSlotDoesWithTheBetChosenInTheLobby()
+    public void OpensFromTheLobbyWithItsBetReportsTheSpinsAndGoesBackToTheLobby()
     {
         if (App.Start(this)) return;
         PersistenceData.SetInt("rtp_strategy_index", 0);
-        Program.Boot();
-        Assert.True(StandIn.RunUntil(() => SceneManager.GetActiveScene().name == "Lobby", 10));
-        // what the lobby (GameRouting.GoSlotScene) and LoadSlotScrop.Load3x3Slot do; their scenes are not built here
-        SlotInformation info = SlotData.Instance.informations.First(i => i.slotGameType == SlotsGameType.MerryChirsmas);
-        PaylineBet bet = new PaylineBet();
-        bet.Setup(info.paylineCount * 30);
-        PaylineBet.SetSharedPaylineBet(bet);
-        GameContext.Instance.slotToLoad = info;
-        GameObject root = new GameObject("MonoSingletionRoot");
-        Object.DontDestroyOnLoad(root);
-        root.AddComponent<UISwitchManager>().sceneType = 12;
-        new Load3x3Bundle().Load(bundle => { ResourcesEx.Instance.Init(bundle); SceneManager.LoadScene("Slot33_2"); }, GameContext.Instance);
-        Assert.True(StandIn.RunUntil(() => GUISlotMachine.Instance != null, 5));
+        GameData.Instance.Level = 2;
+        Play.EnterLobby();
+        Play.Click("GameCanvas/SlotList/ContentViewport/ContentParent/Content/MerryChirsmas");
+        StandIn.RunSeconds(1);
+        Play.Click("SlotGameMenus/SelectSlotBet/Contents/Mid/BetList/RecommendBtn(Clone)");
+        Assert.True(StandIn.RunUntil(() => GUISlotMachine.Instance != null, 10));
         StandIn.RunFrames(2);
         Assert.Equal("MerryChirsmas", GUISlotMachine.Instance.SlotScene);
         Assert.Equal(3600, SlotBetInfo.TotalBet);
@@ -211,6 +204,16 @@ public class Slot3x3Tests
         GUISlotResult result = Spin(5);
         Assert.True(result.rewardMoney > 0);
         Assert.Equal(coins - 3600 + result.rewardMoney, GameData.Instance.Coins);
+        Assert.Contains("design|SpinBet:MerryChirsmas|3600", GameAnalyticsSDK.GameAnalytics.events);
+        Assert.Contains("resource|Source|Coins|" + result.rewardMoney + "|Win|MerryChirsmas", GameAnalyticsSDK.GameAnalytics.events);
+
+        Click("Canvas/Buttom/Dash/buy/Button");
+        StandIn.RunSeconds(1);
+        Assert.NotNull(GameObject.Find("MallBuyCoins(Clone)"));
+        Click("Canvas/Top/back");
+        StandIn.RunSeconds(1);
+        Click("SmallPackCoins(Clone)/Close");
+        Assert.True(Play.InScene("Lobby", 10));
     }
 
     [Fact]

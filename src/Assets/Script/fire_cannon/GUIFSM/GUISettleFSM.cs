@@ -182,6 +182,11 @@ public class GUISettleFSM : GUIFSM
     {
         GUIDebug.LogError("离开Settle");
         GameEventHandler.Instance.ExitStateEvent(StateTypeString);
+        // 游戏里(非测试启动器)报告购买的spin赢了多少; free spin不是买的
+        if (fromState.fromState.stateType != ProcessState.Bonus && Object.FindObjectOfType<slot.slot3x3.Slot3x3MachineScrop>() != null)
+        {
+            slot.slot3x3.Slot3x3MachineScrop.OnBoughtSpinEnd(SlotBetInfo.TotalBet, win + extraIncome);
+        }
         destinationState.EnterFrom(this);
     }
 

@@ -62,6 +62,11 @@ public class GUISpinFSM : GUIFSM
                 levelUp = player.upgradeForAddingEX(SlotBetInfo.TotalBet);
                 GameEventHandler.Instance.GamePrepareSpin();
                 player.addEXForTotalBet(SlotBetInfo.TotalBet);
+                // 游戏里(非测试启动器)报告购买的spin
+                if (Object.FindObjectOfType<slot.slot3x3.Slot3x3MachineScrop>() != null)
+                {
+                    slot.slot3x3.Slot3x3MachineScrop.OnBoughtSpinBegin(fromState.stateType == ProcessState.AutoSpin ? EvdeNor.SpinMode.Auto : EvdeNor.SpinMode.Manual, SlotBetInfo.TotalBet);
+                }
             }
             GameEventHandler.Instance.GameWillSpin();
         }
