@@ -1,4 +1,6 @@
 using dev.physic.cloth;
+using EvdeNor;
+using slotgame.toolkit;
 using UnityEngine;
 using Xunit;
 
@@ -35,5 +37,58 @@ public class ToolTests
         Assert.Equal(new Vector3(16, 9, 0), mesh.vertices[16 * 9 - 1]);
         Assert.Equal(2, mesh.vertices[8 * 9 + 4].z);
         Assert.Equal(new[] { 0, 1, 10, 10, 9, 0 }, new[] { mesh.triangles[0], mesh.triangles[1], mesh.triangles[2], mesh.triangles[3], mesh.triangles[4], mesh.triangles[5] });
+    }
+
+    [Fact]
+    public void SlotMachineEditorLaysOutTheReelsAndTheirCells()
+    {
+        if (App.Start(this)) return;
+        var machine = new GameObject("Machine").AddComponent<Editor_SlotMachine>();
+        var reels = new GameObject("Reels");
+        reels.transform.SetParent(machine.transform);
+        ((RectTransform)reels.transform).sizeDelta = new Vector2(500, 300);
+        for (int i = 0; i < 5; i++)
+        {
+            var reel = new GameObject("Reel" + i);
+            reel.transform.SetParent(reels.transform);
+            for (int j = 0; j < 4; j++) new GameObject("Cell" + j).transform.SetParent(reel.transform);
+        }
+        machine.reelsTf = reels.transform;
+        machine.viewXCount = 5;
+        machine.viewYCount = 3;
+        machine.cellYCount = 4;
+        machine.UpdateMachineUI();
+        var reel4 = (RectTransform)reels.transform.GetChild(4);
+        Assert.Equal(new Vector2(100, 400), reel4.sizeDelta);
+        Assert.Equal(new Vector3(200, 50, 0), reel4.localPosition);
+        var cell3 = (RectTransform)reel4.GetChild(3);
+        Assert.Equal(new Vector2(100, 100), cell3.sizeDelta);
+        Assert.Equal(new Vector3(0, 150, 0), cell3.localPosition);
+        machine.ResetSlotSymbol();
+        Assert.Equal(20, reels.GetComponentsInChildren<SlotGameSymbol>().Length);
+    }
+
+    [Fact]
+    public void FakePaylinesPreviewOnTheSlotsPaylineGrid()
+    {
+        if (App.Start(this)) return;
+        Program.Boot();
+        Play.InScene("Lobby", 10);
+        SlotInformation info = SlotData.Instance.GetInformation(SlotsGameType.Leprechaun);
+        var bet = new PaylineBet();
+        bet.Setup(info.paylineCount);
+        GameRouting.GoSlotScene(info, bet);
+        Assert.True(Play.InScene("Slots", 5));
+        StandIn.RunFrames(2);
+        GameObject paylines = Object.FindObjectOfType<PaylineGridFX>().gameObject;
+        Transform cells = paylines.GetComponent<PaylineGridFX>().gridLayout.transform;
+        var fake = paylines.AddComponent<FakePaylineFX>();
+        Random.InitState(3);
+        fake.FakeAll();
+        int shown = cells.GetComponentsInChildren<Transform>().Length - 1;
+        Assert.InRange(shown, 2, 16);
+        fake.Clear();
+        StandIn.RunFrame();
+        Assert.Equal(0, cells.GetComponentsInChildren<Transform>().Length - 1);
     }
 }
