@@ -44,4 +44,20 @@ public class BaseLayerTests
         GameEvents.SoundSetting(true);
         Assert.True(source.mute);
     }
+
+    [Fact]
+    public void GameContextIsSetUpOnceAndOutlivesSceneLoads()
+    {
+        if (App.Start(this)) return;
+        Program.Boot();
+        Assert.True(Play.InScene("Lobby", 10));
+        GameContext context = GameContext.Instance;
+        GameRouting.LoadSceneWithLoading(GameRouting.Lobby);
+        Assert.True(Play.InScene("LoadLobby", 1));
+        StandIn.RunFrame();
+        Assert.Same(context, GameContext.Instance);
+        Assert.Single(Object.FindObjectsOfType<GameContext>());
+        Assert.Single(Object.FindObjectsOfType<Mall>());
+        Assert.True(Play.InScene("Lobby", 10));
+    }
 }
