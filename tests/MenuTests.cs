@@ -2,6 +2,7 @@ using System.Linq;
 using Assets.SimpleAndroidNotifications;
 using UnityAndroidTookit;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class MenuTests
@@ -47,6 +48,8 @@ public class MenuTests
         StandIn.RunFrame();
         Assert.Equal("Only 20000 PTS until next VIP Level", Play.TextAt("VipPanelDialog(Clone)/Progress/Remain"));
         Assert.Equal(1f / 6, GameObject.Find("VipPanelDialog(Clone)/Progress/Bar").GetComponent<LightProgressBar>().progress, 3);
+        Assert.Equal("vip_icon_silver", GameObject.Find("VipPanelDialog(Clone)/Progress/Current").GetComponent<Image>().sprite.name);
+        Assert.Equal("vip_icon_gold", GameObject.Find("VipPanelDialog(Clone)/Progress/Next").GetComponent<Image>().sprite.name);
         Play.Click("VipPanelDialog(Clone)/Close");
         StandIn.RunSeconds(1);
 

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using EvdeNor;
-using import3x3slot.client;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -193,16 +192,10 @@ public class Slot3x3Tests
         PersistenceData.SetInt("rtp_strategy_index", 0);
         Program.Boot();
         Assert.True(StandIn.RunUntil(() => SceneManager.GetActiveScene().name == "Lobby", 10));
-        // what the lobby (GameRouting.GoSlotScene) and LoadSlotScrop.Load3x3Slot do; their scenes are not built here
         SlotInformation info = SlotData.Instance.informations.First(i => i.slotGameType == SlotsGameType.MerryChirsmas);
         PaylineBet bet = new PaylineBet();
         bet.Setup(info.paylineCount * 30);
-        PaylineBet.SetSharedPaylineBet(bet);
-        GameContext.Instance.slotToLoad = info;
-        GameObject root = new GameObject("MonoSingletionRoot");
-        Object.DontDestroyOnLoad(root);
-        root.AddComponent<UISwitchManager>().sceneType = 12;
-        new Load3x3Bundle().Load(bundle => { ResourcesEx.Instance.Init(bundle); SceneManager.LoadScene("Slot33_2"); }, GameContext.Instance);
+        GameRouting.GoSlotScene(info, bet);
         Assert.True(StandIn.RunUntil(() => GUISlotMachine.Instance != null, 5));
         StandIn.RunFrames(2);
         Assert.Equal("MerryChirsmas", GUISlotMachine.Instance.SlotScene);

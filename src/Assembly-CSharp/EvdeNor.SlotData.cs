@@ -105,7 +105,7 @@ namespace EvdeNor {
 	                return info.slotGameType;
 	            }
 	        }
-	        return SlotsGameType.Leprechaun;
+	        return SlotsGameType.None;
 	    }
 
 	    public void UpdateInformation() {

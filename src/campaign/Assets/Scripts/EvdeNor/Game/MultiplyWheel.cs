@@ -78,7 +78,7 @@ public class MultiplyWheel : EasyMonoBehaviour
 
     public void OnPurchaseSuccess()
     {
-        spinBtn.onClick.RemoveListener(OnPurchaseSuccess);
+        spinBtn.onClick.RemoveListener(OnStartClick);
 
         wheelRewardLayout.onTurnComplete = OnMulComplete;
         wheelRewardLayout.TurnWheel();
@@ -88,7 +88,7 @@ public class MultiplyWheel : EasyMonoBehaviour
     {
         DelayInvoke(0.5f, () =>
         {
-            showHideView.onHide = () => { if (multipilerCallback != null) { multipilerCallback(mul); } };
+            showHideView.onHide = () => { if (multipilerCallback != null) { multipilerCallback(wheelRewardLayout.rewards[mul]); } };
             Hide();
         });
     }
