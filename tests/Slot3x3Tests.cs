@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using EvdeNor;
-using import3x3slot.client;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
