@@ -164,6 +164,7 @@ public class LeprechaunTests
         GameData.Instance.Coins = TotalBet;
         Click(Spin);
         Assert.Equal(1, asked);
+        Assert.NotNull(Find("SlotGameMenus/MallBuyCoins(Clone)"));
         Assert.False(Spinning());
         Assert.Equal(TotalBet, GameData.Instance.Coins);
     }

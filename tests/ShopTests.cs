@@ -139,4 +139,27 @@ public class ShopTests
         Assert.Contains("design|Reward:Hourly|5000", GameAnalytics.events);
         Assert.Contains(GameAnalytics.events, e => e.StartsWith("dimension"));
     }
+
+    [Fact]
+    public void ABigEnoughWinOffersTheSmallPackAndPaysTheWinWhenItCloses()
+    {
+        if (App.Start(this)) return;
+        PersistenceData.SetInt("rtp_strategy_index", 0);
+        Program.Boot();
+        Play.InScene("Lobby", 10);
+        EvdeNor.SlotInformation info = EvdeNor.SlotData.Instance.GetInformation(EvdeNor.SlotsGameType.Leprechaun);
+        var bet = new PaylineBet();
+        bet.Setup(info.paylineCount);
+        GameRouting.GoSlotScene(info, bet);
+        Assert.True(Play.InScene("Slots", 5));
+        StandIn.RunFrames(2);
+        long coins = GameData.Instance.Coins;
+        UnityEngine.Random.InitState(249);
+        Play.Click("SlotGameUICanvas/GameBottom/GameSpin");
+        Assert.True(StandIn.RunUntil(() => GameObject.Find("SmallPackCoins(Clone)") != null, 8));
+        Assert.Equal(coins - 4800, GameData.Instance.Coins);
+        Play.Click("SmallPackCoins(Clone)/Close");
+        StandIn.RunSeconds(3);
+        Assert.True(GameData.Instance.Coins - coins + 4800 >= 20 * 4800);
+    }
 }
