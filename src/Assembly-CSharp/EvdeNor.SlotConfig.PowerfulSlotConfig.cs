@@ -14,6 +14,7 @@ namespace EvdeNor.SlotConfig {
 	/// Symbol ids are their index in "symbols"; a paytable and a count table run from count 0 to the most that can show.
 	/// "allWheels" holds the strips of each RTP level the strategy can choose. A symbol fills the config's field
 	/// of its name (Wild, Scatter, Bounus, Wild_1..3, or a subclass's own).
+	/// A config may name another in "use" (e.g. "use": "GemsWorld"): the entries it does not hold are that one's.
 	/// </summary>
 	public class PowerfulSlotConfig {
 	    public Symbol Wild;
@@ -44,14 +45,14 @@ namespace EvdeNor.SlotConfig {
 	    public void From(string json) {
 	        JsonConfigHelper helper = JsonConfigHelper.Instance;
 	        JSONNode node = JSON.Parse(json);
-	        XCount = node["xcount"].AsInt;
-	        YCount = node["ycount"].AsInt;
-	        symbols = helper.ConvertArray<Symbol>(node["symbols"]);
-	        paylines = helper.ConvertArray2D<int>(node["paylines"]);
-	        freeSpinNum = helper.ConvertArray<int>(node["freeSpinNum"]);
-	        freeSpinNumInFreeSpin = helper.ConvertArray<int>(node["freeSpinNumInFreeSpin"]);
-	        freeSpinMultipilier = helper.ConvertArray<int>(node["freeSpinMultipilier"]);
-	        ReadWheels(node["allWheels"].AsArray);
+	        XCount = Entry(node, "xcount").AsInt;
+	        YCount = Entry(node, "ycount").AsInt;
+	        symbols = helper.ConvertArray<Symbol>(Entry(node, "symbols"));
+	        paylines = helper.ConvertArray2D<int>(Entry(node, "paylines"));
+	        freeSpinNum = helper.ConvertArray<int>(Entry(node, "freeSpinNum"));
+	        freeSpinNumInFreeSpin = helper.ConvertArray<int>(Entry(node, "freeSpinNumInFreeSpin"));
+	        freeSpinMultipilier = helper.ConvertArray<int>(Entry(node, "freeSpinMultipilier"));
+	        ReadWheels(Entry(node, "allWheels").AsArray);
 
 	        foreach (FieldInfo field in GetType().GetFields()) {
 	            if (field.FieldType != typeof(Symbol)) {
@@ -63,6 +64,14 @@ namespace EvdeNor.SlotConfig {
 	                }
 	            }
 	        }
+	    }
+
+	    // The config's own entry, else the one of the config it uses.
+	    static JSONNode Entry(JSONNode node, string key) {
+	        if (node[key] != null || node["use"] == null) {
+	            return node[key];
+	        }
+	        return Entry(JSON.Parse(UnityEngine.Resources.Load<UnityEngine.TextAsset>(ResReslover.ResolveRes("Configs/" + node["use"].Value)).text), key);
 	    }
 
 	    protected virtual void ReadWheels(JSONArray array) {

@@ -28,6 +28,10 @@ namespace EvdeNor {
 	        return "key_jackpot_pool_" + slotJackpot + "_" + index;
 	    }
 
+	    public SlotJackpot Jackpot {
+	        get { return slotJackpot; }
+	    }
+
 	    public int Count {
 	        get { return pools.Length; }
 	    }

@@ -27,6 +27,10 @@ public class JackpotPrizeView
         this.slotGameJackpot = slotGameJackpot;
         int count = slotGameJackpot == null ? 0 : slotGameJackpot.Count;
         jackpot1Prize.gameObject.SetActive(count == 1);
+        if (count == 3)
+        {
+            jackpot3Prizes.slotJackpot = slotGameJackpot.Jackpot;  // the panel reads its slot's jackpot by this
+        }
         jackpot3Prizes.gameObject.SetActive(count == 3);
         UpdatePrizes();
     }
