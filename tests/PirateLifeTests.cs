@@ -37,7 +37,7 @@ public class PirateLifeTests
         Assert.Equal(result.ToString("N0"), Play.TextAt(map + "Result/Total"));
         Assert.Equal(coins - bet.Total, GameData.Instance.Coins);
         Assert.True(StandIn.RunUntil(S.Settled, 10));
-        Assert.Null(S.Find(map));
+        Assert.Null(S.Find("FloatingOverlayCanvas/PirateTreasure(Clone)"));
         long bonusPay = 2 * 30 * bet.OneLineBet;
         Assert.Equal(bonusPay + result, S.WinShown());
         Assert.Equal(coins - bet.Total + bonusPay + result, GameData.Instance.Coins);
