@@ -80,12 +80,12 @@ namespace slot.LuckyWinnie {
                 if (!nowResult.IsReSpinResult()) {
                     if (nowResult.NextMayEmitFreeSpin(x)) {
                         slotAudios.Play_reel_expecting_stop(symbols.GetFeatureSymbolCount(x + 1, turnConfig.additionalCount, slotConfig.Scatter));
-                        bonusFX.Show(x + 1);
+                        bonusFX.Show(x + 1, true);
                         fx = true;
                     }
                     else if (nowResult.NextMayStartReSpin(x)) {
                         slotAudios.Play_reel_expecting_stop(symbols.GetFeatureSymbolCount(x + 1, turnConfig.additionalCount, slotConfig.Wild));
-                        bonusFX.Show(x + 1);
+                        bonusFX.Show(x + 1, true);
                         fx = true;
                     }
                 }
@@ -130,6 +130,19 @@ namespace slot.LuckyWinnie {
                         NormalSettleWin();
                     }
                 }
+            }
+        }
+
+        public override bool IsFeatureFlow() {
+            return nowResult.IsFreeSpinResult() || nowResult.IsReSpinResult();
+        }
+
+        public override void OnFeatureFlow() {
+            if (nowResult.IsFreeSpinResult()) {
+                FreeSpin_DecideApplyFeature();
+            }
+            else {
+                ReSpin_SettleWin();
             }
         }
 
@@ -266,7 +279,7 @@ namespace slot.LuckyWinnie {
             }
 
             if (!nowResult.IsFreeSpinResult() && !nowResult.IsReSpinResult()) {
-                gameUIHelper.UpdateWin();
+                gameUIHelper.UpdateWin(0);
             }
 
             if (previousResult == null || previousResult != null && !previousResult.IsNextFreeSpin() && !previousResult.IsNextReSpin()) {
