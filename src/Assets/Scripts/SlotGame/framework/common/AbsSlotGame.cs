@@ -47,7 +47,7 @@ namespace slotgame.toolkit
             }
             var x = machineReels.GetFirstLoopTurnningReel();
             nowResult.symbolGrid.Refind();
-            if (IsAdditionalFeatureTurn(x))
+            if (x < 0 || IsAdditionalFeatureTurn(x))
             {
                 return;
             }
