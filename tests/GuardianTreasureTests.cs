@@ -6,6 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using VeldaTix.Framework;
 using Xunit;
+using static Play;
 using Object = UnityEngine.Object;
 using Random = UnityEngine.Random;
 
@@ -30,28 +31,10 @@ public class GuardianTreasureTests
         return Object.FindObjectOfType<GuardianTreasureScrop>();
     }
 
-    static void SpinSeeded(int seed)
-    {
-        Random.InitState(seed);
-        Play.Click(Spin);
-    }
-
     static void Shows(string path, float seconds)
     {
         Assert.True(StandIn.RunUntil(() => GameObject.Find(path) != null, seconds));
         StandIn.RunSeconds(1);
-    }
-
-    // The round is over and its win credited: the HUD buttons are back.
-    static bool Settled()
-    {
-        GameObject max = GameObject.Find(Hud + "GameBottom/MAX");
-        return Play.TextAt(Spin + "/Title") == "SPIN" && max != null && max.GetComponent<Button>().interactable;
-    }
-
-    static long WinShown()
-    {
-        return GameObject.Find(Hud + "GameBottom/TotalWin/Win").GetComponent<JumpText>().endValue;
     }
 
     static long Number(string path)

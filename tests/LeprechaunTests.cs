@@ -8,6 +8,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using VeldaTix.Framework;
 using Xunit;
+using static Play;
 using Object = UnityEngine.Object;
 using Random = UnityEngine.Random;
 
@@ -15,47 +16,11 @@ using Random = UnityEngine.Random;
 // stored as a first run's choice (day 0: level 2 strips) keeps each seeded round the same from run to run.
 public class LeprechaunTests
 {
-    const string Hud = "SlotGameUICanvas/", Spin = Hud + "GameBottom/GameSpin", Menus = "SlotGameMenus/";
+    const string Hud = "SlotGameUICanvas/", Menus = "SlotGameMenus/";
     const int TotalBet = 40 * 120;
 
-    // Boots, waits for the Lobby and opens Leprechaun as choosing it in the lobby does.
-    static LeprechaunScrop Enter()
-    {
-        PersistenceData.SetInt("rtp_strategy_index", 0);
-        Program.Boot();
-        Assert.True(StandIn.RunUntil(() => SceneManager.GetActiveScene().name == "Lobby", 10));
-        SlotInformation info = SlotData.Instance.GetInformation(SlotsGameType.Leprechaun);
-        var bet = new PaylineBet();
-        bet.Setup(info.paylineCount);
-        GameRouting.GoSlotScene(info, bet);
-        Assert.True(StandIn.RunUntil(() => Object.FindObjectOfType<LeprechaunScrop>() != null, 5));
-        StandIn.RunFrames(2);
-        return Object.FindObjectOfType<LeprechaunScrop>();
-    }
-
-    static Transform Find(string path)
-    {
-        GameObject go = GameObject.Find(path);
-        return go == null ? null : go.transform;
-    }
-
-    static void Click(string path) { Find(path).GetComponent<Button>().onClick.Invoke(); }
-    static string Text(string path) { return Find(path).GetComponent<Text>().text; }
-    static bool Spinning() { return Text(Spin + "/Title") == "STOP"; }
-    static long WinShown() { return Find(Hud + "GameBottom/TotalWin/Win").GetComponent<JumpText>().endValue; }
-
-    static void SpinSeeded(int seed)
-    {
-        Random.InitState(seed);
-        Click(Spin);
-    }
-
-    // The round is over and paid: the HUD's buttons are back.
-    static bool Settled()
-    {
-        Transform max = Find(Hud + "GameBottom/MAX");
-        return !Spinning() && max != null && max.GetComponent<Button>().interactable;
-    }
+    static LeprechaunScrop Enter() { return EnterSlot<LeprechaunScrop>(SlotsGameType.Leprechaun); }
+    static bool Spinning() { return TextAt(Spin + "/Title") == "STOP"; }
 
     // A press held for 0.6 s, then the click that ends it.
     static void Hold()
@@ -79,13 +44,13 @@ public class LeprechaunTests
         Assert.Equal(exp + TotalBet / 100, GameData.Instance.ExperienceForNextLevel);
         StandIn.RunSeconds(2.5f);
         Assert.True(Spinning());
-        Assert.True(StandIn.RunUntil(() => Text(Hud + "SlotGameTip/WinText") != "", 1));
-        Assert.Matches("^Line [0-9]+ wins [0-9,]+$", Text(Hud + "SlotGameTip/WinText"));
+        Assert.True(StandIn.RunUntil(() => TextAt(Hud + "SlotGameTip/WinText") != "", 1));
+        Assert.Matches("^Line [0-9]+ wins [0-9,]+$", TextAt(Hud + "SlotGameTip/WinText"));
         Assert.True(StandIn.RunUntil(Settled, 5));
         Assert.Equal(7200, WinShown());
         Assert.Equal(coins - TotalBet + 7200, GameData.Instance.Coins);
         Assert.Equal(GameData.Instance.Coins, Find(Hud + "GameTop/Coins/Balance").GetComponent<JumpText>().endValue);
-        Assert.Equal("7,200", Text("TournamentCanvas/Tournament/PlayerGet"));
+        Assert.Equal("7,200", TextAt("TournamentCanvas/Tournament/PlayerGet"));
     }
 
     [Fact]
@@ -110,7 +75,7 @@ public class LeprechaunTests
         Enter();
         GameData.Instance.ExperienceForNextLevel = 499;
         Click(Spin);
-        Assert.Equal("LEVEL 2", Text(Hud + "GameTop/Level/LevelText"));
+        Assert.Equal("LEVEL 2", TextAt(Hud + "GameTop/Level/LevelText"));
         Assert.NotNull(Find(Menus + "Tip_Level_Information(Clone)"));
     }
 
@@ -145,7 +110,7 @@ public class LeprechaunTests
             Assert.Equal(coins - (seed - 29) * TotalBet, GameData.Instance.Coins);
         }
         coins = GameData.Instance.Coins;
-        long win = long.Parse(Text(Hud + "NormalWinTip/Tip/Win").Replace(",", ""));
+        long win = long.Parse(TextAt(Hud + "NormalWinTip/Tip/Win").Replace(",", ""));
         Click(Spin);
         Assert.False(Spinning());
         StandIn.RunSeconds(5);
@@ -176,12 +141,12 @@ public class LeprechaunTests
         Enter();
         string bet = Hud + "GameBottom/TotalBet/";
         Click(bet + "-");
-        Assert.Equal("2,400", Text(bet + "Bet"));
+        Assert.Equal("2,400", TextAt(bet + "Bet"));
         Click(bet + "+");
         Assert.Null(Find(Menus + "Tip_Level_MaxBet(Clone)"));
         Click(bet + "+");
-        Assert.Equal("4,800", Text(bet + "Bet"));
-        Assert.Equal("120 per line", Text(Menus + "Tip_Level_MaxBet(Clone)/MaxBet/Value"));
+        Assert.Equal("4,800", TextAt(bet + "Bet"));
+        Assert.Equal("120 per line", TextAt(Menus + "Tip_Level_MaxBet(Clone)/MaxBet/Value"));
 
         int[] levels = { 5, 10, 20 };
         string[] caps = { "24,000", "120,000", "2,400,000" };
@@ -189,11 +154,11 @@ public class LeprechaunTests
         {
             GameData.Instance.Level = levels[i];
             Click(Hud + "GameBottom/MAX");
-            Assert.Equal(caps[i], Text(bet + "Bet"));
+            Assert.Equal(caps[i], TextAt(bet + "Bet"));
         }
         Assert.NotNull(Find(Hud + "JackpotEnableDisable/TipJackpotEnable"));
         for (int i = 0; i < 12; i++) Click(bet + "-");
-        Assert.Equal("4,800", Text(bet + "Bet"));
+        Assert.Equal("4,800", TextAt(bet + "Bet"));
         Assert.NotNull(Find(Hud + "JackpotEnableDisable/TipJackpotDisable"));
     }
 
@@ -204,12 +169,12 @@ public class LeprechaunTests
         Enter();
         Random.InitState(0);
         Hold();
-        Assert.Equal("HOLD TO CANCEL", Text(Spin + "/SubTitle"));
+        Assert.Equal("HOLD TO CANCEL", TextAt(Spin + "/SubTitle"));
         StandIn.RunSeconds(20);
         int spins = GameData.Instance.HistorySpinCount;
         Assert.True(spins >= 3);
         Hold();
-        Assert.Equal("HOLD FOR AUTO", Text(Spin + "/SubTitle"));
+        Assert.Equal("HOLD FOR AUTO", TextAt(Spin + "/SubTitle"));
         StandIn.RunSeconds(20);
         Assert.True(Settled());
         Assert.True(GameData.Instance.HistorySpinCount <= spins + 1);

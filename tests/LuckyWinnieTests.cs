@@ -8,6 +8,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using VeldaTix.Framework;
 using Xunit;
+using static Play;
 using Object = UnityEngine.Object;
 using Random = UnityEngine.Random;
 
@@ -15,43 +16,21 @@ using Random = UnityEngine.Random;
 // strategy kept from a first run plays the level 2 strips on day 0), and its rules on grids of symbol initials.
 public class LuckyWinnieTests
 {
-    const string Hud = "SlotGameUICanvas/", Spin = Hud + "GameBottom/GameSpin", Menus = "SlotGameMenus/";
+    const string Hud = "SlotGameUICanvas/", Menus = "SlotGameMenus/";
     const string Machine = "GameCanvas/LuckyWinnie(Clone)/Machine/";
     const int TotalBet = 50 * 120;
 
     // Boots, waits for the Lobby and enters LuckyWinnie as choosing it in the lobby does, then spins.
     static LuckyWinnieScrop EnterAndSpin(int seed)
     {
-        PersistenceData.SetInt("rtp_strategy_index", 0);
-        Program.Boot();
-        Assert.True(StandIn.RunUntil(() => SceneManager.GetActiveScene().name == "Lobby", 10));
-        SlotInformation info = SlotData.Instance.GetInformation(SlotsGameType.LuckyWinnie);
-        var bet = new PaylineBet();
-        bet.Setup(info.paylineCount);
-        GameRouting.GoSlotScene(info, bet);
-        Assert.True(StandIn.RunUntil(() => Object.FindObjectOfType<LuckyWinnieScrop>() != null, 5));
-        StandIn.RunFrames(2);
+        EnterSlot<LuckyWinnieScrop>(SlotsGameType.LuckyWinnie);
         coins = GameData.Instance.Coins;
-        Random.InitState(seed);
-        Play.Click(Spin);
+        SpinSeeded(seed);
         Assert.Equal(coins - TotalBet, GameData.Instance.Coins);
         return Object.FindObjectOfType<LuckyWinnieScrop>();
     }
 
     static long coins;
-
-    static Transform Find(string path)
-    {
-        GameObject go = GameObject.Find(path);
-        return go == null ? null : go.transform;
-    }
-
-    // The round is over and its win credited: the HUD buttons are back.
-    static bool Settled()
-    {
-        Transform max = Find(Hud + "GameBottom/MAX");
-        return Play.TextAt(Spin + "/Title") != "STOP" && max != null && max.GetComponent<Button>().interactable;
-    }
 
     static void AssertCredited(long win)
     {

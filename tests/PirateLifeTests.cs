@@ -6,6 +6,7 @@ using slot.PirateLife;
 using slotgame.toolkit;
 using UnityEngine;
 using Xunit;
+using static Play;
 using Object = UnityEngine.Object;
 using S = SimpleThemeTests;
 
@@ -19,27 +20,27 @@ public class PirateLifeTests
         S.Choose<PirateLifeScrop>(SlotsGameType.PirateLife, 8);
         PaylineBet bet = PaylineBet.GetSharedPaylineBet();
         long coins = GameData.Instance.Coins;
-        S.SpinSeeded(223);  // three bonus symbols, no line
+        SpinSeeded(223);  // three bonus symbols, no line
         string map = "FloatingOverlayCanvas/PirateTreasure(Clone)/";
-        Assert.True(StandIn.RunUntil(() => S.Find(map + "Map") != null, 10));
+        Assert.True(StandIn.RunUntil(() => Find(map + "Map") != null, 10));
         StandIn.RunSeconds(5);
         var picks = new PirateTreasureButton[3];
         for (int i = 0; i < 3; i++)
         {
-            picks[i] = S.Find(map + "Map/" + i).GetComponent<PirateTreasureButton>();
+            picks[i] = Find(map + "Map/" + i).GetComponent<PirateTreasureButton>();
             Play.Click(map + "Map/" + i);
         }
         long coinsPicked = picks.Where(p => p.coinsReward > 0).Sum(p => p.coinsReward);
         float odds = picks.Where(p => p.coinsReward <= 0).Aggregate(1f, (m, p) => m * p.oddsReward);
         long result = (long)(coinsPicked * odds);
         Assert.True(result > 0);
-        Assert.True(StandIn.RunUntil(() => S.Find(map + "Result/Total") != null, 5));
+        Assert.True(StandIn.RunUntil(() => Find(map + "Result/Total") != null, 5));
         Assert.Equal(result.ToString("N0"), Play.TextAt(map + "Result/Total"));
         Assert.Equal(coins - bet.Total, GameData.Instance.Coins);
-        Assert.True(StandIn.RunUntil(S.Settled, 10));
-        Assert.Null(S.Find("FloatingOverlayCanvas/PirateTreasure(Clone)"));
+        Assert.True(StandIn.RunUntil(Settled, 10));
+        Assert.Null(Find("FloatingOverlayCanvas/PirateTreasure(Clone)"));
         long bonusPay = 2 * 30 * bet.OneLineBet;
-        Assert.Equal(bonusPay + result, S.WinShown());
+        Assert.Equal(bonusPay + result, WinShown());
         Assert.Equal(coins - bet.Total + bonusPay + result, GameData.Instance.Coins);
     }
 

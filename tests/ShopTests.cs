@@ -144,18 +144,9 @@ public class ShopTests
     public void ABigEnoughWinOffersTheSmallPackAndPaysTheWinWhenItCloses()
     {
         if (App.Start(this)) return;
-        PersistenceData.SetInt("rtp_strategy_index", 0);
-        Program.Boot();
-        Play.InScene("Lobby", 10);
-        EvdeNor.SlotInformation info = EvdeNor.SlotData.Instance.GetInformation(EvdeNor.SlotsGameType.Leprechaun);
-        var bet = new PaylineBet();
-        bet.Setup(info.paylineCount);
-        GameRouting.GoSlotScene(info, bet);
-        Assert.True(Play.InScene("Slots", 5));
-        StandIn.RunFrames(2);
+        Play.EnterSlot<slot.Leprechaun.LeprechaunScrop>(EvdeNor.SlotsGameType.Leprechaun);
         long coins = GameData.Instance.Coins;
-        UnityEngine.Random.InitState(249);
-        Play.Click("SlotGameUICanvas/GameBottom/GameSpin");
+        Play.SpinSeeded(249);
         Assert.True(StandIn.RunUntil(() => GameObject.Find("SmallPackCoins(Clone)") != null, 8));
         Assert.Equal(coins - 4800, GameData.Instance.Coins);
         Play.Click("SmallPackCoins(Clone)/Close");

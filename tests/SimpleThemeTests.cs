@@ -7,6 +7,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using VeldaTix.Framework;
 using Xunit;
+using static Play;
 using Object = UnityEngine.Object;
 using Random = UnityEngine.Random;
 
@@ -14,7 +15,7 @@ using Random = UnityEngine.Random;
 // RTP strategy kept from a first run (day 0: level 2 strips) makes the seeds' rounds the same on every run.
 public class SimpleThemeTests
 {
-    internal const string Hud = "SlotGameUICanvas/", Spin = Hud + "GameBottom/GameSpin", Menus = "SlotGameMenus/";
+    internal const string Hud = "SlotGameUICanvas/", Menus = "SlotGameMenus/";
 
     // Boots at that level, enters the lobby as a guest, chooses the slot and plays at its middle recommended bet.
     internal static T Choose<T>(SlotsGameType type, int level) where T : SlotGame
@@ -28,30 +29,6 @@ public class SimpleThemeTests
         Assert.True(StandIn.RunUntil(() => Object.FindObjectOfType<T>() != null, 10));
         StandIn.RunFrames(2);
         return Object.FindObjectOfType<T>();
-    }
-
-    internal static void SpinSeeded(int seed)
-    {
-        Random.InitState(seed);
-        Play.Click(Spin);
-    }
-
-    internal static Transform Find(string path)
-    {
-        GameObject go = GameObject.Find(path);
-        return go == null ? null : go.transform;
-    }
-
-    // The round is over and its win credited: the HUD buttons are back.
-    internal static bool Settled()
-    {
-        Transform max = Find(Hud + "GameBottom/MAX");
-        return Play.TextAt(Spin + "/Title") != "STOP" && max != null && max.GetComponent<Button>().interactable;
-    }
-
-    internal static long WinShown()
-    {
-        return GameObject.Find(Hud + "GameBottom/TotalWin/Win").GetComponent<JumpText>().endValue;
     }
 
     [Fact]

@@ -9,6 +9,7 @@ using UnityEngine.Purchasing;
 using UnityEngine.UI;
 using VeldaTix.Framework;
 using Xunit;
+using static Play;
 using Random = UnityEngine.Random;
 
 // The dialogs around Leprechaun's spins and its HUD. Seeded first spins: 0 loses, 100 wins 17.25 times the total bet
@@ -18,40 +19,16 @@ public class SlotMenuTests
     const string Hud = "SlotGameUICanvas/", Wheel = "SlotMultiplierWheel(Clone)/";
     const int TotalBet = 40 * 120;
 
-    static void Enter()
-    {
-        PersistenceData.SetInt("rtp_strategy_index", 0);
-        Program.Boot();
-        Assert.True(Play.InScene("Lobby", 10));
-        SlotInformation info = SlotData.Instance.GetInformation(SlotsGameType.Leprechaun);
-        var bet = new PaylineBet();
-        bet.Setup(info.paylineCount);
-        GameRouting.GoSlotScene(info, bet);
-        Assert.True(StandIn.RunUntil(() => UnityEngine.Object.FindObjectOfType<LeprechaunScrop>() != null, 5));
-        StandIn.RunFrames(2);
-    }
-
-    static void Spin(int seed)
-    {
-        Random.InitState(seed);
-        Play.Click(Hud + "GameBottom/GameSpin");
-    }
-
     static bool Shown(string path, float seconds, bool shown = true)
     {
         return StandIn.RunUntil(() => (GameObject.Find(path) != null) == shown, seconds);
-    }
-
-    static bool Settled()
-    {
-        return Play.TextAt(Hud + "GameBottom/GameSpin/Title") == "SPIN" && GameObject.Find(Hud + "GameBottom/MAX").GetComponent<Button>().interactable;
     }
 
     static long LevelUpOnALosingSpin(int level)
     {
         GameData.Instance.Level = level;
         GameData.Instance.ExperienceForNextLevel = (long)GameValueRule.Instance.ComputeNextLevelUpExp(level) - 1;
-        Spin(0);
+        SpinSeeded(0);
         return GameData.Instance.Coins;
     }
 
@@ -59,7 +36,7 @@ public class SlotMenuTests
     public void ALevelUpShowsItsRewardAndContinuePaysIt()
     {
         if (App.Start(this)) return;
-        Enter();
+        EnterSlot<LeprechaunScrop>(SlotsGameType.Leprechaun);
         long coins = LevelUpOnALosingSpin(6);
         Assert.True(Shown("LevelUpReward(Clone)", 8));
         StandIn.RunSeconds(1);
@@ -74,7 +51,7 @@ public class SlotMenuTests
     public void ALevelThatUnlocksASlotOffersGoSpinIntoIt()
     {
         if (App.Start(this)) return;
-        Enter();
+        EnterSlot<LeprechaunScrop>(SlotsGameType.Leprechaun);
         long coins = LevelUpOnALosingSpin(1);
         Assert.True(Shown("LevelUpUnlockSlot(Clone)", 8));
         Assert.Equal(SlotsGameType.MerryChirsmas, GameObject.Find("LevelUpUnlockSlot(Clone)").GetComponent<LevelUpUnlockSlot>().slotGameType);
@@ -111,11 +88,11 @@ public class SlotMenuTests
     public void AWinAtTheHugeWinLineOpensTheBigWinAndSkipCollectsIt()
     {
         if (App.Start(this)) return;
-        Enter();
+        EnterSlot<LeprechaunScrop>(SlotsGameType.Leprechaun);
         string dialog = Hud + "UIMenus/NormalHugeWin(Clone)";
-        Spin(0);
+        SpinSeeded(0);
         Assert.True(StandIn.RunUntil(Settled, 8));
-        Spin(1);
+        SpinSeeded(1);
         long coins = GameData.Instance.Coins;
         Assert.True(Shown(dialog, 8));
         StandIn.RunSeconds(0.5f);
@@ -132,7 +109,7 @@ public class SlotMenuTests
     // Seed 15's super huge win, then the wheel the strategy offers from 50 times the bet; answers the coins before.
     static long WheelAfterASuperHugeWin()
     {
-        Spin(15);
+        SpinSeeded(15);
         long coins = GameData.Instance.Coins;
         Assert.True(Shown(Hud + "UIMenus/SuperHugeWin(Clone)", 8));
         Assert.True(Shown(Wheel, 20));
@@ -144,7 +121,7 @@ public class SlotMenuTests
     public void TheWheelAsksToBuyAndUnpaidCloseCreditsTheWinOnce()
     {
         if (App.Start(this)) return;
-        Enter();
+        EnterSlot<LeprechaunScrop>(SlotsGameType.Leprechaun);
         long coins = WheelAfterASuperHugeWin();
         Assert.Equal("343,200", Play.TextAt(Wheel + "Win"));
         Assert.Equal("x50", Play.TextAt(Wheel + "Wheel/Cells/0"));
@@ -163,7 +140,7 @@ public class SlotMenuTests
     public void APaidWheelTurnsOnceAndMultipliesTheWinByTheCellItStopsOn()
     {
         if (App.Start(this)) return;
-        Enter();
+        EnterSlot<LeprechaunScrop>(SlotsGameType.Leprechaun);
         long coins = WheelAfterASuperHugeWin();
         StandInBilling.succeedPurchases = true;
         Play.Click(Wheel + "Spin");
@@ -187,15 +164,15 @@ public class SlotMenuTests
     {
         if (App.Start(this)) return;
         PersistenceData.SetInt("key_open_game_count", 1);
-        Enter();
-        Spin(100);
+        EnterSlot<LeprechaunScrop>(SlotsGameType.Leprechaun);
+        SpinSeeded(100);
         Assert.True(Shown("Rtpj(Clone)", 15));
         Play.Click("Rtpj(Clone)/Rtpj");
         Assert.Contains("Rtpj", TookitManager.calls);
         Assert.True(GameData.Instance.Rtpjed);
         Assert.True(Shown("Rtpj(Clone)", 2, false));
         long coins = GameData.Instance.Coins;
-        Spin(0);
+        SpinSeeded(0);
         Assert.Equal(coins - TotalBet, GameData.Instance.Coins);
     }
 
@@ -203,7 +180,7 @@ public class SlotMenuTests
     public void OnTheFirstOpenTheSecondAndFifthAskForARatingLaterAsksAgainNotRealyNever()
     {
         if (App.Start(this)) return;
-        Enter();
+        EnterSlot<LeprechaunScrop>(SlotsGameType.Leprechaun);
         var answers = new List<bool>();
         foreach (string button in new[] { null, "Later", null, null, "NotRealy" })
         {
@@ -224,7 +201,7 @@ public class SlotMenuTests
     public void EscapeInTheSlotAsksAndYesGoesToTheLobbyThroughTheSmallPackOnDayZero()
     {
         if (App.Start(this)) return;
-        Enter();
+        EnterSlot<LeprechaunScrop>(SlotsGameType.Leprechaun);
         StandIn.PressKey(KeyCode.Escape);
         StandIn.RunSeconds(1);
         Play.Click("ExitToLobby(Clone)/No");
@@ -243,7 +220,7 @@ public class SlotMenuTests
     {
         if (App.Start(this)) return;
         PersistenceData.SetDate("key_first_launch_time", DateTime.Now.AddDays(-5));
-        Enter();
+        EnterSlot<LeprechaunScrop>(SlotsGameType.Leprechaun);
         Play.Click(Hud + "GameTop/Lobby");
         Assert.True(Play.InScene("LoadLobby", 1));
         Assert.True(Play.InScene("Lobby", 10));
@@ -253,7 +230,7 @@ public class SlotMenuTests
     public void SettingsTheVipPanelAndTheSlotInformationOpenFromTheHud()
     {
         if (App.Start(this)) return;
-        Enter();
+        EnterSlot<LeprechaunScrop>(SlotsGameType.Leprechaun);
         Play.Click(Hud + "GameTop/Setting");
         StandIn.RunSeconds(1);
         Play.Click("SlotGameMenus/SettingDialog(Clone)/Scroll View/Viewport/Items/Vip/Button");

@@ -72,14 +72,7 @@ public class ToolTests
     public void FakePaylinesPreviewOnTheSlotsPaylineGrid()
     {
         if (App.Start(this)) return;
-        Program.Boot();
-        Play.InScene("Lobby", 10);
-        SlotInformation info = SlotData.Instance.GetInformation(SlotsGameType.Leprechaun);
-        var bet = new PaylineBet();
-        bet.Setup(info.paylineCount);
-        GameRouting.GoSlotScene(info, bet);
-        Assert.True(Play.InScene("Slots", 5));
-        StandIn.RunFrames(2);
+        Play.EnterSlot<slot.Leprechaun.LeprechaunScrop>(SlotsGameType.Leprechaun);
         GameObject paylines = Object.FindObjectOfType<PaylineGridFX>().gameObject;
         Transform cells = paylines.GetComponent<PaylineGridFX>().gridLayout.transform;
         var fake = paylines.AddComponent<FakePaylineFX>();
