@@ -56,6 +56,22 @@ public class LobbyTests
     }
 
     [Fact]
+    public void PageDotsMoveTheListToTheirPage()
+    {
+        if (App.Start(this)) return;
+        Play.EnterLobby();
+        var dots = GameObject.Find("GameCanvas/SlotList/Indicator").GetComponent<Indicator>();
+        Transform list = Play.Find("GameCanvas/SlotList/ContentViewport/ContentParent/Content");
+        Assert.Equal(3, dots.GetPageCount());
+        Play.Click("GameCanvas/SlotList/Indicator/Next");
+        Assert.Equal(1, dots.GetNowIndex());
+        Assert.Equal(-1920, list.localPosition.x);
+        Play.Click("GameCanvas/SlotList/Indicator/Previous");
+        Assert.Equal(0, dots.GetNowIndex());
+        Assert.Equal(0, list.localPosition.x);
+    }
+
+    [Fact]
     public void TimeBonusPaysEachStageAfterItsHourThenOpensTheWheel()
     {
         if (App.Start(this)) return;
@@ -89,7 +105,7 @@ public class LobbyTests
     }
 
     [Fact]
-    public void DailyWheelPaysWhatItShowsWithTheVipOdds()
+    public void DailyWheelPilesThenPaysWhatItShowsWithTheVipOdds()
     {
         if (App.Start(this)) return;
         GameData.Instance.VipPoint = 2000;
@@ -103,6 +119,7 @@ public class LobbyTests
         long before = GameData.Instance.Coins;
         Play.Click("DailyWheel(Clone)/Main/DailyIntroduce/Collect");
         StandIn.RunSeconds(8);
+        Assert.Equal(20, Play.Find("FloatingOverlayCanvas/CollectPileCoins/Pile/Coins").GetComponentsInChildren<Animator>().Length);
         Assert.Equal(before + shown, GameData.Instance.Coins);
         Assert.False(GameData.Instance.CanCollectDailyBonus());
         Assert.Null(GameObject.Find("DailyWheel(Clone)"));

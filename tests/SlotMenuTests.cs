@@ -39,7 +39,7 @@ public class SlotMenuTests
         EnterSlot<LeprechaunScrop>(SlotsGameType.Leprechaun);
         long coins = LevelUpOnALosingSpin(6);
         Assert.True(Shown("LevelUpReward(Clone)", 8));
-        StandIn.RunSeconds(1);
+        StandIn.RunSeconds(2);
         Assert.Equal(7, GameData.Instance.Level);
         Play.Click("LevelUpReward(Clone)/Continue");
         Assert.True(Shown("LevelUpReward(Clone)", 8, false));

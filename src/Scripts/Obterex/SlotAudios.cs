@@ -98,6 +98,7 @@ public class SlotAudios : SimpleHandler<SettingAudio>
 			Resources.Load<AudioClip>("EvdeNor/ShotAFX/loop_welcome_fb_login")
 			);
 		slot_click_AFX = slotAFXBuilder.BuildAudioCenterAFX("slot_click.mp3");
+		btn_in_paytable_click_AFX = slotAFXBuilder.BuildAudioCenterAFX("btn_in_paytable_click.mp3");
 		neighbor_slot_AFX = slotAFXBuilder.BuildShotAFX(shot_AS, "neighbor_slot");
 		curcurtain_drawn_AFX = slotAFXBuilder.BuildAudioCenterAFX("curtain_drawn.mp3");
 		evdenor_vox_AFX = slotAFXBuilder.BuildShotAFX(shot_AS, "evdenor_vox");
@@ -162,6 +163,7 @@ public class SlotAudios : SimpleHandler<SettingAudio>
 		slotAFXBuilder.Recycle(loop_welcome_fb_login_AFX);
 		loop_welcome_fb_login_AFX = null;
 	 	slotAFXBuilder.Recycle(curcurtain_drawn_AFX);
+		slotAFXBuilder.Recycle(btn_in_paytable_click_AFX);
 	}
 
 	public void RecycleForWheel()

@@ -52,7 +52,7 @@ public class PromotionDialog : MonoBehaviour
             transform.Find("Center/OriginCoins").GetComponent<Text>().text = data.originCoins.ToString("N0") + "COINS";
         }
 
-        price.text = string.Format("<color=ffffffff>ONLY</color> ${0}!", data.price);
+        price.text = string.Format("<color=#ffffffff>ONLY</color> ${0}!", data.price);
         buyBtn.transform.GetComponentInChildren<Text>().text = data.buyBtnText;
         vipPoint.text = string.Format("+{0} VIP PTS", data.vipPoint);
 

@@ -1,5 +1,7 @@
+using UnityEngine;
+
 /// <summary>
-/// The page dots under the lobby's slot list: one a page of the list.
+/// The page dots under the lobby's slot list: one a page of the list; choosing a page moves the list to it.
 /// </summary>
 public class Indicator : PageControl
 {
@@ -8,5 +10,6 @@ public class Indicator : PageControl
     public void Setup()
     {
         SetPageCount(panel.pageCount);
+        OnPageChange = page => panel.SetTranslateX(-page * (panel.transform.parent.parent as RectTransform).rect.width);
     }
 }
