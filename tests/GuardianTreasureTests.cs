@@ -168,6 +168,22 @@ public class GuardianTreasureTests
     }
 
     [Fact]
+    public void TheMeterIsKeptAcrossAQuitInsideTheSlotAndARestart()
+    {
+        string dir = App.NewDir();
+        App.Run(this, nameof(StepAndQuit), dir);
+        App.Run(this, nameof(EnterAgain), dir);
+    }
+
+    void StepAndQuit()
+    {
+        Enter();
+        SpinSeeded(37);
+        Assert.True(StandIn.RunUntil(Settled, 8));
+        StandIn.Quit();
+    }
+
+    [Fact]
     public void EachChoiceGivesItsFreeSpinsAndTurnsItsSymbolsIntoWildsOnReelsTwoToFive()
     {
         foreach (string choice in new[] { "16", "8", "4" })

@@ -574,6 +574,9 @@ namespace UnityEngine
         {
             if (StandIn.hasQuit) return;
             PlayerLoop.Broadcast("OnApplicationQuit", null);
+            // As Unity quits: the scene's objects, then those kept across loads, are disabled and destroyed (OnDisable,
+            // OnDestroy); then PlayerPrefs are saved.
+            foreach (GameObject root in PlayerLoop.Roots().OrderBy(r => r.keepOnLoad)) PlayerLoop.DestroyNow(root);
             PlayerPrefs.Save();
             StandIn.hasQuit = true;
         }
