@@ -19,9 +19,8 @@ namespace EvdeNor.SlotConfig {
 	        get { return payMode == "line"; }
 	    }
 
-	    // A count past the table pays as the table's last.
 	    public int GetPaytable(int count) {
-	        return paytable[Math.Min(count, paytable.Length - 1)];
+	        return paytable[count];
 	    }
 	}
 }

@@ -112,10 +112,9 @@ namespace slot.Leprechaun
             return 2;
         }
 
-        // The Wild Streak starts only from the last reel, out of the features.
         public override bool NextMayStartReSpin(int x)
         {
-            return x == symbolGrid.finder.xcount - 2 && !IsFreeSpinResult() && !IsReSpinResult();
+            return false;
         }
 
         public int GetFirstAllWildReelIndex()
