@@ -1,7 +1,8 @@
 // Stand-in for the ad SDKs: Google Mobile Ads (GoogleMobileAds.Api, old interstitial API)
 // and the Facebook Audience Network (AudienceNetwork).
-// No ad is ever filled: LoadAd reports "No fill" at once (synchronously) through the failure
-// event / delegate, IsLoaded() is false, Show does nothing. Only the members the game calls are here.
+// No ad is ever filled: Audience Network's LoadAd reports "No fill" at once (synchronously) through its
+// failure delegate, AdMob's does nothing; IsLoaded() is false, Show does nothing. Only the members the game
+// calls are here.
 using System;
 using UnityEngine;
 
@@ -33,9 +34,6 @@ namespace GoogleMobileAds.Api
 
     public class InterstitialAd
     {
-        // Raised by every LoadAd: no ad is ever filled.
-        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
-
         public InterstitialAd(string adUnitId)
         {
         }
@@ -47,12 +45,6 @@ namespace GoogleMobileAds.Api
 
         public void LoadAd(AdRequest request)
         {
-            if (OnAdFailedToLoad != null)
-            {
-                AdFailedToLoadEventArgs args = new AdFailedToLoadEventArgs();
-                args.Message = "No fill";
-                OnAdFailedToLoad(this, args);
-            }
         }
 
         public void Show()

@@ -1,14 +1,14 @@
 // Stand-in for the AudioCenter native sound plugin (global class AudioCenter).
-// Plays nothing. loadSound gives each path a new id (1, 2, 3...) and keeps it in
-// AudioCenter.loadedSounds until unloadSound; playSound appends the sound's path to
-// AudioCenter.playedSounds ("#<id>" for an id that is not loaded). A test can read both.
+// Plays nothing. loadSound gives each path a new id (1, 2, 3...) and keeps it until unloadSound;
+// playSound appends the sound's path to AudioCenter.playedSounds ("#<id>" for an id that is not
+// loaded), which a test can read.
 // Only the members the game calls are here.
 using System.Collections.Generic;
 
 public static class AudioCenter
 {
     // Sounds loaded and not unloaded: id -> path.
-    public static Dictionary<int, string> loadedSounds = new Dictionary<int, string>();
+    static Dictionary<int, string> loadedSounds = new Dictionary<int, string>();
 
     // Every sound played, in order, as its path.
     public static List<string> playedSounds = new List<string>();

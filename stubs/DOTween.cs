@@ -562,24 +562,9 @@ namespace DG.Tweening
             return t.DOScale(new Vector3(endValue, endValue, endValue), duration);
         }
 
-        public static Tweener DOScaleX(this Transform t, float endValue, float duration)
-        {
-            return Axis(t, () => t.localScale, v => t.localScale = v, 0, endValue, duration, false);
-        }
-
         public static Tweener DOScaleY(this Transform t, float endValue, float duration)
         {
             return Axis(t, () => t.localScale, v => t.localScale = v, 1, endValue, duration, false);
-        }
-
-        public static Tweener DOScaleZ(this Transform t, float endValue, float duration)
-        {
-            return Axis(t, () => t.localScale, v => t.localScale = v, 2, endValue, duration, false);
-        }
-
-        public static Tweener DOMove(this Transform t, Vector3 endValue, float duration, bool snapping = false)
-        {
-            return Make(t, duration, Lerp(() => t.position, v => t.position = Snap(v, snapping), endValue, L));
         }
 
         public static Tweener DOMoveX(this Transform t, float endValue, float duration, bool snapping = false)
@@ -605,11 +590,6 @@ namespace DG.Tweening
         public static Tweener DOLocalMoveY(this Transform t, float endValue, float duration, bool snapping = false)
         {
             return Axis(t, () => t.localPosition, v => t.localPosition = v, 1, endValue, duration, snapping);
-        }
-
-        public static Tweener DOLocalMoveZ(this Transform t, float endValue, float duration, bool snapping = false)
-        {
-            return Axis(t, () => t.localPosition, v => t.localPosition = v, 2, endValue, duration, snapping);
         }
 
         // Through euler angles: Fast takes the shortest way on each axis, FastBeyond360 turns by the whole difference.
@@ -706,24 +686,6 @@ namespace DG.Tweening
             {
                 Vector3 a = t.localEulerAngles;
                 return k => t.localRotation = Quaternion.Euler(a + punch * Punch(k, vibrato, elasticity));
-            });
-        }
-
-        public static Tweener DOPunchScale(this Transform t, Vector3 punch, float duration, int vibrato = 10, float elasticity = 1)
-        {
-            return Make(t, duration, from =>
-            {
-                Vector3 a = t.localScale;
-                return k => t.localScale = a + punch * Punch(k, vibrato, elasticity);
-            });
-        }
-
-        public static Tweener DOPunchPosition(this Transform t, Vector3 punch, float duration, int vibrato = 10, float elasticity = 1, bool snapping = false)
-        {
-            return Make(t, duration, from =>
-            {
-                Vector3 a = t.localPosition;
-                return k => t.localPosition = Snap(a + punch * Punch(k, vibrato, elasticity), snapping);
             });
         }
 

@@ -1,5 +1,5 @@
 // Stand-in for the Facebook SDK for Unity (Facebook.Unity).
-// FB.Init initialises at once (FB.IsInitialized becomes true, the init callback is called).
+// FB.Init calls the init callback at once.
 // Nobody ever signs in: FB.LogInWithReadPermissions calls back with an ILoginResult carrying an
 // Error, FB.IsLoggedIn stays false and AccessToken.CurrentAccessToken stays null.
 // FB.API calls back with an IGraphResult carrying an Error and no RawResult.
@@ -22,8 +22,6 @@ namespace Facebook.Unity
     public interface IResult
     {
         string Error { get; }
-
-        bool Cancelled { get; }
 
         string RawResult { get; }
     }
@@ -50,16 +48,6 @@ namespace Facebook.Unity
 
     public static class FB
     {
-        private static bool initialized;
-
-        public static bool IsInitialized
-        {
-            get
-            {
-                return initialized;
-            }
-        }
-
         public static bool IsLoggedIn
         {
             get
@@ -70,7 +58,6 @@ namespace Facebook.Unity
 
         public static void Init(InitDelegate onInitComplete, HideUnityDelegate onHideUnity)
         {
-            initialized = true;
             if (onInitComplete != null)
             {
                 onInitComplete();
@@ -108,14 +95,6 @@ namespace Facebook.Unity
             get
             {
                 return error;
-            }
-        }
-
-        public bool Cancelled
-        {
-            get
-            {
-                return false;
             }
         }
 

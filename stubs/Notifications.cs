@@ -14,13 +14,10 @@ namespace Assets.SimpleAndroidNotifications
         Message
     }
 
-    // One notice as it was scheduled.
+    // One notice scheduled, by its id.
     public class ScheduledNotice
     {
         public int id;
-        public TimeSpan delay;
-        public string title;
-        public string message;
     }
 
     public static class NotificationManager
@@ -35,9 +32,6 @@ namespace Assets.SimpleAndroidNotifications
             lastId++;
             ScheduledNotice notice = new ScheduledNotice();
             notice.id = lastId;
-            notice.delay = delay;
-            notice.title = title;
-            notice.message = message;
             scheduled.Add(notice);
             return notice.id;
         }
