@@ -24,9 +24,9 @@ namespace DG.Tweening
 
     public enum RotateMode { Fast, FastBeyond360 }
 
-    public enum PathType { Linear, CatmullRom }
+    public enum PathType { Linear }
 
-    public enum PathMode { Ignore, Full3D, TopDown2D, Sidescroller2D }
+    public enum PathMode { Full3D }
 
     public struct Color2
     {
@@ -625,8 +625,8 @@ namespace DG.Tweening
             return Make(t, duration, Rotation(() => t.localEulerAngles, q => t.localRotation = q, endValue, mode));
         }
 
-        // Moves through the waypoints from the position at start, at constant speed along the path (an ease overshooting
-        // past either end carries on along the first or last segment). pathMode and resolution are accepted and ignored.
+        // Moves in straight lines through the waypoints from the position at start, at constant speed along the path (an
+        // ease overshooting past either end carries on along the first or last segment). pathMode and resolution are ignored.
         public static Tweener DOLocalPath(this Transform t, Vector3[] path, float duration, PathType pathType = PathType.Linear,
             PathMode pathMode = PathMode.Full3D, int resolution = 10)
         {
@@ -636,11 +636,11 @@ namespace DG.Tweening
                 var points = new Vector3[waypoints.Length + 1];
                 points[0] = t.localPosition;
                 waypoints.CopyTo(points, 1);
-                return PathWalker(points, pathType, v => t.localPosition = v);
+                return PathWalker(points, v => t.localPosition = v);
             });
         }
 
-        static Action<float> PathWalker(Vector3[] p, PathType type, Action<Vector3> set)
+        static Action<float> PathWalker(Vector3[] p, Action<Vector3> set)
         {
             int n = p.Length - 1;
             var length = new float[n + 1];
@@ -662,13 +662,7 @@ namespace DG.Tweening
                 while (s < n && d > length[s]) s++;
                 float segment = length[s] - length[s - 1];
                 float u = segment > 0 ? (d - length[s - 1]) / segment : 1;
-                if (type == PathType.Linear)
-                {
-                    set(L(p[s - 1], p[s], u));
-                    return;
-                }
-                Vector3 p0 = p[Math.Max(s - 2, 0)], p1 = p[s - 1], p2 = p[s], p3 = p[Math.Min(s + 1, n)];
-                set(((p1 * 2) + (p2 - p0) * u + (p0 * 2 - p1 * 5 + p2 * 4 - p3) * (u * u) + (p1 * 3 - p0 - p2 * 3 + p3) * (u * u * u)) * 0.5f);
+                set(L(p[s - 1], p[s], u));
             };
         }
 

@@ -96,8 +96,8 @@ namespace UnityEngine
         public void Play(string stateName) { }
     }
 
-    public enum ForceMode2D { Force, Impulse }
-    public enum RigidbodyType2D { Dynamic, Kinematic, Static }
+    public enum ForceMode2D { Impulse }
+    public enum RigidbodyType2D { Dynamic, Static }
 
     public class Rigidbody : Component
     {

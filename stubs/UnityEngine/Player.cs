@@ -382,11 +382,6 @@ namespace UnityEngine
             invokes.RemoveAll(e => e.owner == (object)owner && (method == null || e.method == method));
         }
 
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return invokes.Any(e => e.owner == (object)owner && (method == null || e.method == method));
-        }
-
         internal static void Frame()
         {
             Time.Advance();
@@ -436,18 +431,12 @@ namespace UnityEngine
         public static float unscaledTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
         public static float realtimeSinceStartup { get { return unscaledTime; } }
-        public static float timeSinceLevelLoad { get { return time - levelLoadTime; } }
-        public static float smoothDeltaTime { get { return deltaTime; } }
-        public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float fixedTime { get { return time; } }
         public static float timeScale { get; set; } = 1;
         public static int frameCount { get; private set; }
 
-        static float levelLoadTime;
-
         internal static void Reset()
         {
-            time = deltaTime = unscaledTime = unscaledDeltaTime = levelLoadTime = 0;
+            time = deltaTime = unscaledTime = unscaledDeltaTime = 0;
             timeScale = 1;
             frameCount = 0;
         }
@@ -460,26 +449,11 @@ namespace UnityEngine
             deltaTime = unscaledDeltaTime * timeScale;
             time += deltaTime;
         }
-
-        internal static void LevelLoaded() { levelLoadTime = time; }
     }
 
     public enum KeyCode
     {
-        None, Backspace, Tab, Return, Escape, Space, Delete, UpArrow, DownArrow, RightArrow, LeftArrow,
-        A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        F1, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12, Menu, Mouse0, Mouse1
-    }
-
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-
-    public struct Touch
-    {
-        public int fingerId;
-        public Vector2 position;
-        public Vector2 deltaPosition;
-        public TouchPhase phase;
+        None, Escape
     }
 
     public static class Input
@@ -503,25 +477,9 @@ namespace UnityEngine
         }
 
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
-        public static bool GetKey(KeyCode key) { return down.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return false; }
-        public static bool GetMouseButtonDown(int button) { return down.Contains(KeyCode.Mouse0 + button); }
-        public static bool GetMouseButton(int button) { return down.Contains(KeyCode.Mouse0 + button); }
-        public static bool GetMouseButtonUp(int button) { return false; }
-        public static bool anyKeyDown { get { return down.Count > 0; } }
-        public static bool anyKey { get { return down.Count > 0; } }
-        public static Vector3 mousePosition { get { return Vector3.zero; } }
-        public static int touchCount { get { return 0; } }
-        public static Touch GetTouch(int index) { return new Touch(); }
-        public static float GetAxis(string axis) { return 0; }
-        public static bool multiTouchEnabled { get; set; }
     }
 
-    public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer, LinuxEditor, WebGLPlayer }
-
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-
-    public enum SystemLanguage { English, Chinese, ChineseSimplified, ChineseTraditional, Unknown }
+    public enum RuntimePlatform { OSXPlayer, IPhonePlayer, Android, LinuxPlayer }
 
     public static class Application
     {
@@ -550,25 +508,8 @@ namespace UnityEngine
         }
 
         public static string streamingAssetsPath { get { return Path.Combine(dataPath, "StreamingAssets"); } }
-        public static string temporaryCachePath { get { return Path.Combine(persistentDataPath, "cache"); } }
         public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
         public static string version { get { return "1.0"; } }
-        public static string identifier { get { return "com.evdenor.slots"; } }
-        public static string productName { get { return "Slots"; } }
-        public static string companyName { get { return "EvdeNor"; } }
-        public static string unityVersion { get { return "stand-in"; } }
-        public static bool isEditor { get { return false; } }
-        public static bool isPlaying { get { return true; } }
-        public static bool isMobilePlatform { get { return false; } }
-        public static bool runInBackground { get; set; }
-        public static int targetFrameRate { get; set; }
-        public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
-        public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
-
-        // The URLs the game asked to open.
-        public static readonly List<string> openedURLs = new List<string>();
-
-        public static void OpenURL(string url) { openedURLs.Add(url); }
 
         public static void Quit()
         {
@@ -585,45 +526,26 @@ namespace UnityEngine
     public static class SleepTimeout
     {
         public const int NeverSleep = -1;
-        public const int SystemSetting = -2;
     }
-
-    public enum ScreenOrientation { Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation }
 
     public static class Screen
     {
         public static int width { get { return 1920; } }
         public static int height { get { return 1080; } }
-        public static float dpi { get { return 96; } }
         public static int sleepTimeout { get; set; }
-        public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
     }
 
     public static class Debug
     {
-        public static bool isDebugBuild { get { return true; } }
-
         static void Write(string kind, object message)
         {
             if (StandIn.log != null) StandIn.log.WriteLine(kind + message);
         }
 
         public static void Log(object message) { Write("", message); }
-        public static void Log(object message, Object context) { Write("", message); }
-        public static void LogFormat(string format, params object[] args) { Write("", string.Format(format, args)); }
         public static void LogWarning(object message) { Write("Warning: ", message); }
-        public static void LogWarning(object message, Object context) { Write("Warning: ", message); }
-        public static void LogWarningFormat(string format, params object[] args) { Write("Warning: ", string.Format(format, args)); }
         public static void LogError(object message) { Write("Error: ", message); }
-        public static void LogError(object message, Object context) { Write("Error: ", message); }
-        public static void LogErrorFormat(string format, params object[] args) { Write("Error: ", string.Format(format, args)); }
         public static void LogException(Exception e) { StandIn.Report(e); }
-        public static void Assert(bool condition) { if (!condition) Write("Assert: ", "failed"); }
-        public static void Assert(bool condition, object message) { if (!condition) Write("Assert: ", message); }
-        public static void DrawLine(Vector3 start, Vector3 end) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
-        public static void Break() { }
     }
 
     internal static class Scenes
@@ -647,8 +569,6 @@ namespace UnityEngine
             registered[name] = views;
         }
 
-        internal static string NameOf(int index) { return index >= 0 && index < order.Count ? order[index] : null; }
-
         internal static AsyncOperation Request(string name)
         {
             var op = new AsyncOperation();
@@ -665,11 +585,6 @@ namespace UnityEngine
         internal static void Process()
         {
             if (pending == null) return;
-            if (!pending.allowSceneActivation)
-            {
-                pending.progress = 0.9f;
-                return;
-            }
             AsyncOperation op = pending;
             string name = pendingName;
             pending = null;
@@ -683,7 +598,6 @@ namespace UnityEngine
             foreach (GameObject root in PlayerLoop.Roots())
                 if (!root.keepOnLoad) PlayerLoop.DestroyNow(root);
             ActiveScene = new Scene(name, order.IndexOf(name));
-            Time.LevelLoaded();
             foreach (string view in registered[name])
             {
                 GameObject prefab = Views.Load(view);
@@ -702,15 +616,11 @@ namespace UnityEngine
     {
         public bool isDone { get; internal set; }
         public float progress { get; internal set; }
-        public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
-        public event Action<AsyncOperation> completed;
 
         internal void Finish()
         {
             progress = 1;
             isDone = true;
-            completed?.Invoke(this);
         }
     }
 
@@ -747,15 +657,10 @@ namespace UnityEngine
 
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
         public static void DeleteKey(string key) { Values.Remove(key); }
-        public static void DeleteAll() { Values.Clear(); }
         public static void SetInt(string key, int value) { Values[key] = value; }
-        public static void SetFloat(string key, float value) { Values[key] = value; }
         public static void SetString(string key, string value) { Values[key] = value ?? ""; }
         public static int GetInt(string key) { return GetInt(key, 0); }
         public static int GetInt(string key, int defaultValue) { object v; return Values.TryGetValue(key, out v) && v is int ? (int)v : defaultValue; }
-        public static float GetFloat(string key) { return GetFloat(key, 0); }
-        public static float GetFloat(string key, float defaultValue) { object v; return Values.TryGetValue(key, out v) && v is float ? (float)v : defaultValue; }
-        public static string GetString(string key) { return GetString(key, ""); }
         public static string GetString(string key, string defaultValue) { object v; return Values.TryGetValue(key, out v) && v is string ? (string)v : defaultValue; }
 
         public static void Save()
@@ -768,8 +673,6 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single, Additive }
-
     public struct Scene
     {
         readonly string m_name;
@@ -782,31 +685,19 @@ namespace UnityEngine.SceneManagement
         }
 
         public string name { get { return m_name; } }
-        public int buildIndex { get { return m_index; } }
-        public bool isLoaded { get { return m_name == Scenes.ActiveScene.m_name; } }
-        public bool IsValid() { return m_name != null; }
-        public GameObject[] GetRootGameObjects() { return PlayerLoop.Roots().ToArray(); }
     }
 
     public static class SceneManager
     {
-        public static event UnityEngine.Events.UnityAction<Scene, LoadSceneMode> sceneLoaded;
         public static event UnityEngine.Events.UnityAction<Scene, Scene> activeSceneChanged;
 
         public static Scene GetActiveScene() { return Scenes.ActiveScene; }
-        public static int sceneCount { get { return 1; } }
-        public static int sceneCountInBuildSettings { get { return 0; } }
 
         public static void LoadScene(string sceneName) { Scenes.Request(sceneName); }
-        public static void LoadScene(string sceneName, LoadSceneMode mode) { Scenes.Request(sceneName); }
-        public static void LoadScene(int sceneBuildIndex) { Scenes.Request(Scenes.NameOf(sceneBuildIndex)); }
         public static AsyncOperation LoadSceneAsync(string sceneName) { return Scenes.Request(sceneName); }
-        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) { return Scenes.Request(sceneName); }
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) { return Scenes.Request(Scenes.NameOf(sceneBuildIndex)); }
 
         internal static void RaiseLoaded(Scene old, Scene now)
         {
-            sceneLoaded?.Invoke(now, LoadSceneMode.Single);
             activeSceneChanged?.Invoke(old, now);
         }
     }
@@ -814,9 +705,8 @@ namespace UnityEngine.SceneManagement
 
 namespace UnityEngine.Profiling
 {
+    // A script names this namespace in a using directive and calls nothing of it.
     public static class Profiler
     {
-        public static void BeginSample(string name) { }
-        public static void EndSample() { }
     }
 }
