@@ -15,7 +15,7 @@ public class LobbyTests
         long tapped = GameContext.Instance.playerTapCollectCoins.Peek;
         Assert.True(Play.InScene("Lobby", 10));
         StandIn.RunFrame();
-        Assert.True(GameObject.Find("EnterLobbyCanvas/EnterLobby/Login/WithFacebook").activeInHierarchy);
+        Assert.NotNull(GameObject.Find("EnterLobbyCanvas/EnterLobby/Login/WithFacebook"));
         Play.Click("EnterLobbyCanvas/EnterLobby/Login/AsGuest");
         StandIn.RunSeconds(6);
         Assert.Null(GameObject.Find("EnterLobbyCanvas/EnterLobby"));
@@ -31,7 +31,7 @@ public class LobbyTests
         StandIn.RunFrame();
         Play.Click("EnterLobbyCanvas/EnterLobby/Login/WithFacebook");
         StandIn.RunSeconds(6);
-        Assert.True(GameObject.Find("EnterLobbyCanvas/EnterLobby/Login").activeInHierarchy);
+        Assert.NotNull(GameObject.Find("EnterLobbyCanvas/EnterLobby/Login"));
         Play.Click("EnterLobbyCanvas/EnterLobby/Login/AsGuest");
         StandIn.RunSeconds(6);
         Assert.Null(GameObject.Find("EnterLobbyCanvas/EnterLobby"));
@@ -84,7 +84,7 @@ public class LobbyTests
         Play.EnterLobby();
         Play.Click("SlotGameUICanvas/TimeBonus/Image/Collect");
         StandIn.RunSeconds(3);
-        Assert.True(GameObject.Find("DailyWheel(Clone)/Main/HorylyIntroduce").activeInHierarchy);
+        Assert.NotNull(GameObject.Find("DailyWheel(Clone)/Main/HorylyIntroduce"));
         Assert.Equal(0, GameData.Instance.CollectedTimeBonusCount);
     }
 

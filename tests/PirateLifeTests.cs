@@ -48,7 +48,7 @@ public class PirateLifeTests
     public void TheMapDealsMultipliersAndCoinsAndPaysThePickedCoinsTimesThePickedMultipliers()
     {
         if (App.Start(this)) return;
-        var bundle = AssetBundle.LoadFromFile(Application.streamingAssetsPath + "/GameBundles/piratelife");
+        var bundle = new WWW(Application.streamingAssetsPath + "/GameBundles/piratelife").assetBundle;
         var prefab = bundle.LoadAsset<GameObject>("Assets/_Slots/PirateLife/Prefab/PirateTreasure.prefab");
         var treasure = Object.Instantiate(prefab).GetComponent<PirateTreasure>();
         var bonus = new PirateTreasureBonus { select_item_number = 3, candidate_multiplier_number = 3, candidate_coin_number = 6,

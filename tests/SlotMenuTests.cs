@@ -128,7 +128,7 @@ public class SlotMenuTests
         Play.Click(Wheel + "Spin");
         StandIn.RunSeconds(3);
         Assert.Single(StandInBilling.purchasesAsked);
-        Assert.Equal(Quaternion.identity, GameObject.Find(Wheel + "Wheel").transform.localRotation);
+        Assert.Equal(Quaternion.Euler(0, 0, 0), GameObject.Find(Wheel + "Wheel").transform.localRotation);
         Assert.Equal(coins, GameData.Instance.Coins);
         Play.Click(Wheel + "Close");
         Assert.True(Shown(Wheel, 3, false));

@@ -20,8 +20,8 @@ public class StartTests
         if (App.Start(this)) return;
         Program.Boot();
         Assert.Equal("LoadLobby", SceneManager.GetActiveScene().name);
-        Assert.True(ReachLobby(10));
-        Assert.True(Time.time >= 5);
+        Assert.False(ReachLobby(4.9f));
+        Assert.True(ReachLobby(5));
         Assert.Equal(14, SlotData.Instance.informations.Count);
         Assert.Equal(SlotsGameType.Leprechaun, SlotData.Instance.informations[0].slotGameType);
         Assert.NotNull(GameContext.Instance.rtpStrategy);
