@@ -28,6 +28,7 @@ namespace import3x3slot.client
 
         private void LoadBundle(System.Action onComplete)
         {
+            GameContext.PresetBundles.Load(new string[] { EvdeNor.PresetGameAssetBundle.mall.ToString(), EvdeNor.PresetGameAssetBundle.slotmenus.ToString() });
             load3X3Bundle = new Load3x3Bundle();
             load3X3Bundle.Load((bundle) => {
                 ResourcesEx.Instance.Init(bundle);

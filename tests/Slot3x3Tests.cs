@@ -74,6 +74,20 @@ public class Slot3x3Tests
     }
 
     [Fact]
+    public void AWinOfTwentyTimesTheBetShowsTheSmallPackAndTheMachineGoesOn()
+    {
+        if (App.Start(this)) return;
+        GUISlotMachine slot = Open("Diamond");
+        long coins = GameData.Instance.Coins;
+        Random.InitState(0);
+        Play.Click("Canvas/Buttom/Spin");
+        Assert.True(StandIn.RunUntil(() => GameObject.Find("SlotGameMenus/SmallPackCoins(Clone)") != null, 30));
+        Play.Click("SlotGameMenus/SmallPackCoins(Clone)/Close");
+        Assert.True(StandIn.RunUntil(() => slot.CurrentState is GUINormalFSM, 30));
+        Assert.Equal(coins - 900 + 32 * 900, GameData.Instance.Coins);
+    }
+
+    [Fact]
     public void PaylineWinsFollowThePaywaysAndWildsMultiply()
     {
         if (App.Start(this)) return;
@@ -118,17 +132,18 @@ public class Slot3x3Tests
     public void BetButtonsChangeTheBetUpToTheLevelCapAndLockWhileSpinning()
     {
         if (App.Start(this)) return;
+        GameData.Instance.Level = 5;
         Open("Diamond");
         Click("Canvas/Buttom/BetPlus");
         Assert.Equal("1800", Text("Canvas/Buttom/Bet"));
         Click("Canvas/Buttom/MaxBet");
         Click("Canvas/Buttom/BetPlus");
-        Assert.Equal("3600", Text("Canvas/Buttom/Bet"));
+        Assert.Equal("18000", Text("Canvas/Buttom/Bet"));
         Click("Canvas/Buttom/BetMinus");
-        Assert.Equal(1800, SlotBetInfo.TotalBet);
+        Assert.Equal(9000, SlotBetInfo.TotalBet);
         Button betPlus = GameObject.Find("Canvas/Buttom/BetPlus").GetComponent<Button>();
         Click("Canvas/Buttom/Spin");
-        StandIn.RunSeconds(0.5f);
+        StandIn.RunFrame();
         Assert.False(betPlus.interactable);
         Assert.True(StandIn.RunUntil(() => betPlus.interactable, 60));
     }
@@ -164,6 +179,8 @@ public class Slot3x3Tests
         Assert.NotNull(GameObject.Find("Canvas/Shadow(Clone)/OutofMoneyPanel(Clone)"));
         Click("Canvas/Shadow(Clone)");
         Assert.Null(GameObject.Find("Canvas/Shadow(Clone)"));
+        StandIn.RunSeconds(1);
+        Assert.True(GameObject.Find("Canvas/Buttom/BetMinus").GetComponent<Button>().interactable);
         Click("Canvas/Buttom/Spin");
         Assert.NotNull(GameObject.Find("Canvas/Shadow(Clone)/OutofMoneyPanel(Clone)"));
     }

@@ -36,6 +36,7 @@ public class GUIStateButton : MonoBehaviour {
 			if(btn != null) {
 				if(btnExitTween != null) {
 					btnExitTween.Kill(false);
+					btnExitTween = null;
 				}
 
 				if(btnEnterTween == null) {
@@ -65,14 +66,16 @@ public class GUIStateButton : MonoBehaviour {
 	{
 		if (string.Equals(state, "Normal")) {
 			if(btn != null) {
-				if(btnExitTween != null) {
-					btnExitTween.Kill(false);
+				if(btnEnterTween != null) {
+					btnEnterTween.Kill(false);
+					btnEnterTween = null;
 				}
 				
-				if(btnEnterTween == null) {
-					btnEnterTween = img.DOColor(new Color(200f/255f, 200f/255f, 200f/255f, 0.5f), 0.2f).OnComplete(()=>{
+				btn.interactable = false;
+				if(btnExitTween == null) {
+					btnExitTween = img.DOColor(new Color(200f/255f, 200f/255f, 200f/255f, 0.5f), 0.2f).OnComplete(()=>{
 						btn.interactable = false;
-						btnEnterTween = null;
+						btnExitTween = null;
 					});
 				}
 			}

@@ -196,7 +196,7 @@ public class PlayerData : MonoSingletion<PlayerData>
     public void updateBetNumberList()
     {
         betNumberList.Clear();
-        PlayerDataProxy.Instance.FillBets(betNumberList, level);
+        PlayerDataProxy.Instance.FillBets(betNumberList, Level);
     }
 
     public int maxBetNumber()
