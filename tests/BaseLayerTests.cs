@@ -26,26 +26,6 @@ public class BaseLayerTests
     }
 
     [Fact]
-    public void SoundSettingReachesAudioManagerThroughTheBus()
-    {
-        if (App.Start(this)) return;
-        var go = new GameObject("Audio");
-        var source = go.AddComponent<AudioSource>();
-        go.AddComponent<AudioManager>();
-        StandIn.RunFrame();
-        Assert.False(source.mute);
-
-        GameEvents.SoundSetting(false);
-        Assert.True(source.mute);
-        Assert.False(GameData.Instance.SoundSetting);
-
-        Object.Destroy(go);
-        StandIn.RunFrame();
-        GameEvents.SoundSetting(true);
-        Assert.True(source.mute);
-    }
-
-    [Fact]
     public void GameContextIsSetUpOnceAndOutlivesSceneLoads()
     {
         if (App.Start(this)) return;

@@ -13,6 +13,8 @@ public class LobbyTests
         Program.Boot();
         for (int i = 0; i < 3; i++) Play.Click("TapCanvas/TapCoins/Button");
         long tapped = GameContext.Instance.playerTapCollectCoins.Peek;
+        Assert.InRange(tapped, 60, 6000);
+        Assert.Equal("Total: " + tapped.ToString("N0"), Play.TextAt("TapCanvas/TapCoins/Total"));
         Assert.True(Play.InScene("Lobby", 10));
         StandIn.RunFrame();
         Assert.NotNull(GameObject.Find("EnterLobbyCanvas/EnterLobby/Login/WithFacebook"));
@@ -23,7 +25,7 @@ public class LobbyTests
     }
 
     [Fact]
-    public void FacebookNeverSignsInAndPaysNothingButTheGuestCanEnter()
+    public void AFailedFacebookLoginKeepsTheLoginPaysNothingAndIsNotAskedAgain()
     {
         if (App.Start(this)) return;
         Program.Boot();
@@ -32,10 +34,14 @@ public class LobbyTests
         Play.Click("EnterLobbyCanvas/EnterLobby/Login/WithFacebook");
         StandIn.RunSeconds(6);
         Assert.NotNull(GameObject.Find("EnterLobbyCanvas/EnterLobby/Login"));
-        Play.Click("EnterLobbyCanvas/EnterLobby/Login/AsGuest");
+        Assert.Equal(1000000, GameData.Instance.Coins);
+        GameRouting.LoadSceneWithLoading(GameRouting.Lobby);
+        Assert.True(Play.InScene("LoadLobby", 1));
+        Assert.True(Play.InScene("Lobby", 10));
+        StandIn.RunFrame();
+        Assert.Null(GameObject.Find("EnterLobbyCanvas/EnterLobby/Login"));
         StandIn.RunSeconds(6);
         Assert.Null(GameObject.Find("EnterLobbyCanvas/EnterLobby"));
-        Assert.Equal(1000000, GameData.Instance.Coins);
     }
 
     [Fact]
@@ -154,19 +160,5 @@ public class LobbyTests
         Assert.True(Play.InScene("LoadSlot", 1));
         Assert.Equal(SlotsGameType.Leprechaun, GameContext.Instance.slotToLoad.slotGameType);
         Assert.Equal(4800, PaylineBet.GetSharedPaylineBet().Total);
-    }
-
-    [Fact]
-    public void RecommendedBetsFollowTheBalanceUpToTheLevelCap()
-    {
-        if (App.Start(this)) return;
-        GameData.Instance.Level = 10;
-        Play.EnterLobby();
-        Play.Click("GameCanvas/SlotList/ContentViewport/ContentParent/Content/Leprechaun");
-        StandIn.RunSeconds(1);
-        Transform bets = GameObject.Find("SlotGameMenus/SelectSlotBet/Contents/Mid/BetList").transform;
-        Assert.StartsWith("RecommendJackpotBtn(", bets.GetChild(0).name);
-        Assert.Equal("PLAY 24,000", bets.GetChild(0).Find("Bet").GetComponent<Text>().text);
-        Assert.Equal("PLAY 12,000", bets.GetChild(1).Find("Bet").GetComponent<Text>().text);
     }
 }

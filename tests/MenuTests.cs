@@ -44,7 +44,9 @@ public class MenuTests
         if (App.Start(this)) return;
         GameData.Instance.VipPoint = 20000;
         Play.EnterLobby();
-        SlotMenus.Current.ShowVipPanelDialog();
+        Play.Click("SlotGameUICanvas/GameTop/Setting");
+        StandIn.RunSeconds(1);
+        Play.Click(Items + "Vip/Button");
         StandIn.RunFrame();
         Assert.Equal("Only 20000 PTS until next VIP Level", Play.TextAt("VipPanelDialog(Clone)/Progress/Remain"));
         Assert.Equal(1f / 6, GameObject.Find("VipPanelDialog(Clone)/Progress/Bar").GetComponent<LightProgressBar>().progress, 3);

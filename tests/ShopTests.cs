@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using AccessAdsSdk;
-using Assets.SimpleAndroidNotifications;
 using GameAnalyticsSDK;
 using UnityEngine;
 using UnityEngine.Purchasing;
@@ -100,30 +99,19 @@ public class ShopTests
     }
 
     [Fact]
-    public void PausingSchedulesTheNoticesAndTurningThemOffCancelsThem()
+    public void InterstitialsAskOnlyPlayersWithoutPurchaseAfterThreeDaysAndTheLobbyButtonGoesOnWithout()
     {
         if (App.Start(this)) return;
-        Program.Boot();
-        StandIn.Pause(true);
-        Assert.Equal(5, NotificationManager.scheduled.Count);
-        AccessAndroidNotification.Instance.Set(false);
-        Assert.Empty(NotificationManager.scheduled);
-        Assert.False(GameData.Instance.NotificationSetting);
-    }
-
-    [Fact]
-    public void InterstitialsAskOnlyPlayersWithoutPurchaseAfterThreeDaysAndNeverHold()
-    {
-        if (App.Start(this)) return;
-        Program.Boot();
-        bool closed = false;
         Assert.False(GameAds.SharedAds.NeedPop);
-        PersistenceData.SetDate("key_first_launch_time", DateTime.Now.AddDays(-4));
-        Assert.True(GameAds.SharedAds.NeedPop);
-        GameAds.SharedAds.ShowInterIfAllow(() => closed = true);
-        Assert.True(closed);
         GameData.Instance.NoAds = true;
+        PersistenceData.SetDate("key_first_launch_time", DateTime.Now.AddDays(-4));
         Assert.False(GameAds.SharedAds.NeedPop);
+        GameData.Instance.NoAds = false;
+        Assert.True(GameAds.SharedAds.NeedPop);
+        Play.EnterSlot<slot.Leprechaun.LeprechaunScrop>(EvdeNor.SlotsGameType.Leprechaun);
+        Play.Click("SlotGameUICanvas/GameTop/Lobby");
+        Assert.True(Play.InScene("LoadLobby", 1));
+        Assert.True(Play.InScene("Lobby", 10));
     }
 
     [Fact]

@@ -216,30 +216,12 @@ public class SlotMenuTests
     }
 
     [Fact]
-    public void TheLobbyButtonAfterThreeDaysTriesAnInterstitialAndGoesOn()
-    {
-        if (App.Start(this)) return;
-        PersistenceData.SetDate("key_first_launch_time", DateTime.Now.AddDays(-5));
-        EnterSlot<LeprechaunScrop>(SlotsGameType.Leprechaun);
-        Play.Click(Hud + "GameTop/Lobby");
-        Assert.True(Play.InScene("LoadLobby", 1));
-        Assert.True(Play.InScene("Lobby", 10));
-    }
-
-    [Fact]
-    public void SettingsTheVipPanelAndTheSlotInformationOpenFromTheHud()
+    public void TheInformationButtonOpensTheSlotsOwnWindowAndItsCloseButtonClosesIt()
     {
         if (App.Start(this)) return;
         EnterSlot<LeprechaunScrop>(SlotsGameType.Leprechaun);
-        Play.Click(Hud + "GameTop/Setting");
-        StandIn.RunSeconds(1);
-        Play.Click("SlotGameMenus/SettingDialog(Clone)/Scroll View/Viewport/Items/Vip/Button");
-        Assert.True(Shown("SlotGameMenus/VipPanelDialog(Clone)/Progress", 1));
-        Play.Click("VipPanelDialog(Clone)/Close");
-        Play.Click("SettingDialog(Clone)/CloseButton");
-        Assert.True(Shown("SettingDialog(Clone)", 1, false));
         Play.Click(Hud + "GameBottom/i");
-        StandIn.RunSeconds(1);
+        Assert.True(Shown("SlotGameMenus/IntroduceLeprechaun(Clone)", 1));
         Play.Click("SlotGameMenus/IntroduceLeprechaun(Clone)/YellowGradientCloseBtn");
         Assert.True(Shown("IntroduceLeprechaun(Clone)", 1, false));
     }

@@ -87,16 +87,4 @@ public class StartTests
         int chosen = PersistenceData.GetInt("rtp_strategy_index", -1);
         Assert.InRange(chosen, 0, 1);
     }
-
-    [Fact]
-    public void TapCoinsAddUpWhileLoading()
-    {
-        if (App.Start(this)) return;
-        Program.Boot();
-        Button button = GameObject.Find("TapCanvas/TapCoins/Button").GetComponent<Button>();
-        for (int i = 0; i < 3; i++) button.onClick.Invoke();
-        long total = GameContext.Instance.playerTapCollectCoins.Peek;
-        Assert.InRange(total, 60, 6000);
-        Assert.Equal("Total: " + total.ToString("N0"), GameObject.Find("TapCanvas/TapCoins/Total").GetComponent<Text>().text);
-    }
 }
