@@ -18,18 +18,7 @@ public class GuardianTreasureTests
     const string Meter = "GameCanvas/GuardianTreasure(Clone)/CollectFire/", Bottom = Hud + "GameBottom/Feature/FreeSpinBottomUI(Clone)/";
     const int Bet = 24000;
 
-    static GuardianTreasureScrop Enter()
-    {
-        PersistenceData.SetInt("rtp_strategy_index", 0);
-        GameData.Instance.Level = 5;
-        Play.EnterLobby();
-        Play.Click("GameCanvas/SlotList/ContentViewport/ContentParent/Content/GuardianTreasure");
-        StandIn.RunSeconds(1);
-        Play.Click(Menus + "SelectSlotBet/Contents/Mid/BetList/RecommendBtn(Clone)");
-        Assert.True(StandIn.RunUntil(() => Object.FindObjectOfType<GuardianTreasureScrop>() != null, 5));
-        StandIn.RunFrames(2);
-        return Object.FindObjectOfType<GuardianTreasureScrop>();
-    }
+    static GuardianTreasureScrop Enter() { return ChooseInLobby<GuardianTreasureScrop>(SlotsGameType.GuardianTreasure, 5); }
 
     static void Shows(string path, float seconds)
     {

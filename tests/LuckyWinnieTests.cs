@@ -129,36 +129,14 @@ public class LuckyWinnieTests
         return config;
     }
 
-    // Reels of cells from four rows of symbol initials, row 0 first: W Wild, S Scatter, L Lucky, N Winnie, B Bone,
-    // O Bowl, A, K, Q, J, T Ten.
-    static SymbolGrid Grid(LuckyWinnieSlotConfig config, string[] rows)
-    {
-        var root = new GameObject("grid").transform;
-        for (int x = 0; x < 5; x++)
-        {
-            var reel = new GameObject(x.ToString()).transform;
-            reel.SetParent(root);
-            for (int y = 0; y < 4; y++)
-            {
-                var cell = new GameObject(y.ToString()).AddComponent<SlotGameSymbol>();
-                cell.transform.SetParent(reel);
-                cell.symbol = config["WSLNBOAKQJT".IndexOf(rows[y][x])];
-            }
-        }
-        var finder = new ComponentFinder2D<SlotGameSymbol>();
-        finder.Setup(root, 5, 4);
-        var cells = new ViewComponentGrid<SlotGameSymbol>();
-        cells.Setup(finder);
-        var grid = new SymbolGrid();
-        grid.Setup(cells, 5, 4);
-        return grid;
-    }
+    // Rows of symbol initials: W Wild, S Scatter, L Lucky, N Winnie, B Bone, O Bowl, A, K, Q, J, T Ten.
+    const string Keys = "WSLNBOAKQJT";
 
     static Func<LuckyWinnieResult, string[], LuckyWinnieResult> Results(LuckyWinnieSlotConfig c)
     {
         return (previous, rows) =>
         {
-            var r = new LuckyWinnieResult { slotConfig = c, symbolGrid = Grid(c, rows), previous = previous };
+            var r = new LuckyWinnieResult { slotConfig = c, symbolGrid = Grid(c, Keys, rows), previous = previous };
             r.ComputeFinal();
             return r;
         };
@@ -179,7 +157,7 @@ public class LuckyWinnieTests
         Assert.False(result(start(), new[] { "AKKQJ", "WJJAK", "QKQJT", "JAQTK" }).isEmitReSpin);
         // The held wilds pay on: A W A on row 1 with the wild of the start.
         LuckyWinnieResult held = result(start(), new[] { "JKKQJ", "AQAKT", "QKQJT", "TAQTK" });
-        Assert.Equal(c["WSLNBOAKQJT".IndexOf('A')].paytable[3], held.effectivePayline.Find(f => f.payline == c.paylines[1]).odds);
+        Assert.Equal(c[Keys.IndexOf('A')].paytable[3], held.effectivePayline.Find(f => f.payline == c.paylines[1]).odds);
     }
 
     [Fact]
@@ -192,7 +170,7 @@ public class LuckyWinnieTests
         Assert.True(free.isStartFreeSpin);
         Assert.Equal(c.freeSpinNum[3], free.freeSpinRemainCount);
         string[] rows = { "AWAKQ", "KQJTN", "QJTNB", "JTNBO" };
-        int a3 = c["WSLNBOAKQJT".IndexOf('A')].paytable[3];
+        int a3 = c[Keys.IndexOf('A')].paytable[3];
         LuckyWinnieResult r = free;
         foreach (int times in new[] { 1, 2, 3, 3 })
         {

@@ -17,7 +17,7 @@ public class PirateLifeTests
     public void ThreeBonusSymbolsOpenTheTreasureMapWhosePicksAreShownAndCredited()
     {
         if (App.Start(this)) return;
-        S.Choose<PirateLifeScrop>(SlotsGameType.PirateLife, 8);
+        ChooseInLobby<PirateLifeScrop>(SlotsGameType.PirateLife, 8);
         PaylineBet bet = PaylineBet.GetSharedPaylineBet();
         long coins = GameData.Instance.Coins;
         SpinSeeded(223);  // three bonus symbols, no line

@@ -1,4 +1,5 @@
 using EvdeNor;
+using EvdeNor.SlotConfig;
 using slotgame.toolkit;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -56,6 +57,45 @@ static class Play
         Assert.True(StandIn.RunUntil(() => Object.FindObjectOfType<T>() != null, 5));
         StandIn.RunFrames(2);
         return Object.FindObjectOfType<T>();
+    }
+
+    // Boots at that level with the RTP strategy kept from a first run, enters the lobby as a guest, chooses the slot
+    // there and plays at its first recommended bet that is not a jackpot bet.
+    public static T ChooseInLobby<T>(SlotsGameType type, int level) where T : Object
+    {
+        PersistenceData.SetInt("rtp_strategy_index", 0);
+        GameData.Instance.Level = level;
+        EnterLobby();
+        Click("GameCanvas/SlotList/ContentViewport/ContentParent/Content/" + type);
+        StandIn.RunSeconds(1);
+        Click("SlotGameMenus/SelectSlotBet/Contents/Mid/BetList/RecommendBtn(Clone)");
+        Assert.True(StandIn.RunUntil(() => Object.FindObjectOfType<T>() != null, 10));
+        StandIn.RunFrames(2);
+        return Object.FindObjectOfType<T>();
+    }
+
+    // A grid of reels of cells, from rows of symbol keys (row 0 first): a key's place in `keys` is its symbol's id.
+    public static SymbolGrid Grid(PowerfulSlotConfig config, string keys, params string[] rows)
+    {
+        var root = new GameObject("grid").transform;
+        for (int x = 0; x < 5; x++)
+        {
+            var reel = new GameObject(x.ToString()).transform;
+            reel.SetParent(root);
+            for (int y = 0; y < rows.Length; y++)
+            {
+                var cell = new GameObject(y.ToString()).AddComponent<SlotGameSymbol>();
+                cell.transform.SetParent(reel);
+                cell.symbol = config[keys.IndexOf(rows[y][x])];
+            }
+        }
+        var finder = new ComponentFinder2D<SlotGameSymbol>();
+        finder.Setup(root, 5, rows.Length);
+        var cells = new ViewComponentGrid<SlotGameSymbol>();
+        cells.Setup(finder);
+        var grid = new SymbolGrid();
+        grid.Setup(cells, 5, rows.Length);
+        return grid;
     }
 
     public static void SpinSeeded(int seed)

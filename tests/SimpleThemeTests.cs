@@ -17,25 +17,11 @@ public class SimpleThemeTests
 {
     internal const string Hud = "SlotGameUICanvas/", Menus = "SlotGameMenus/";
 
-    // Boots at that level, enters the lobby as a guest, chooses the slot and plays at its middle recommended bet.
-    internal static T Choose<T>(SlotsGameType type, int level) where T : SlotGame
-    {
-        PersistenceData.SetInt("rtp_strategy_index", 0);
-        GameData.Instance.Level = level;
-        Play.EnterLobby();
-        Play.Click("GameCanvas/SlotList/ContentViewport/ContentParent/Content/" + type);
-        StandIn.RunSeconds(1);
-        GameObject.Find(Menus + "SelectSlotBet/Contents/Mid/BetList").transform.GetChild(1).GetComponent<Button>().onClick.Invoke();
-        Assert.True(StandIn.RunUntil(() => Object.FindObjectOfType<T>() != null, 10));
-        StandIn.RunFrames(2);
-        return Object.FindObjectOfType<T>();
-    }
-
     [Fact]
     public void GemsWorldSetsUpItsThemePaysLinesAndItsBonusSymbolsStartFreeSpins()
     {
         if (App.Start(this)) return;
-        var slot = Choose<SimpleThemeSlotScrop>(SlotsGameType.GemsWorld, 1);
+        var slot = ChooseInLobby<SimpleThemeSlotScrop>(SlotsGameType.GemsWorld, 1);
         Assert.Equal(SlotsGameType.GemsWorld, slot.gameType);
         Assert.NotNull(slot.transform.Find("Machine/theme").GetComponent<SimpleSlotData>());
         Assert.Equal("gw_bg", slot.transform.Find("Background").GetComponent<Image>().sprite.name);
@@ -69,7 +55,7 @@ public class SimpleThemeTests
     public void OceanWorldOverlaysTheMultiplierOfAPayingWildAndItsBonusSymbols()
     {
         if (App.Start(this)) return;
-        var slot = Choose<SimpleThemeSlotScrop>(SlotsGameType.OceanWorld, 3);
+        var slot = ChooseInLobby<SimpleThemeSlotScrop>(SlotsGameType.OceanWorld, 3);
         string machine = "GameCanvas/OceanWorld(Clone)/Machine/";
         SpinSeeded(26);  // a line paid through a Wild_3
         Assert.True(StandIn.RunUntil(() => Find(machine + "WildCells").childCount > 0, 5));
@@ -95,29 +81,8 @@ public class SimpleThemeTests
         return config;
     }
 
-    // Reels of cells from three rows of symbol ids, row 0 first: 0 Wild_1, 1 Wild_2, 2 Wild_3, 3..8, 9 Bounus.
-    internal static SymbolGrid Grid(PowerfulSlotConfig config, params string[] rows)
-    {
-        var root = new GameObject("grid").transform;
-        for (int x = 0; x < 5; x++)
-        {
-            var reel = new GameObject(x.ToString()).transform;
-            reel.SetParent(root);
-            for (int y = 0; y < 3; y++)
-            {
-                var cell = new GameObject(y.ToString()).AddComponent<SlotGameSymbol>();
-                cell.transform.SetParent(reel);
-                cell.symbol = config[rows[y][x] - '0'];
-            }
-        }
-        var finder = new ComponentFinder2D<SlotGameSymbol>();
-        finder.Setup(root, 5, 3);
-        var cells = new ViewComponentGrid<SlotGameSymbol>();
-        cells.Setup(finder);
-        var grid = new SymbolGrid();
-        grid.Setup(cells, 5, 3);
-        return grid;
-    }
+    // Rows of symbol ids: 0 Wild_1, 1 Wild_2, 2 Wild_3, 3..8, 9 Bounus.
+    internal static SymbolGrid Grid(PowerfulSlotConfig config, params string[] rows) { return Play.Grid(config, "0123456789", rows); }
 
     [Fact]
     public void ThreeOrMoreBonusSymbolsStartFreeSpinsWithTheirCountsMultiplier()

@@ -11,15 +11,11 @@ using Xunit;
 // The RTP strategy is pinned to its first one (level 2 on the first day), so a seed gives the same reels.
 public class Slot3x3Tests
 {
-    static void Click(string path) { GameObject.Find(path).GetComponent<Button>().onClick.Invoke(); }
-
-    static string Text(string path) { return GameObject.Find(path).GetComponent<Text>().text; }
-
     static GUISlotMachine Open(string slot)
     {
         PersistenceData.SetInt("rtp_strategy_index", 0);
         Program.Boot("TestOpenSlots3x3");
-        Click("TestOpenSlots3x3/" + slot);
+        Play.Click("TestOpenSlots3x3/" + slot);
         Assert.True(StandIn.RunUntil(() => GUISlotMachine.Instance != null, 5));
         StandIn.RunFrames(2);
         return GUISlotMachine.Instance;
@@ -28,7 +24,7 @@ public class Slot3x3Tests
     static GUISlotResult Spin(int seed)
     {
         Random.InitState(seed);
-        Click("Canvas/Buttom/Spin");
+        Play.Click("Canvas/Buttom/Spin");
         Assert.True(StandIn.RunUntil(() => GUISlotMachine.Instance.CurrentState is GUINormalFSM, 60));
         return GUISlotMachine.Instance.Settle.result;
     }
@@ -38,7 +34,7 @@ public class Slot3x3Tests
     {
         if (App.Start(this)) return;
         GUISlotMachine slot = Open("Diamond");
-        Assert.Equal("900", Text("Canvas/Buttom/Bet"));
+        Assert.Equal("900", Play.TextAt("Canvas/Buttom/Bet"));
         var stops = new List<int>();
         GameEventHandler.Instance.onSingleLineFinishSpin += line => stops.Add(line);
         long coins = GameData.Instance.Coins;
@@ -52,9 +48,9 @@ public class Slot3x3Tests
         Assert.Equal(coins - 900 + 5400, GameData.Instance.Coins);
         Assert.Equal(5400, GUIBottomBarController.Instance.currentWin);
         StandIn.RunSeconds(1);
-        Assert.Equal(GameData.Instance.Coins.ToString("N0"), Text("Canvas/TopBar/Money"));
+        Assert.Equal(GameData.Instance.Coins.ToString("N0"), Play.TextAt("Canvas/TopBar/Money"));
 
-        Click("Canvas/Top/back");
+        Play.Click("Canvas/Top/back");
         StandIn.RunFrame();
         Assert.Equal("TestOpenSlots3x3", SceneManager.GetActiveScene().name);
     }
@@ -65,7 +61,7 @@ public class Slot3x3Tests
         if (App.Start(this)) return;
         GUISlotMachine slot = Open("Diamond");
         Random.InitState(5);
-        Click("Canvas/Buttom/Spin");
+        Play.Click("Canvas/Buttom/Spin");
         Assert.True(StandIn.RunUntil(() => GameObject.Find("Canvas/L1Animation(Clone)") != null, 10));
         Assert.IsType<GUISettleFSM>(slot.CurrentState);
         Assert.True(StandIn.RunUntil(() => slot.CurrentState is GUINormalFSM, 10));
@@ -122,7 +118,7 @@ public class Slot3x3Tests
         StandIn.RunFrames(31);
         Assert.Equal(GUIFSM.ProcessState.AutoSpin, slot.Spin.fromState.stateType);
         Assert.True(StandIn.RunUntil(() => spins == 3 && slot.CurrentState is GUISpinFSM, 60));
-        Click("Canvas/Buttom/AutoSpin");
+        Play.Click("Canvas/Buttom/AutoSpin");
         Assert.True(StandIn.RunUntil(() => slot.CurrentState is GUINormalFSM, 60));
         StandIn.RunSeconds(5);
         Assert.Equal(3, spins);
@@ -134,15 +130,15 @@ public class Slot3x3Tests
         if (App.Start(this)) return;
         GameData.Instance.Level = 5;
         Open("Diamond");
-        Click("Canvas/Buttom/BetPlus");
-        Assert.Equal("1800", Text("Canvas/Buttom/Bet"));
-        Click("Canvas/Buttom/MaxBet");
-        Click("Canvas/Buttom/BetPlus");
-        Assert.Equal("18000", Text("Canvas/Buttom/Bet"));
-        Click("Canvas/Buttom/BetMinus");
+        Play.Click("Canvas/Buttom/BetPlus");
+        Assert.Equal("1800", Play.TextAt("Canvas/Buttom/Bet"));
+        Play.Click("Canvas/Buttom/MaxBet");
+        Play.Click("Canvas/Buttom/BetPlus");
+        Assert.Equal("18000", Play.TextAt("Canvas/Buttom/Bet"));
+        Play.Click("Canvas/Buttom/BetMinus");
         Assert.Equal(9000, SlotBetInfo.TotalBet);
         Button betPlus = GameObject.Find("Canvas/Buttom/BetPlus").GetComponent<Button>();
-        Click("Canvas/Buttom/Spin");
+        Play.Click("Canvas/Buttom/Spin");
         StandIn.RunFrame();
         Assert.False(betPlus.interactable);
         Assert.True(StandIn.RunUntil(() => betPlus.interactable, 60));
@@ -153,17 +149,17 @@ public class Slot3x3Tests
     {
         if (App.Start(this)) return;
         Open("Chairsmas");
-        Click("Canvas/Buttom/Paytable");
+        Play.Click("Canvas/Buttom/Paytable");
         StandIn.RunFrame();
         Image page = GameObject.Find("Canvas/Paytable(Clone)/Content/Page").GetComponent<Image>();
         Assert.Equal("01", page.sprite.name);
-        for (int i = 0; i < 3; i++) Click("Canvas/Paytable(Clone)/Content/Right");
+        for (int i = 0; i < 3; i++) Play.Click("Canvas/Paytable(Clone)/Content/Right");
         Assert.Equal("03", page.sprite.name);
-        Click("Canvas/Paytable(Clone)/Content/Left");
+        Play.Click("Canvas/Paytable(Clone)/Content/Left");
         Assert.Equal("02", page.sprite.name);
-        Click("Canvas/Paytable(Clone)/Content/Close");
+        Play.Click("Canvas/Paytable(Clone)/Content/Close");
         Assert.Null(GameObject.Find("Canvas/Paytable(Clone)"));
-        Click("Canvas/Buttom/Paytable");
+        Play.Click("Canvas/Buttom/Paytable");
         Assert.NotNull(GameObject.Find("Canvas/Paytable(Clone)"));
     }
 
@@ -173,15 +169,15 @@ public class Slot3x3Tests
         if (App.Start(this)) return;
         GUISlotMachine slot = Open("Diamond");
         GameData.Instance.Coins = 500;
-        Click("Canvas/Buttom/Spin");
+        Play.Click("Canvas/Buttom/Spin");
         Assert.IsType<GUINormalFSM>(slot.CurrentState);
         Assert.Equal(500, GameData.Instance.Coins);
         Assert.NotNull(GameObject.Find("Canvas/Shadow(Clone)/OutofMoneyPanel(Clone)"));
-        Click("Canvas/Shadow(Clone)");
+        Play.Click("Canvas/Shadow(Clone)");
         Assert.Null(GameObject.Find("Canvas/Shadow(Clone)"));
         StandIn.RunSeconds(1);
         Assert.True(GameObject.Find("Canvas/Buttom/BetMinus").GetComponent<Button>().interactable);
-        Click("Canvas/Buttom/Spin");
+        Play.Click("Canvas/Buttom/Spin");
         Assert.NotNull(GameObject.Find("Canvas/Shadow(Clone)/OutofMoneyPanel(Clone)"));
     }
 
@@ -193,10 +189,10 @@ public class Slot3x3Tests
         GameData.Instance.ExperienceForNextLevel = 495;
         long coins = GameData.Instance.Coins;
         Random.InitState(1);
-        Click("Canvas/Buttom/Spin");
+        Play.Click("Canvas/Buttom/Spin");
         Assert.True(StandIn.RunUntil(() => GameObject.Find("Canvas/LevelUpBg33(Clone)") != null, 30));
-        Assert.Equal("+1000 coins", Text("Canvas/LevelUpBg33(Clone)/Panel/Coins"));
-        Click("Canvas/LevelUpBg33(Clone)/Panel/OK");
+        Assert.Equal("+1000 coins", Play.TextAt("Canvas/LevelUpBg33(Clone)/Panel/Coins"));
+        Play.Click("Canvas/LevelUpBg33(Clone)/Panel/OK");
         Assert.True(StandIn.RunUntil(() => slot.CurrentState is GUINormalFSM, 10));
         Assert.Equal(2, GameData.Instance.Level);
         Assert.Equal(coins - 900 + slot.Settle.result.rewardMoney + 1000, GameData.Instance.Coins);
@@ -206,14 +202,7 @@ public class Slot3x3Tests
     public void OpensFromTheLobbyWithItsBetReportsTheSpinsAndGoesBackToTheLobby()
     {
         if (App.Start(this)) return;
-        PersistenceData.SetInt("rtp_strategy_index", 0);
-        GameData.Instance.Level = 2;
-        Play.EnterLobby();
-        Play.Click("GameCanvas/SlotList/ContentViewport/ContentParent/Content/MerryChirsmas");
-        StandIn.RunSeconds(1);
-        Play.Click("SlotGameMenus/SelectSlotBet/Contents/Mid/BetList/RecommendBtn(Clone)");
-        Assert.True(StandIn.RunUntil(() => GUISlotMachine.Instance != null, 10));
-        StandIn.RunFrames(2);
+        Play.ChooseInLobby<GUISlotMachine>(SlotsGameType.MerryChirsmas, 2);
         Assert.Equal("MerryChirsmas", GUISlotMachine.Instance.SlotScene);
         Assert.Equal(3600, SlotBetInfo.TotalBet);
         long coins = GameData.Instance.Coins;
@@ -223,12 +212,12 @@ public class Slot3x3Tests
         Assert.Contains("design|SpinBet:MerryChirsmas|3600", GameAnalyticsSDK.GameAnalytics.events);
         Assert.Contains("resource|Source|Coins|" + result.rewardMoney + "|Win|MerryChirsmas", GameAnalyticsSDK.GameAnalytics.events);
 
-        Click("Canvas/Buttom/Dash/buy/Button");
+        Play.Click("Canvas/Buttom/Dash/buy/Button");
         StandIn.RunSeconds(1);
         Assert.NotNull(GameObject.Find("MallBuyCoins(Clone)"));
-        Click("Canvas/Top/back");
+        Play.Click("Canvas/Top/back");
         StandIn.RunSeconds(1);
-        Click("SmallPackCoins(Clone)/Close");
+        Play.Click("SmallPackCoins(Clone)/Close");
         Assert.True(Play.InScene("Lobby", 10));
     }
 
@@ -243,9 +232,9 @@ public class Slot3x3Tests
         Spin(12);
         Assert.Equal(4, gifts.currentGiftBox);
         Assert.Equal(4, PlayerPrefs.GetInt("CurrentgiftBoxNumber0"));
-        Click("Canvas/Buttom/BetPlus");
+        Play.Click("Canvas/Buttom/BetPlus");
         Assert.Equal(6, gifts.currentGiftBox);
-        Click("Canvas/Buttom/BetMinus");
+        Play.Click("Canvas/Buttom/BetMinus");
         Assert.Equal(4, gifts.currentGiftBox);
         Assert.Null(GameObject.Find("Canvas/BonusGame(Clone)"));
     }
@@ -258,13 +247,13 @@ public class Slot3x3Tests
         GUISlotMachine slot = Open("Chairsmas");
         long coins = GameData.Instance.Coins;
         Random.InitState(12);
-        Click("Canvas/Buttom/Spin");
+        Play.Click("Canvas/Buttom/Spin");
         Assert.True(StandIn.RunUntil(() => GameObject.Find("Canvas/BonusGame(Clone)") != null, 30));
         StandIn.RunFrame();
         ChrismasBonusGame game = Object.FindObjectOfType<ChrismasBonusGame>();
-        Click("Canvas/BonusGame(Clone)/Boxes/Box1");
+        Play.Click("Canvas/BonusGame(Clone)/Boxes/Box1");
         Assert.True(StandIn.RunUntil(() => GameObject.Find("Canvas/BonusGame(Clone)/Turntable") != null, 10));
-        Click("Canvas/BonusGame(Clone)/Turntable/Spin");
+        Play.Click("Canvas/BonusGame(Clone)/Turntable/Spin");
         Assert.Contains(game.selectBoxMultiplier, new[] { 2, 3, 5 });
         int bonus = 900 * game.selectBoxMultiplier * game.selectWheelMul;
         Assert.True(StandIn.RunUntil(() => slot.CurrentState is GUINormalFSM, 60));
