@@ -55,9 +55,13 @@ public class SimpleThemeTests
         Assert.True(StandIn.RunUntil(() => Find(Menus + "StartFreeSpinView(Clone)") != null, 10));
         Assert.Equal(8, Find(Menus + "StartFreeSpinView(Clone)/FreeSpinImgNumber/Count").GetComponent<ImageNmber>().number);
         StandIn.RunSeconds(1);
+        long won = WinShown();
+        Random.InitState(1);  // the first free spin: two lines of three, 4 odds each
         Play.Click(Menus + "StartFreeSpinView(Clone)/StartBtn");
         Assert.True(StandIn.RunUntil(() => Find(Hud + "GameBottom/Feature/FreeSpinBottomUI(Clone)") != null, 2));
         Assert.Equal("x2", Play.TextAt(Hud + "GameBottom/Feature/FreeSpinBottomUI(Clone)/Multipiler"));
+        Assert.True(StandIn.RunUntil(() => WinShown() != won, 10));
+        Assert.Equal(8 * PaylineBet.GetSharedPaylineBet().OneLineBet * 2, WinShown() - won);  // odds x line bet x2
         Assert.True(StandIn.RunUntil(() => Find(Menus + "FreeSpinWinDialog(Clone)") != null, 120));
         Assert.Equal(coins - bet, GameData.Instance.Coins);
         Assert.True(StandIn.RunUntil(Settled, 12));

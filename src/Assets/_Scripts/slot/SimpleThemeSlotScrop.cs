@@ -217,7 +217,7 @@ namespace slot.SimpleTheme
         {
             nowResult.ComputeFinal();
             SetSlotWorkFlow(SlotWorkFlow.SettleWin);
-            userWinCoins = ComputeUserWin(nowResult.totalOdds);
+            userWinCoins = ComputeUserWin(nowResult.totalOdds, nowResult.GetFreeSpinStartMultiply());
             freeSpinTotal += userWinCoins;
 
             bool notUpdateCoins = nowResult.IsNextFreeSpin || SpinMode.Auto == spinMode;
