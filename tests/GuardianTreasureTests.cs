@@ -105,6 +105,24 @@ public class GuardianTreasureTests
     }
 
     [Fact]
+    public void ThreeScattersOnTheLastFreeSpinAddTheChosenCountAgain()
+    {
+        if (App.Start(this)) return;
+        Enter();
+        SpinSeeded(52);
+        Shows(Menus + "GuardianDecideFreeSpin(Clone)", 10);
+        Play.Click(Menus + "GuardianDecideFreeSpin(Clone)/Button4");
+        Assert.True(StandIn.RunUntil(() => GameObject.Find(Bottom) != null && Play.TextAt(Bottom + "Remain") == "1", 60));
+        Random.InitState(78);  // the last free spin: three scatters
+        Shows(Menus + "MoreFreeSpinView(Clone)", 30);
+        Assert.Equal("0", Play.TextAt(Bottom + "Remain"));
+        Assert.Equal(4, Number(Menus + "MoreFreeSpinView(Clone)/FreeSpinImgNumber/Count"));
+        Play.Click(Menus + "MoreFreeSpinView(Clone)/StartBtn");
+        Shows(Menus + "FreeSpinWinDialog(Clone)", 60);
+        Assert.Equal(8, Number(Menus + "FreeSpinWinDialog(Clone)/FreeCountNumber/Count"));
+    }
+
+    [Fact]
     public void TheFifteenthStepOpensTheCollectDialogWhoseRewardIsCreditedAndClearsTheMeter()
     {
         if (App.Start(this)) return;

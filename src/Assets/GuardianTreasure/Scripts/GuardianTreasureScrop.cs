@@ -173,7 +173,7 @@ namespace slot.DuradianTreasure
             this.SetSlotWorkFlow(SlotWorkFlow.DecideSwitchMode);
             gameUIHelper.UpdateFreeSpinBottomWin(freeSpinTotal);
 
-            if(nowResult.IsNextFreeSpin == false)
+            if(nowResult.IsNextFreeSpin == false && !nowResult.isEmitFreeSpinInFreeSpin)
             {
                 slotAudios.Play_common_freespin_end(true);
 
