@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
@@ -57,6 +58,10 @@ public static class Program
                     Click(arg);
                     StandIn.RunFrame();
                     break;
+                case "hold":
+                    Hold(arg);
+                    StandIn.RunFrame();
+                    break;
                 case "key":
                     KeyCode key;
                     if (Enum.TryParse(arg, true, out key))
@@ -78,7 +83,7 @@ public static class Program
                     StandIn.Quit();
                     break;
                 default:
-                    Console.WriteLine("commands: click PATH, key KEY, wait SECONDS, show PATH, quit");
+                    Console.WriteLine("commands: click PATH, hold PATH, key KEY, wait SECONDS, show PATH, quit");
                     break;
             }
         }
@@ -115,6 +120,23 @@ public static class Program
         {
             Console.Error.WriteLine("Exception: " + e);
         }
+    }
+
+    // A long press: pointer down on the object's handlers, the frames of one second, then pointer up and the click
+    // that ends it, as the event system sends them.
+    static void Hold(string path)
+    {
+        GameObject go = GameObject.Find(path);
+        if (go == null)
+        {
+            Console.WriteLine("nothing to hold at " + path);
+            return;
+        }
+        var pointer = new PointerEventData();
+        foreach (IPointerDownHandler handler in go.GetComponents<IPointerDownHandler>()) handler.OnPointerDown(pointer);
+        Wait(1);
+        foreach (IPointerUpHandler handler in go.GetComponents<IPointerUpHandler>()) handler.OnPointerUp(pointer);
+        foreach (IPointerClickHandler handler in go.GetComponents<IPointerClickHandler>()) handler.OnPointerClick(pointer);
     }
 
     static void Show(string path)
