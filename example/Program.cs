@@ -136,7 +136,7 @@ public static class Program
         foreach (IPointerDownHandler handler in go.GetComponents<IPointerDownHandler>()) handler.OnPointerDown(pointer);
         Wait(1);
         foreach (IPointerUpHandler handler in go.GetComponents<IPointerUpHandler>()) handler.OnPointerUp(pointer);
-        foreach (IPointerClickHandler handler in go.GetComponents<IPointerClickHandler>()) handler.OnPointerClick(pointer);
+        Click(path);
     }
 
     static void Show(string path)

@@ -215,14 +215,26 @@ public class SlotMenuTests
         Assert.True(Play.InScene("Lobby", 10));
     }
 
+    // The three places a slot's window is loaded from: Introduce<Slot> (Leprechaun), a simple theme's and PirateLife's
+    // <Slot>_Introduce; the level-up's Go Spin goes from slot to slot as GoSlotScene does here.
     [Fact]
     public void TheInformationButtonOpensTheSlotsOwnWindowAndItsCloseButtonClosesIt()
     {
         if (App.Start(this)) return;
         EnterSlot<LeprechaunScrop>(SlotsGameType.Leprechaun);
-        Play.Click(Hud + "GameBottom/i");
-        Assert.True(Shown("SlotGameMenus/IntroduceLeprechaun(Clone)", 1));
-        Play.Click("SlotGameMenus/IntroduceLeprechaun(Clone)/YellowGradientCloseBtn");
-        Assert.True(Shown("IntroduceLeprechaun(Clone)", 1, false));
+        foreach (var slot in new[] { "IntroduceLeprechaun", "GemsWorld_Introduce", "PirateLife_Introduce" })
+        {
+            if (!slot.StartsWith("Introduce"))
+            {
+                var type = (SlotsGameType)Enum.Parse(typeof(SlotsGameType), slot.Split('_')[0]);
+                GameRouting.GoSlotScene(SlotData.Instance.GetInformation(type), PaylineBet.GetSharedPaylineBet());
+                Assert.True(Play.InScene("Slots", 10));
+                StandIn.RunSeconds(2);
+            }
+            Play.Click(Hud + "GameBottom/i");
+            Assert.True(Shown("SlotGameMenus/" + slot + "(Clone)", 1));
+            Play.Click("SlotGameMenus/" + slot + "(Clone)/YellowGradientCloseBtn");
+            Assert.True(Shown(slot + "(Clone)", 1, false));
+        }
     }
 }
