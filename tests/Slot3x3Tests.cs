@@ -138,6 +138,7 @@ public class Slot3x3Tests
         Play.Click("Canvas/Buttom/BetMinus");
         Assert.Equal(9000, SlotBetInfo.TotalBet);
         Button betPlus = GameObject.Find("Canvas/Buttom/BetPlus").GetComponent<Button>();
+        Random.InitState(7);  // a win of 6 times: no small pack holds the round
         Play.Click("Canvas/Buttom/Spin");
         StandIn.RunFrame();
         Assert.False(betPlus.interactable);
