@@ -551,21 +551,19 @@ namespace UnityEngine
     internal static class Scenes
     {
         static readonly Dictionary<string, string[]> registered = new Dictionary<string, string[]>();
-        static readonly List<string> order = new List<string>();
         static AsyncOperation pending;
         static string pendingName;
-        internal static Scene ActiveScene = new Scene("", -1);
+        internal static Scene ActiveScene = new Scene("");
 
         internal static void Clear()
         {
             pending = null;
             pendingName = null;
-            ActiveScene = new Scene("", -1);
+            ActiveScene = new Scene("");
         }
 
         internal static void Register(string name, string[] views)
         {
-            if (!order.Contains(name)) order.Add(name);
             registered[name] = views;
         }
 
@@ -597,7 +595,7 @@ namespace UnityEngine
             Scene old = ActiveScene;
             foreach (GameObject root in PlayerLoop.Roots())
                 if (!root.keepOnLoad) PlayerLoop.DestroyNow(root);
-            ActiveScene = new Scene(name, order.IndexOf(name));
+            ActiveScene = new Scene(name);
             foreach (string view in registered[name])
             {
                 GameObject prefab = Views.Load(view);
@@ -676,12 +674,10 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         readonly string m_name;
-        readonly int m_index;
 
-        internal Scene(string name, int index)
+        internal Scene(string name)
         {
             m_name = name;
-            m_index = index;
         }
 
         public string name { get { return m_name; } }
