@@ -68,6 +68,24 @@ public class StartTests
         Assert.Equal(long.Parse(expected), JackpotCenter.GetSlotJackpot(SlotJackpot.Leprechuan).GetJackpotPool(0));
     }
 
+    // A start on each of three days in a row: each start lengthens the streak the daily loyalty bonus counts.
+    [Fact]
+    public void StartsOnFollowingDaysLengthenTheLaunchStreak()
+    {
+        string dir = App.NewDir();
+        for (int i = 0; i < 3; i++) App.Run(this, nameof(StartADayLater), dir);
+    }
+
+    // Moves the saved launch times a day back, as a day passing since the last start does, then starts and quits.
+    void StartADayLater()
+    {
+        foreach (string key in new[] { "key_previous_launch_time", "key_first_continuosly_launch_time" })
+            if (PersistenceData.HasKey(key)) PersistenceData.SetDate(key, PersistenceData.GetDate(key, System.DateTime.Now).AddDays(-1));
+        Program.Boot();
+        Assert.Equal(GameData.Instance.OpenGameCount, GameData.Instance.ContinuoslyLaunchCount);
+        StandIn.Quit();
+    }
+
     [Fact]
     public void RtpStrategyKeepsItsStoredChoiceAndGivesTheDaysLevel()
     {

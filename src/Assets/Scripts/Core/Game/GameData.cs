@@ -320,6 +320,7 @@ public class GameData {
 			if(diff > 1) {
 				PersistenceData.SetDate(key_first_continuosly_launch_time, currentTime);
 			}
+			PersistenceData.SetDate(key_previous_launch_time, currentTime);
 		}
 	}
 
