@@ -34,6 +34,11 @@ namespace GoogleMobileAds.Api
 
     public class InterstitialAd
     {
+        // Never raised: no ad is ever filled, shown or closed, and LoadAd does nothing.
+        public event EventHandler<EventArgs> OnAdLoaded;
+        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
+        public event EventHandler<EventArgs> OnAdClosed;
+
         public InterstitialAd(string adUnitId)
         {
         }

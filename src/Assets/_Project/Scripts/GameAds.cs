@@ -108,6 +108,9 @@ namespace AccessAdmobAdSdk
 		public void Setup (string adUnitId)
 		{
 			interstitialAd = new GoogleMobileAds.Api.InterstitialAd (adUnitId);
+			interstitialAd.OnAdLoaded += HandleOnAdLoaded;
+			interstitialAd.OnAdFailedToLoad += HandleOnAdFailedToLoad;
+			interstitialAd.OnAdClosed += (sender, args) => OnDidClose ();
 		}
 
 		public override void Load ()
@@ -128,6 +131,7 @@ namespace AccessAdmobAdSdk
 			if (!IsLoaded || loading)
 				return;
 			interstitialAd.Show ();
+			showOver = true;
 		}
 
 		public void HandleOnAdLoaded (object sender, EventArgs args)
@@ -141,8 +145,8 @@ namespace AccessAdmobAdSdk
 		{
 			DLog.Log ("HandleOnAdFailedToLoad admob" + args.Message);
 			if (tryLoadCount < 3) {
-				Load ();
 				tryLoadCount++;
+				interstitialAd.LoadAd (new GoogleMobileAds.Api.AdRequest.Builder ().Build ());
 			} else {
 				loading = false;
 			}
@@ -234,8 +238,8 @@ namespace AccessFacebookAdSdk
 		{
 			DLog.Log ("InterstitialAdDidFailWithError facebook:" + error);
 			if (tryLoadCount < 3) {
-				Load ();
 				tryLoadCount++;
+				interstitialAd.LoadAd ();
 			} else {
 				loading = false;
 			}
