@@ -35,13 +35,13 @@ public class WheelRewardLayout : EasyMonoBehaviour {
 		}
 		float oneCellAngle = 360f / num;
 		int bonusCell = 1;
-		slowdownCell+= UnityEngine.Random.Range(0,num);
+		int slowdownCell = this.slowdownCell + UnityEngine.Random.Range(0,num);
 		float speedupD = speedupCell * oneCellAngle;
 		float constantTotalD = bonusCell * oneCellAngle;
 		float slowdownD = slowdownCell * oneCellAngle;
 		wheelParams = ComputeWheelParams.GetParams2( speedupT , speedupD , constantTotalD , slowdownD);
 		wheelParams.baseD = wheelTf.localRotation.eulerAngles.z;
-		bonusIndex = (speedupCell + bonusCell + slowdownCell) %num;
+		bonusIndex = ((int)Mathf.Round(wheelParams.baseD / oneCellAngle) + speedupCell + bonusCell + slowdownCell) %num;
 		rotateTime = 0;
 		turnWheel = true;
 	}
