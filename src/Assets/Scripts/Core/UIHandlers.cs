@@ -74,7 +74,7 @@ public class UIHandlers
             {
                 user.Save();
             },
-                delegate (IGraphResult errorResult)
+                delegate (IResult errorResult)
                 {
                     
                 });

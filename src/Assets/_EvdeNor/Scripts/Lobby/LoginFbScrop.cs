@@ -133,7 +133,7 @@ public class LoginFbScrop : EasyMonoBehaviour {
 
             loginObject.SetActive(false);
             StartEntryAnma();
-        }, (IGraphResult result) => {
+        }, (IResult result) => {
             DLog.Log(result.Error);
         });
     }

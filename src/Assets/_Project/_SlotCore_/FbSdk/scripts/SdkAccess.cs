@@ -46,7 +46,7 @@ namespace AccessFacebookSdk
 
 		public bool IsFemale {
 			get {
-				return !IsMale;
+				return gender == "female";
 			}
 		}
 
@@ -67,7 +67,7 @@ namespace AccessFacebookSdk
 		public void Restore ()
 		{
 			string result = PersistenceData.GetString (GameData.key_user_facebook_information, string.Empty);
-			DLog.Log ("facebook restore:" + originJson);
+			DLog.Log ("facebook restore:" + result);
 			if (!string.IsNullOrEmpty (result))
 				FromJson (result);
 		}
@@ -81,7 +81,7 @@ namespace AccessFacebookSdk
 
 		public static UserFacebookInformatin fbInformation = new UserFacebookInformatin ();
 
-		Action<IGraphResult> onFaild;
+		Action<IResult> onFaild;
 
 		Action<UserFacebookInformatin> onComplete;
 
@@ -89,7 +89,7 @@ namespace AccessFacebookSdk
 
 		#region Facebook
 
-		public void LoginAndQuery (Action<UserFacebookInformatin> onComplete, Action<IGraphResult> onFaild)
+		public void LoginAndQuery (Action<UserFacebookInformatin> onComplete, Action<IResult> onFaild)
 		{
 			this.onComplete = onComplete;
 			this.onFaild = onFaild;
@@ -111,6 +111,8 @@ namespace AccessFacebookSdk
 		{
 			if (FB.IsLoggedIn && AccessToken.CurrentAccessToken != null) {
 				FB.API (queryProfile, HttpMethod.GET, HandelQuery);
+			} else if (onFaild != null) {
+				onFaild (result);
 			}
 
 		}
