@@ -75,7 +75,10 @@ namespace EvdeNor
         void OnDisable()
         {
             wheelFXView.Disable();
-            rewardView.Disable();
+            if (rewardView != null)
+            {
+                rewardView.Disable();
+            }
             StopAllCoroutines();
         }
 

@@ -111,6 +111,7 @@ public class LoadLobbyScrop : MonoBehaviour
                 text = www.text;
                 persistentFile.SaveText(text, name);
             }
+            www.Dispose();
         }
 
         if (text != null)

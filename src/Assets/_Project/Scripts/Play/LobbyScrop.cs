@@ -163,6 +163,7 @@ namespace EvdeNor
             bundleMgr.LoadBundle(PresetGameAssetBundle.dailywheel.ToString(), (AssetBundle) =>
             {
                 SlotMenus.Current.ShowHourlyRewardWheel();
+                calledShowHourlyWheel = false;
                 lastCollectTimeBonusTime = DateTime.Now;
                 collectedTimeBonusCount = 0;
                 GameData.Instance.SetLastCollectTimeBonusDateTime(lastCollectTimeBonusTime);

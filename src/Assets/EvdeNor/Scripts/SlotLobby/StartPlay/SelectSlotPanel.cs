@@ -234,6 +234,6 @@ public class SelectSlotPanel : MonoBehaviour
     public int GetCurrentPage(Vector2 value)
     {
         float step = 1f / pageCount;
-        return (int)(value.x / step);
+        return Mathf.Min((int)(value.x / step), pageCount - 1);
     }
 }
