@@ -29,6 +29,8 @@ public class SimpleThemeTests
         long bet = PaylineBet.GetSharedPaylineBet().Total, coins = GameData.Instance.Coins;
         JumpText[] jackpots = GameObject.Find(Hud + "JackpotPrize/Jackpot3Prizes/Prizes").GetComponentsInChildren<JumpText>();
         Assert.Contains(bet * 50, Array.ConvertAll(jackpots, j => j.endValue));  // GemsWorld's Major: 50 bets
+        Assert.InRange(bet, 3600, 17999);  // plays for the Major and the Minor (50, 20 bets), not the Grand: it shows disabled
+        Assert.All(jackpots, j => Assert.Equal(j.endValue != bet * 50 && j.endValue != bet * 20, j.transform.parent.Find("Disable").gameObject.activeSelf));
 
         SpinSeeded(13);  // a Wild_2 on a paying line
         Assert.Equal(coins - bet, GameData.Instance.Coins);

@@ -135,7 +135,7 @@ public class Jackpot3Prizes : MonoBehaviour
                 jackpotValues[i].Jump(prizes[i], false);
             }
 
-            styles[i].SetEnable(slotGameJackpot.ExceedThreshold(bet, i));
+            styles[LoopIndex(i + 1, 3)].SetEnable(slotGameJackpot.ExceedThreshold(bet, i));
         }
 
         styles[1].HandleBG(slotGameJackpot.ExceedThreshold(bet, 1));
