@@ -64,9 +64,11 @@ public class PirateLifeTests
         Assert.All(spots.Except(multipliers), s => Assert.InRange(s.coinsReward, 1000, 3000));
 
         PirateTreasureButton coin = spots.First(s => s.coinsReward > 0);
-        foreach (var spot in new[] { multipliers[0], coin, multipliers[1] }) spot.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        PirateTreasureButton late = spots.Last(s => s.coinsReward > 0);  // a fourth pick, before the map shows the rest
+        foreach (var spot in new[] { multipliers[0], coin, multipliers[1], late }) spot.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
         Assert.True(StandIn.RunUntil(() => paid >= 0, 15));
         Assert.Equal((long)(coin.coinsReward * multipliers[0].oddsReward * multipliers[1].oddsReward), paid);
+        Assert.Equal(paid.ToString("N0"), treasure.totalResult.text);
     }
 
     [Fact]

@@ -113,7 +113,10 @@ public class PirateTreasure : MonoBehaviour
 
     public void OnTreasureSelect(PirateTreasureButton treasureButton)
     {
-        
+        if (selectedCoinsRewards.Count + selectedOddsRewards.Count == treasureBonus.select_item_number)
+        {
+            return;
+        }
         if (treasureButton.coinsReward > 0)
         {
             selectedCoinsRewards.Add(treasureButton.coinsReward);
