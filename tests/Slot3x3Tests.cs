@@ -241,6 +241,17 @@ public class Slot3x3Tests
     }
 
     [Fact]
+    public void SantaGreetsOnAPaylineWildOnceTheSoundIsTurnedOnAfterTheSlotOpenedWithout()
+    {
+        if (App.Start(this)) return;
+        GameData.Instance.SoundSetting = false;
+        Open("Chairsmas");
+        GameEvents.SoundSetting(true);
+        Spin(0);  // a wild on the payline
+        Assert.Contains(MerryChirsmasAnimationController.Instance.SantaSayMerryChrismasVoices, v => v.isPlaying);
+    }
+
+    [Fact]
     public void TheEighthGiftBoxOpensTheBonusGameThatPaysBetTimesBoxTimesWheel()
     {
         if (App.Start(this)) return;

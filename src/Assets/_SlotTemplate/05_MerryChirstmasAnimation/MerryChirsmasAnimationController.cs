@@ -65,18 +65,15 @@ public class MerryChirsmasAnimationController : GUIAnimationController<MerryChir
             animationRect[idx] = targetObject.GetComponent<RectTransform>();
         }
 
-        if(PlayerData.Instance.SoundOn)
+        SantaSayMerryChrismasVoices = new AudioSource[3];
+        for (int idx = 0; idx < 3; idx++)
         {
-            SantaSayMerryChrismasVoices = new AudioSource[3];
-            for (int idx = 0; idx < 3; idx++)
-            {
-                AudioSource SantaGreetSound = animationRect[idx].gameObject.AddComponent<AudioSource>();
-                SantaGreetSound.playOnAwake = false;
-                SantaGreetSound.loop = false;
-                SantaGreetSound.volume = 0.5f;
-                SantaGreetSound.clip = ResourcesEx.Load<AudioClip>("AudioClip/MerryChrismas/merry_chrismas_" + (idx + 1));
-                SantaSayMerryChrismasVoices[idx] = SantaGreetSound;
-            }
+            AudioSource SantaGreetSound = animationRect[idx].gameObject.AddComponent<AudioSource>();
+            SantaGreetSound.playOnAwake = false;
+            SantaGreetSound.loop = false;
+            SantaGreetSound.volume = 0.5f;
+            SantaGreetSound.clip = ResourcesEx.Load<AudioClip>("AudioClip/MerryChrismas/merry_chrismas_" + (idx + 1));
+            SantaSayMerryChrismasVoices[idx] = SantaGreetSound;
         }
     }
 
