@@ -44,7 +44,7 @@ public class MerryChirsmasSlotTileView : SlotTileView {
 			}
 		}
         this.materialController.AnimationFloatProperty (brightnessMaterial, "_Brightness", 2.5f, 0.8f, 0.25f, 1024, (delegate {
-			attachedTile.baseImage.material = null;
+			CancelAnimateTile();
 		}));
 	}
 

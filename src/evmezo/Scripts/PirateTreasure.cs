@@ -191,9 +191,9 @@ public class PirateTreasure : MonoBehaviour
     }
     private void ShowSelectForTotalAnima(Text text, string content, Vector3 startPosition, Vector3 targetPosition)
     {
-        text.gameObject.SafeSetActive(true);
         text.DOKill(true);
         text.gameObject.transform.DOKill(true);
+        text.gameObject.SafeSetActive(true);
 
         text.text = content;
         text.gameObject.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);

@@ -25,6 +25,10 @@ public class VinesAnimation : MonoBehaviour{
     }
     public void Hide(){
         GameContext.slotAudios.Play_dog_respin_unbind_reel();
+        if (!gameObject.activeInHierarchy){
+            img.enabled = false;
+            return;
+        }
         StartCoroutine(HideVines());
     }
 

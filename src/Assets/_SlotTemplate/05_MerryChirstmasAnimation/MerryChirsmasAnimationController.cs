@@ -96,7 +96,7 @@ public class MerryChirsmasAnimationController : GUIAnimationController<MerryChir
         var animation = GameObject.Instantiate(animationsPrefabs[animationIdx]) as GameObject;
         RectTransform animationRT = animation.GetComponent<RectTransform>();
         ImageSpriteFrameAnimation spriteAnimation = animation.GetComponent<ImageSpriteFrameAnimation>();
-        spriteAnimation.fadeOut = false;
+        spriteAnimation.fadeOut = fadeOut;
         spriteAnimation.addAction(action);
         spriteAnimation.completion += completion;
 
@@ -120,14 +120,17 @@ public class MerryChirsmasAnimationController : GUIAnimationController<MerryChir
     public void PlaySantaAnimationAt(int rectIdx)
     {
         HideTileSymbol(rectIdx, 1);
-        PlayAnimationAt(0, rectIdx, null, animationPoss[0], () =>
+        ImageSpriteFrameAnimation first = null;
+        first = PlayAnimationAt(0, rectIdx, null, animationPoss[0], () =>
         {
+            frameAnimations.Remove(first);
             var a = PlayAnimationAt(1, rectIdx, null, animationPoss[1], () =>
             {
                 ShowTileSymbol(rectIdx, 1);
             }, false);
             frameAnimations.Add(a);
         });
+        frameAnimations.Add(first);
     }
 
     public void HideTileSymbol(int lineIdx, int idxOfTile)

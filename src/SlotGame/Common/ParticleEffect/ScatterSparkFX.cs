@@ -26,7 +26,7 @@ public class ScatterSparkFX : ReelFX
 
     public void UpdatePath(int x)
     {
-        var xx = (x - 2) * cellSize.x;
+        var xx = (x - (xcount - 1) / 2f) * cellSize.x;
         path[0].x = -cellSize.x / 2;
         path[0].y = -cellSize.y / 2;
 

@@ -40,6 +40,7 @@ public class JackpotWin : HugeWin
 
     private void ShowCollect()
     {
+        CancelInvoke("ShowSkip");
         Transform skipTf = transform.Find("Skip");
         skipTf.gameObject.SetActive(false);
 

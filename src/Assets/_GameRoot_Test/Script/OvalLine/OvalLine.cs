@@ -106,6 +106,7 @@ namespace slotgame.toolkit.line.OvalLine
                 lineFrag.Reset();
                 objectPool.Return(lineFrag.gameObject);
             }
+            lineFrags.Clear();
         }
 
         GameObject TakFromPool()

@@ -29,7 +29,7 @@ public class SlotGameSymbol : MonoBehaviour
     {
         if (null != cellContent)
         {
-            symbolImgTf.localScale = originScale;
+            StopAnima();
         }
     }
 

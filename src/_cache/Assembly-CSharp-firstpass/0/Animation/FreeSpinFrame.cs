@@ -14,6 +14,7 @@ public class FreeSpinFrame : MonoBehaviour
     float wf;
     float hf;
     int preSecond=100;
+    float toEmit;
     void Start()
     {
 
@@ -78,10 +79,12 @@ public class FreeSpinFrame : MonoBehaviour
     void Update()
     {
 
-        for (int i = (int)(preSecond* Time.deltaTime); i >0; i--)
+        toEmit += preSecond* Time.deltaTime;
+        for (int i = (int)toEmit; i >0; i--)
         {
             _particleSystem.Emit(CreateRandom(), 1);
         }
+        toEmit -= (int)toEmit;
 
     }
 
