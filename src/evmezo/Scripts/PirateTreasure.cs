@@ -113,7 +113,10 @@ public class PirateTreasure : MonoBehaviour
 
     public void OnTreasureSelect(PirateTreasureButton treasureButton)
     {
-        
+        if (selectedCoinsRewards.Count + selectedOddsRewards.Count == treasureBonus.select_item_number)
+        {
+            return;
+        }
         if (treasureButton.coinsReward > 0)
         {
             selectedCoinsRewards.Add(treasureButton.coinsReward);
@@ -188,9 +191,9 @@ public class PirateTreasure : MonoBehaviour
     }
     private void ShowSelectForTotalAnima(Text text, string content, Vector3 startPosition, Vector3 targetPosition)
     {
-        text.gameObject.SafeSetActive(true);
         text.DOKill(true);
         text.gameObject.transform.DOKill(true);
+        text.gameObject.SafeSetActive(true);
 
         text.text = content;
         text.gameObject.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);

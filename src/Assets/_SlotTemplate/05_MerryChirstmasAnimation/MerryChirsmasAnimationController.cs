@@ -65,18 +65,15 @@ public class MerryChirsmasAnimationController : GUIAnimationController<MerryChir
             animationRect[idx] = targetObject.GetComponent<RectTransform>();
         }
 
-        if(PlayerData.Instance.SoundOn)
+        SantaSayMerryChrismasVoices = new AudioSource[3];
+        for (int idx = 0; idx < 3; idx++)
         {
-            SantaSayMerryChrismasVoices = new AudioSource[3];
-            for (int idx = 0; idx < 3; idx++)
-            {
-                AudioSource SantaGreetSound = animationRect[idx].gameObject.AddComponent<AudioSource>();
-                SantaGreetSound.playOnAwake = false;
-                SantaGreetSound.loop = false;
-                SantaGreetSound.volume = 0.5f;
-                SantaGreetSound.clip = ResourcesEx.Load<AudioClip>("AudioClip/MerryChrismas/merry_chrismas_" + (idx + 1));
-                SantaSayMerryChrismasVoices[idx] = SantaGreetSound;
-            }
+            AudioSource SantaGreetSound = animationRect[idx].gameObject.AddComponent<AudioSource>();
+            SantaGreetSound.playOnAwake = false;
+            SantaGreetSound.loop = false;
+            SantaGreetSound.volume = 0.5f;
+            SantaGreetSound.clip = ResourcesEx.Load<AudioClip>("AudioClip/MerryChrismas/merry_chrismas_" + (idx + 1));
+            SantaSayMerryChrismasVoices[idx] = SantaGreetSound;
         }
     }
 
@@ -99,7 +96,7 @@ public class MerryChirsmasAnimationController : GUIAnimationController<MerryChir
         var animation = GameObject.Instantiate(animationsPrefabs[animationIdx]) as GameObject;
         RectTransform animationRT = animation.GetComponent<RectTransform>();
         ImageSpriteFrameAnimation spriteAnimation = animation.GetComponent<ImageSpriteFrameAnimation>();
-        spriteAnimation.fadeOut = false;
+        spriteAnimation.fadeOut = fadeOut;
         spriteAnimation.addAction(action);
         spriteAnimation.completion += completion;
 
@@ -123,14 +120,17 @@ public class MerryChirsmasAnimationController : GUIAnimationController<MerryChir
     public void PlaySantaAnimationAt(int rectIdx)
     {
         HideTileSymbol(rectIdx, 1);
-        PlayAnimationAt(0, rectIdx, null, animationPoss[0], () =>
+        ImageSpriteFrameAnimation first = null;
+        first = PlayAnimationAt(0, rectIdx, null, animationPoss[0], () =>
         {
+            frameAnimations.Remove(first);
             var a = PlayAnimationAt(1, rectIdx, null, animationPoss[1], () =>
             {
                 ShowTileSymbol(rectIdx, 1);
             }, false);
             frameAnimations.Add(a);
         });
+        frameAnimations.Add(first);
     }
 
     public void HideTileSymbol(int lineIdx, int idxOfTile)
