@@ -183,6 +183,21 @@ public class Slot3x3Tests
     }
 
     [Fact]
+    public void AViewShowsAtItsPositionAndIsStoredUnderItsKeyAgainOnceGone()
+    {
+        if (App.Start(this)) return;
+        Open("Diamond");
+        const string panel = "fire_cannon/Prefabs/OutofMoneyPanel";
+        Transform canvas = Play.Find("Canvas");
+        GameObject shadow = GUIView.DisplayAtPosition("Canvas", panel, new Vector3(100, 50, 0));
+        Assert.Equal(canvas.TransformPoint(new Vector3(100, 50, 0)), shadow.transform.GetChild(0).position);
+        Object.Destroy(GUIView.DisplayAndStoreToSubviews("alert", "Canvas", panel));
+        StandIn.RunFrame();
+        GameObject again = GUIView.DisplayAndStoreToSubviews("alert", "Canvas", panel);
+        Assert.Same(again.GetComponent<RectTransform>(), GUIView.subviews["alert"]);
+    }
+
+    [Fact]
     public void LevelUpPopsTheRewardAndPaysItOnce()
     {
         if (App.Start(this)) return;

@@ -91,7 +91,7 @@ public class GUIView : MonoBehaviour
             instancedShadow.transform.localScale = new Vector3(1.05f, 1.05f, 1.05f);
             instancedShadow.GetComponent<Image>().DOFade(0, time).From();
             instancedTarget.transform.SetParent(instancedShadow.transform, false);
-            instancedTarget.transform.localPosition = targetPos;
+            instancedTarget.transform.localPosition = Vector3.zero;
             instancedTarget.transform.localScale = Vector3.one;
 
             if (!instancedTarget.activeSelf)
@@ -218,7 +218,7 @@ public class GUIView : MonoBehaviour
             subviews = new Dictionary<string, RectTransform>();
         }
         GameObject target = Display(targetParent, targetPath, time, ShadowOn, ease, ignoreTimeScale, directlyDisplay);
-        subviews.Add(key, target.GetComponent<RectTransform>());
+        subviews[key] = target.GetComponent<RectTransform>();
         return target;
     }
 
