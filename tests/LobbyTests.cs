@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using EvdeNor;
 using UnityEngine;
 using UnityEngine.UI;
@@ -75,6 +76,21 @@ public class LobbyTests
         Play.Click("GameCanvas/SlotList/Indicator/Previous");
         Assert.Equal(0, dots.GetNowIndex());
         Assert.Equal(0, list.localPosition.x);
+    }
+
+    [Fact]
+    public void PageDotsAreNumberedAfterFewerPagesAndCountOnlyTheKeptOnes()
+    {
+        if (App.Start(this)) return;
+        Play.EnterLobby();
+        var dots = GameObject.Find("GameCanvas/SlotList/Indicator").GetComponent<Indicator>();
+        dots.SetPageCount(2);
+        StandIn.RunFrame();
+        Assert.Equal(new[] { "1", "2" }, dots.GetComponentsInChildren<Text>().Select(t => t.text));
+        dots.SetPageCount(1);
+        dots.SetPageCount(3);
+        StandIn.RunFrame();
+        Assert.Equal(new[] { "1", "2", "3" }, dots.GetComponentsInChildren<Text>().Select(t => t.text));
     }
 
     [Fact]

@@ -101,11 +101,11 @@ public class PageControl : MonoBehaviour
             GameObject[] array = new GameObject[numberCount - this.pageCount];
             for (int j = 1; j < array.Length + 1; j++)
             {
-                array[j - 1] = base.transform.GetChild(j).gameObject;
+                array[j - 1] = base.transform.GetChild(this.pageCount + j).gameObject;
             }
             for (int k = 0; k < array.Length; k++)
             {
-                UnityEngine.Object.Destroy(array[k]);
+                UnityEngine.Object.DestroyImmediate(array[k]);
             }
             SetupText();
         }
