@@ -46,6 +46,23 @@ public class LobbyTests
     }
 
     [Fact]
+    public void TheWelcomeMusicStartedAgainWhileFadingOutPlaysOnAtFullVolume()
+    {
+        if (App.Start(this)) return;
+        Program.Boot();
+        Play.InScene("Lobby", 10);
+        StandIn.RunFrame();
+        AudioSource music = GameContext.slotAudios.GetComponents<AudioSource>().First(s => s.clip != null && s.clip.name.EndsWith("loop_welcome_fb_login"));
+        Assert.True(music.isPlaying);
+        GameContext.slotAudios.Play_loop_welcome_fb_login(false);
+        StandIn.RunSeconds(0.3f);
+        GameContext.slotAudios.Play_loop_welcome_fb_login(true);
+        StandIn.RunSeconds(1);
+        Assert.True(music.isPlaying);
+        Assert.Equal(1, music.volume);
+    }
+
+    [Fact]
     public void SlotListFollowsTheConfigAndLocksByLevel()
     {
         if (App.Start(this)) return;

@@ -14,6 +14,9 @@ namespace VeldaTix.Framework.Audio {
 		}
 		
 		public override void Play(int loop) {
+			if(tweenerFade != null && tweenerFade.IsPlaying()) {
+				tweenerFade.Kill();
+			}
 			if(audioSource.volume != 1) {
 				audioSource.volume = 1;
 			}
@@ -32,7 +35,7 @@ namespace VeldaTix.Framework.Audio {
 		Tweener tweenerFade;
 		
 		public override void Stop() {
-			audioSource.DOFade(0, fadeDuration).OnComplete(OnFadeComplete);
+			tweenerFade = audioSource.DOFade(0, fadeDuration).OnComplete(OnFadeComplete);
 		}
 		
 		public override void SetVolume(float volume) {	
