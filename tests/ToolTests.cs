@@ -2,6 +2,7 @@ using dev.physic.cloth;
 using EvdeNor;
 using slotgame.toolkit;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class ToolTests
@@ -23,6 +24,20 @@ public class ToolTests
         setter.aspect = 4;
         setter.UpdateAspect();
         Assert.Equal(new Vector2(200, 50), ((RectTransform)root.transform).sizeDelta);
+    }
+
+    [Fact]
+    public void JumpTextHiddenMidwayReachesItsEndOnceShownAgain()
+    {
+        if (App.Start(this)) return;
+        var text = new GameObject("Win").AddComponent<Text>();
+        var jump = text.gameObject.AddComponent<JumpText>();
+        jump.Jump(0, 500, 0.0001f);
+        StandIn.RunFrame();
+        text.gameObject.SetActive(false);
+        text.gameObject.SetActive(true);
+        StandIn.RunSeconds(1);
+        Assert.Equal("500", text.text);
     }
 
     [Fact]

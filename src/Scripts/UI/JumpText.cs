@@ -24,7 +24,7 @@ public class JumpText : MonoBehaviour
 
     private void OnEnable()
     {
-        if (jumpOnEnable)
+        if (jumpOnEnable || jumpCoroutine != null)
         {
             jumpCoroutine = StartCoroutine(_Jump());
             jumpOnEnable = false;
@@ -52,6 +52,7 @@ public class JumpText : MonoBehaviour
         if (jumpCoroutine != null)
         {
             StopCoroutine(jumpCoroutine);
+            jumpCoroutine = null;
         }
 
         endValue = end;
