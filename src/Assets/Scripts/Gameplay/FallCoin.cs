@@ -18,6 +18,7 @@ public class FallCoin : EasyMonoBehaviour
     void OnEnable()
     {
         if (animatorFall.enabled) animatorFall.enabled = false;
+        body.isKinematic = false;
         var vel = body.velocity;
         vel.y = startSpeed;
         body.velocity = vel;
