@@ -14,13 +14,17 @@ public class ToolTests
         var root = new GameObject("Panel");
         var child = new GameObject("Item");
         child.transform.SetParent(root.transform);
+        var icon = new GameObject("Icon");
+        icon.transform.SetParent(child.transform);
         ((RectTransform)root.transform).sizeDelta = new Vector2(100, 50);
         ((RectTransform)child.transform).sizeDelta = new Vector2(20, 10);
+        ((RectTransform)icon.transform).sizeDelta = new Vector2(8, 8);
         var setter = root.AddComponent<UISizeSetter>();
         setter.relativeSize = 2;
         setter.UpdateSize();
         Assert.Equal(new Vector2(200, 100), ((RectTransform)root.transform).sizeDelta);
         Assert.Equal(new Vector2(40, 20), ((RectTransform)child.transform).sizeDelta);
+        Assert.Equal(new Vector2(16, 16), ((RectTransform)icon.transform).sizeDelta);
         setter.aspect = 4;
         setter.UpdateAspect();
         Assert.Equal(new Vector2(200, 50), ((RectTransform)root.transform).sizeDelta);

@@ -24,7 +24,7 @@ public class UISizeSetter : MonoBehaviour
 		RectTransform[] rects = root.GetComponentsInChildren<RectTransform>(true);
 		foreach(RectTransform rect in rects){
 			if(rect != root){
-				SetSizeRelative(rect , relativeSize);
+				rect.SetSize( rect.GetSize() * relativeSize);
 			}
 		}
 	}
