@@ -19,7 +19,11 @@ namespace VeldaTix.Framework
                     GameObject root = GameObject.Find("MonoSingletionRoot");
                     if (root != null)
                     {
-                        instance = root.GetComponent<T>() ?? root.AddComponent<T>();
+                        instance = root.GetComponent<T>();
+                        if (instance == null)
+                        {
+                            instance = root.AddComponent<T>();
+                        }
                     }
                 }
                 return instance;
