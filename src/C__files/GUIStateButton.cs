@@ -48,13 +48,14 @@ public class GUIStateButton : MonoBehaviour {
 			}
 
 			if(title != null) {
-				if(titelEnterTween != null) {
-					titelEnterTween.Kill(false);
+				if(titleExitTween != null) {
+					titleExitTween.Kill(false);
+					titleExitTween = null;
 				}
 
-				if(titleExitTween == null) {
-					titleExitTween = title.DOColor(Color.white, 0.2f).OnComplete(()=>{
-						titleExitTween = null;
+				if(titelEnterTween == null) {
+					titelEnterTween = title.DOColor(Color.white, 0.2f).OnComplete(()=>{
+						titelEnterTween = null;
 					});
 				}
 			}
@@ -83,6 +84,7 @@ public class GUIStateButton : MonoBehaviour {
 			if(title != null) {
 				if(titelEnterTween != null) {
 					titelEnterTween.Kill(false);
+					titelEnterTween = null;
 				}
 				
 				if(titleExitTween == null) {

@@ -43,6 +43,7 @@ public class ImageSpriteFrameAnimation : MonoBehaviour {
 	private void SpriteConversion() {
 		if (cur == totalFramesCnt) {
 			
+			checkAnimationAction ();
 			cur = 0;
 			
 			if (!loop) {
@@ -92,6 +93,7 @@ public class ImageSpriteFrameAnimation : MonoBehaviour {
 	}
 
 	private void OnEnable () {
+		CancelInvoke ("SpriteConversion");
 		Invoke ("FireAnimation", 0);
 	}
 }

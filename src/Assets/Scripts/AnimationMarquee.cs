@@ -62,6 +62,8 @@ public class AnimationMarquee : MonoBehaviour
             MoveMarquee();
 
             UpdateMarquee();
+
+            yield return shortWait;
         }
     }
 

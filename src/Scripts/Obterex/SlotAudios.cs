@@ -164,6 +164,10 @@ public class SlotAudios : SimpleHandler<SettingAudio>
 		loop_welcome_fb_login_AFX = null;
 	 	slotAFXBuilder.Recycle(curcurtain_drawn_AFX);
 		slotAFXBuilder.Recycle(btn_in_paytable_click_AFX);
+		slotAFXBuilder.Recycle(neighbor_slot_AFX);
+		slotAFXBuilder.Recycle(evdenor_vox_AFX);
+		slotAFXBuilder.Recycle(wheel_entering_AFX);
+		slotAFXBuilder.Recycle(wheel_exiting_AFX);
 	}
 
 	public void RecycleForWheel()
@@ -192,6 +196,10 @@ public class SlotAudios : SimpleHandler<SettingAudio>
 	 	slotAFXBuilder.Recycle(smaller_bet_AFX);
 	 	slotAFXBuilder.Recycle(spin_click_AFX);
 		slotAFXBuilder.Recycle(win_AFX);
+		slotAFXBuilder.Recycle(common_freespin_end_AFX);
+		slotAFXBuilder.Recycle(common_freespin_got_AFX);
+		slotAFXBuilder.Recycle(enter_slot_game_AFX);
+		slotAFXBuilder.Recycle(level_up_2_AFX);
 	}
 
 	public void RecycleForLeprechaun()

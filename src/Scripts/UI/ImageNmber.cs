@@ -108,7 +108,7 @@ public class ImageNmber : MonoBehaviour
         {
             return;
         }
-        numberStr = number.ToString("N0");
+        numberStr = number.ToString("N0", System.Globalization.CultureInfo.InvariantCulture);
         if (onNumberUpdate != null)
         {
             onNumberUpdate(number, numberStr);

@@ -13,7 +13,7 @@ public class EmitFireLine : MonoBehaviour
 
     private Coroutine emitCoroutine;
 
-    void Start()
+    void OnEnable()
     {
         emitCoroutine = StartCoroutine(ControlTimeLine());
     }

@@ -84,10 +84,10 @@ public class FallCoinsWithoutPhysic : EasyMonoBehaviour
     {
         stepOps.NextStep(() =>
         {
-            var toFall = count - (coins.Count - 2);
+            var toFall = count - coins.Count;
             if (toFall > 0)
             {
-                cycleRun.loop = count;
+                cycleRun.loop = toFall;
                 cycleRun.Start(new Action[] {ShowWithAnimation}, new float[] {0, interval});
             }
         }, delay);
@@ -103,8 +103,11 @@ public class FallCoinsWithoutPhysic : EasyMonoBehaviour
 
     public void Clear()
     {
+        stepOps.Cancel();
+        cycleRun.Stop();
         foreach (var item in coins)
         {
+            item.transform.DOKill();
             ReturnCoinItem(item);
         }
 

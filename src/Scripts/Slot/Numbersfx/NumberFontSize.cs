@@ -50,6 +50,7 @@ public class NumberFontSize : MonoBehaviour
         int num = lastTextLength - startMinusLength;
 
         if(num <= 0) {
+            fontText.fontSize = maxSize;
             return;
         }
 

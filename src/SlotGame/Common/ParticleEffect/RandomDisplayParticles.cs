@@ -16,6 +16,7 @@ public class RandomDisplayParticles : MonoBehaviour
     private Vector3 offset = new Vector3();
 
     private int preSecond=100;
+    private float emitRest;
 
     private void Awake()
     {
@@ -90,7 +91,9 @@ public class RandomDisplayParticles : MonoBehaviour
     /// </summary>
     void Update()
     {
-        int preE = (int)(preSecond * Time.deltaTime);
+        float toEmit = preSecond * Time.deltaTime + emitRest;
+        int preE = (int)toEmit;
+        emitRest = toEmit - preE;
         var p = new ParticleSystem.EmitParams();
         for (; preE > 0; preE--)
         {
