@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using EvdeNor;
 using UnityEngine;
 using UnityEngine.UI;
@@ -45,6 +46,23 @@ public class LobbyTests
     }
 
     [Fact]
+    public void TheWelcomeMusicStartedAgainWhileFadingOutPlaysOnAtFullVolume()
+    {
+        if (App.Start(this)) return;
+        Program.Boot();
+        Play.InScene("Lobby", 10);
+        StandIn.RunFrame();
+        AudioSource music = GameContext.slotAudios.GetComponents<AudioSource>().First(s => s.clip != null && s.clip.name.EndsWith("loop_welcome_fb_login"));
+        Assert.True(music.isPlaying);
+        GameContext.slotAudios.Play_loop_welcome_fb_login(false);
+        StandIn.RunSeconds(0.3f);
+        GameContext.slotAudios.Play_loop_welcome_fb_login(true);
+        StandIn.RunSeconds(1);
+        Assert.True(music.isPlaying);
+        Assert.Equal(1, music.volume);
+    }
+
+    [Fact]
     public void SlotListFollowsTheConfigAndLocksByLevel()
     {
         if (App.Start(this)) return;
@@ -75,6 +93,21 @@ public class LobbyTests
         Play.Click("GameCanvas/SlotList/Indicator/Previous");
         Assert.Equal(0, dots.GetNowIndex());
         Assert.Equal(0, list.localPosition.x);
+    }
+
+    [Fact]
+    public void PageDotsAreNumberedAfterFewerPagesAndCountOnlyTheKeptOnes()
+    {
+        if (App.Start(this)) return;
+        Play.EnterLobby();
+        var dots = GameObject.Find("GameCanvas/SlotList/Indicator").GetComponent<Indicator>();
+        dots.SetPageCount(2);
+        StandIn.RunFrame();
+        Assert.Equal(new[] { "1", "2" }, dots.GetComponentsInChildren<Text>().Select(t => t.text));
+        dots.SetPageCount(1);
+        dots.SetPageCount(3);
+        StandIn.RunFrame();
+        Assert.Equal(new[] { "1", "2", "3" }, dots.GetComponentsInChildren<Text>().Select(t => t.text));
     }
 
     [Fact]
