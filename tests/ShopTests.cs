@@ -141,4 +141,21 @@ public class ShopTests
         StandIn.RunSeconds(3);
         Assert.True(GameData.Instance.Coins - coins + 4800 >= 20 * 4800);
     }
+
+    [Fact]
+    public void AStrategyOfTwoWinActionsOffersOnePackAndPaysTheWinOnce()
+    {
+        if (App.Start(this)) return;
+        System.IO.File.WriteAllText(System.IO.Path.Combine(Application.persistentDataPath, "realisation_strategy.json"),
+            "{\"strategies\":[{\"occasions\":[{\"occasion\":\"spin_winning\",\"situations\":[{\"conditions\":[{\"value\":20,\"relation\":\"GE\"}]," +
+            "\"sub_situations\":[{\"actions\":[{\"content\":\"small_pack_coins\"},{\"content\":\"small_pack_coins\"}]}]}]}]}]}");
+        Play.EnterSlot<slot.Leprechaun.LeprechaunScrop>(EvdeNor.SlotsGameType.Leprechaun);
+        long coins = GameData.Instance.Coins;
+        Play.SpinSeeded(249);
+        Assert.True(StandIn.RunUntil(() => GameObject.Find("SmallPackCoins(Clone)") != null, 8));
+        Play.Click("SmallPackCoins(Clone)/Close");
+        StandIn.RunSeconds(3);
+        Assert.Null(GameObject.Find("SmallPackCoins(Clone)"));
+        Assert.Equal(coins - 4800 + 118800, GameData.Instance.Coins);
+    }
 }

@@ -53,7 +53,9 @@ namespace import3x3slot.proxy
             {
                 foreach (var item in actions)
                 {
+                    // each action completes the settle: the first one decides it
                     DecideWinAction(item.content, win, onComplete);
+                    break;
                 }
             }
         }

@@ -453,7 +453,9 @@ namespace slotgame.toolkit
             {
                 foreach (var behavior in behaviors)
                 {
+                    // each action settles the win: the first one decides it
                     DecideWinAction(behavior.content, win);
+                    break;
                 }
             }
         }
