@@ -161,4 +161,17 @@ public class LobbyTests
         Assert.Equal(SlotsGameType.Leprechaun, GameContext.Instance.slotToLoad.slotGameType);
         Assert.Equal(4800, PaylineBet.GetSharedPaylineBet().Total);
     }
+
+    [Fact]
+    public void ARichPlayerIsRecommendedNoBetAboveTheLevelsCap()
+    {
+        if (App.Start(this)) return;
+        GameData.Instance.Coins = 100000000;
+        Play.EnterLobby();
+        Play.Click("GameCanvas/SlotList/ContentViewport/ContentParent/Content/Leprechaun");
+        StandIn.RunSeconds(1);
+        Transform bets = GameObject.Find("SlotGameMenus/SelectSlotBet/Contents/Mid/BetList").transform;
+        Assert.Equal("LV5", bets.GetChild(0).Find("Lock/Level").GetComponent<Text>().text);
+        Assert.Equal("PLAY 4,800", bets.GetChild(1).Find("Bet").GetComponent<Text>().text);
+    }
 }

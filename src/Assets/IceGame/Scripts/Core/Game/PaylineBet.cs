@@ -61,7 +61,7 @@ public class PaylineBet {
 			return minIndex;
 		}
 		if(maxBet > payline_bet_array[maxIndex] * this.paylineCount) {
-			return maxIndex;
+			return Mathf.Min(maxIndex, GetLegalBetIndex(GetLevelMaxOneLineBet(GameData.Instance.Level)));
 		}
 		var query = -1;
 		for(int i = payline_bet_array.Length - 2; i >= 1; i--) {
