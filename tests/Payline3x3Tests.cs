@@ -32,4 +32,15 @@ public class Payline3x3Tests
         Assert.Equal(0f, Caculate3X3PaylineWin.CaculateThisLinePay(new[] { 0, 1, 0 }, ref hit));
         Caculate3X3PaylineWin.UnInit();
     }
+
+    [Fact]
+    public void AShortPaywayLooksPastTheWildsForItsOwnSymbol()
+    {
+        Caculate3X3PaylineWin.Init(new[] { new[] { 0, 0 } }, new[] { false }, new[] { 2f },
+            new[] { "normal", "normal", "wild" }, new[] { new[] { "fruit" }, new[] { "bar" }, new[] { "wild" } }, new[] { 0, 0, 2 });
+        var hit = new bool[3];
+        Assert.Equal(2f, Caculate3X3PaylineWin.CaculateThisLinePay(new[] { 2, 2, 0 }, ref hit));
+        Assert.Equal(new[] { true, false, true }, hit);
+        Caculate3X3PaylineWin.UnInit();
+    }
 }

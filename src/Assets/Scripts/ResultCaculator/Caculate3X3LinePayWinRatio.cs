@@ -216,7 +216,8 @@ public class Caculate3X3PaylineWin : MonoBehaviour {
 
         if(currentSymbolIdxInPayway >= symbolsInPayway.GetLength(0))
         {
-            return true;
+            //a match of wilds alone is no match: go on with the next one
+            return System.Array.Exists(symbolsHitMode, mode => mode != 2);
         }
 
         while(idxx < symbolsInPayLine.GetLength(0))
