@@ -1,6 +1,7 @@
 using dev.physic.cloth;
 using EvdeNor;
 using slotgame.toolkit;
+using slotgame.toolkit.coroutine;
 using UnityEngine;
 using Xunit;
 
@@ -66,6 +67,17 @@ public class ToolTests
         Assert.Equal(new Vector3(0, 150, 0), cell3.localPosition);
         machine.ResetSlotSymbol();
         Assert.Equal(20, reels.GetComponentsInChildren<SlotGameSymbol>().Length);
+    }
+
+    [Fact]
+    public void AnEndlessPlanWithoutWaitsRunsOncePerFrame()
+    {
+        if (App.Start(this)) return;
+        int runs = 0;
+        var plan = new RunPlan().Builder1(new GameObject("Plan").AddComponent<UISizeSetter>(), -1);
+        plan.Start(new System.Action[] { () => { if (++runs > 10) throw new System.Exception("the plan never yields"); } }, new float[] { 0 });
+        StandIn.RunFrames(3);
+        Assert.Equal(4, runs);
     }
 
     [Fact]

@@ -104,6 +104,7 @@ namespace slotgame.toolkit.coroutine
 
                 if (loopCount == -1)
                 {
+                    yield return null; // an endless plan whose waits are all zero still gives each frame its turn
                     continue;
                 }
 
