@@ -70,6 +70,23 @@ public class ToolTests
     }
 
     [Fact]
+    public void ThreeReelsEndTheFirstTurningOneFromWhereTheyAreAsked()
+    {
+        if (App.Start(this)) return;
+        var reels = new GameObject("Reels").AddComponent<MachineReels>();
+        for (int i = 0; i < 3; i++) new GameObject("Reel" + i).transform.SetParent(reels.transform);
+        reels.viewYCount = 3;
+        reels.Setup(new TurnDurationConfig(0.1f, 0.1f, 0.1f));
+        reels.TurnReel(0);
+        reels.EndTurnFirstLoopTurning(1);
+        reels.EndTurnFirstLoopTurning(1, 0.2f);
+        reels.EndTurnFirstLoopTurning(0, 0.2f);
+        Assert.True(reels.IsLoopTurning(0));
+        StandIn.RunSeconds(0.3f);
+        Assert.False(reels.IsLoopTurning(0));
+    }
+
+    [Fact]
     public void AnEndlessPlanWithoutWaitsRunsOncePerFrame()
     {
         if (App.Start(this)) return;

@@ -86,7 +86,7 @@ namespace slotgame.toolkit
 		}
 
 		public void EndTurnFirstLoopTurning(int start){
-			for(int i = start;i<5;i++){
+			for(int i = start;i<this.transform.childCount;i++){
 				if(IsLoopTurning(i)){
 					EndReel(i);
 					break;
@@ -104,7 +104,7 @@ namespace slotgame.toolkit
 		}
 
 		public void EndTurnFirstLoopTurning(int start , float delay){
-			for(int i = start;i<5;i++){
+			for(int i = start;i<this.transform.childCount;i++){
 				if(IsLoopTurning(i)){
 					EndReel(i , delay);
 					break;
