@@ -61,7 +61,14 @@ public class RealisationController : MonoBehaviour
             if (Application.platform == RuntimePlatform.Android)
             {
                 jsonString = File.ReadAllText(path);
-                rootNode = JSON.Parse(jsonString);
+                try
+                {
+                    rootNode = JSON.Parse(jsonString);
+                }
+                catch (Exception)
+                {
+                    rootNode = null; // a broken download: the built-in configuration below is used
+                }
             }
             else
             {
