@@ -87,6 +87,26 @@ public class ToolTests
     }
 
     [Fact]
+    public void AStepScheduledByAStepsActionCanBeCancelled()
+    {
+        if (App.Start(this)) return;
+        var steps = new FlowStepOps();
+        steps.MonoCtx = new GameObject("Steps").AddComponent<UISizeSetter>();
+        int last = 0;
+        steps.NextStep(() => steps.NextStep(() => last = 1, 1), 1);
+        StandIn.RunSeconds(1.5f);
+        Assert.False(steps.IsEmpty());
+        steps.Cancel();
+        StandIn.RunSeconds(1);
+        Assert.Equal(0, last);
+        steps.NextStep(() => steps.NextStep(() => last = 2, 1), 5);
+        steps.ExecNow();
+        steps.Cancel();
+        StandIn.RunSeconds(1.5f);
+        Assert.Equal(0, last);
+    }
+
+    [Fact]
     public void AnEndlessPlanWithoutWaitsRunsOncePerFrame()
     {
         if (App.Start(this)) return;

@@ -39,7 +39,6 @@ namespace slotgame.toolkit
         {
             Cancel();
             flowStep.Next();
-            flowStep.Clear();
         }
 
         public bool IsEmpty()
@@ -50,8 +49,8 @@ namespace slotgame.toolkit
         private IEnumerator _NextStep(System.Action action, float delay)
         {
             yield return new WaitForSeconds(delay);
-            action.Invoke();
             flowStep.Clear();
+            action.Invoke();
         }
     }
 
