@@ -254,7 +254,14 @@ public class GUIBottomBarController : MonoBehaviour
             winFrameAlphaAnimation.StartAnimation();
             winParticle.Play();
         }
-        winImageText.ShowNumber(currentWin);
+        if (winText != null)
+        {
+            winText.text = currentWin.ToString();
+        }
+        else
+        {
+            winImageText.ShowNumber(currentWin);
+        }
     }
 
     public void StopWinMoneyAnimation()
