@@ -88,6 +88,7 @@ public class SlotActionController : MonoBehaviour
             {
                 if (tempSituation.conditions[i].value != null && tempSituation.conditions[i].value != string.Empty)
                 {
+                    matchConditionString += matchConditionString.Length > 0 ? ", " : string.Empty;
                     matchConditionString += tempSituation.conditions[i].parament;
                     matchConditionString += " ";
                     matchConditionString += tempSituation.conditions[i].relation;

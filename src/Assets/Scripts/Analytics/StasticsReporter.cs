@@ -30,7 +30,7 @@ public class StasticsReporter : Object
         GameAnalytics.NewDesignEvent(string.Format("QuicklyEnd:{0}", slotID), yes ? 1 : 0);
     }
 
-    public static void reportBoughtSpinEnd(string slotID, int totalWin, int totalBet)
+    public static void reportBoughtSpinEnd(string slotID, long totalWin, long totalBet)
     {
         GameAnalytics.NewResourceEvent(GAResourceFlowType.Source, "Coins", totalWin, "Win", slotID);
 
@@ -73,7 +73,7 @@ public class StasticsReporter : Object
         GameAnalytics.NewDesignEvent("Enter:" + slotID);
     }
 
-    public static void reportExitSlot(string slotID, int duration, int betCnt, int currentBalance)
+    public static void reportExitSlot(string slotID, int duration, int betCnt, long currentBalance)
     {
         GameAnalytics.NewResourceEvent(GAResourceFlowType.Source, "GameDuration", duration, "GameDuration", slotID);
         GameAnalytics.NewResourceEvent(GAResourceFlowType.Source, "BetCnt", betCnt, "BetCnt", slotID);

@@ -40,6 +40,7 @@ public class UIHandlers
                 {
                     InterstitialFbAd();
                 }
+                break; // each action goes on to the lobby: the first one decides how
             }
         }
     }

@@ -56,7 +56,7 @@ public class GUIBottomBarController : MonoBehaviour
     }
     public void SetPlayedLine()
     {
-        curPlayedLine = GUISlotMachine.Instance.sceneSymbolManager.paylines.Length;
+        maxPlayline = curPlayedLine = GUISlotMachine.Instance.sceneSymbolManager.paylines.Length;
     }
 
 
@@ -122,21 +122,21 @@ public class GUIBottomBarController : MonoBehaviour
     //增加赌注
     private void addBet()
     {
-        PlayBetSound();
         if (curBetIdx < betList.Count - 1)
         {
             curBetIdx += 1;
         }
+        PlayBetSound();
     }
 
     //减少赌注
     private void minusBet()
     {
-        PlayBetSound();
         if (curBetIdx > 0)
         {
             curBetIdx -= 1;
         }
+        PlayBetSound();
     }
 
     public void MaxBet()

@@ -62,7 +62,7 @@ public class SlotMachineScrop : EasyMonoBehaviour
     }
     public static void OnBoughtSpinEnd(long totalBet, long totalWin)
     {
-        OnBoughtSpinEnd((int)totalBet, (int)totalWin);
+        StasticsReporter.reportBoughtSpinEnd(instance.decideType.ToString(), totalWin, totalBet);
     }
 
     // 机器初始化
@@ -85,7 +85,7 @@ public class SlotMachineScrop : EasyMonoBehaviour
         // static BI
         TimeSpan timespan = System.DateTime.Now - userEnter;
         int userPlayTimeSec = timespan.Hours * 60 * 60 + timespan.Minutes * 60 + timespan.Seconds;
-        StasticsReporter.reportExitSlot(decideType.ToString(), userPlayTimeSec, betCount, (int)GameData.Instance.Coins);
+        StasticsReporter.reportExitSlot(decideType.ToString(), userPlayTimeSec, betCount, GameData.Instance.Coins);
 
         LoadSlotScrop.ReleaseSlotBundle(decideType);
     }

@@ -49,7 +49,7 @@ namespace slot.slot3x3
         }
         public static void OnBoughtSpinEnd(long totalBet, long totalWin)
         {
-            OnBoughtSpinEnd((int)totalBet, (int)totalWin);
+            StasticsReporter.reportBoughtSpinEnd(instance.decideType.ToString(), totalWin, totalBet);
         }
 
         // 机器初始化
@@ -85,7 +85,7 @@ namespace slot.slot3x3
 
             // static BI
             TimeSpan userPlayTime = System.DateTime.Now - userEnter;
-            StasticsReporter.reportExitSlot(decideType.ToString(), (int)userPlayTime.TotalSeconds, betCount, (int)GameData.Instance.Coins);
+            StasticsReporter.reportExitSlot(decideType.ToString(), (int)userPlayTime.TotalSeconds, betCount, GameData.Instance.Coins);
         }
     }
 }

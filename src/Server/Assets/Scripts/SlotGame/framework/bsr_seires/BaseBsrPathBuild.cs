@@ -36,7 +36,7 @@ namespace slotgame.toolkit
         public void Update(ComputeFunction compute, Vector3[] points)
         {
             float t = 0;
-            float offset = 1.0f / this.count;
+            float offset = 1.0f / (this.count - 1);
 
             int i = 0;
             path.Clear();
