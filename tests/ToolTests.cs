@@ -1,6 +1,7 @@
 using dev.physic.cloth;
 using EvdeNor;
 using slotgame.toolkit;
+using slotgame.toolkit.coroutine;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -85,6 +86,54 @@ public class ToolTests
         Assert.Equal(new Vector3(0, 150, 0), cell3.localPosition);
         machine.ResetSlotSymbol();
         Assert.Equal(20, reels.GetComponentsInChildren<SlotGameSymbol>().Length);
+    }
+
+    [Fact]
+    public void ThreeReelsEndTheFirstTurningOneFromWhereTheyAreAsked()
+    {
+        if (App.Start(this)) return;
+        var reels = new GameObject("Reels").AddComponent<MachineReels>();
+        for (int i = 0; i < 3; i++) new GameObject("Reel" + i).transform.SetParent(reels.transform);
+        reels.viewYCount = 3;
+        reels.Setup(new TurnDurationConfig(0.1f, 0.1f, 0.1f));
+        reels.TurnReel(0);
+        reels.EndTurnFirstLoopTurning(1);
+        reels.EndTurnFirstLoopTurning(1, 0.2f);
+        reels.EndTurnFirstLoopTurning(0, 0.2f);
+        Assert.True(reels.IsLoopTurning(0));
+        StandIn.RunSeconds(0.3f);
+        Assert.False(reels.IsLoopTurning(0));
+    }
+
+    [Fact]
+    public void AStepScheduledByAStepsActionCanBeCancelled()
+    {
+        if (App.Start(this)) return;
+        var steps = new FlowStepOps();
+        steps.MonoCtx = new GameObject("Steps").AddComponent<UISizeSetter>();
+        int last = 0;
+        steps.NextStep(() => steps.NextStep(() => last = 1, 1), 1);
+        StandIn.RunSeconds(1.5f);
+        Assert.False(steps.IsEmpty());
+        steps.Cancel();
+        StandIn.RunSeconds(1);
+        Assert.Equal(0, last);
+        steps.NextStep(() => steps.NextStep(() => last = 2, 1), 5);
+        steps.ExecNow();
+        steps.Cancel();
+        StandIn.RunSeconds(1.5f);
+        Assert.Equal(0, last);
+    }
+
+    [Fact]
+    public void AnEndlessPlanWithoutWaitsRunsOncePerFrame()
+    {
+        if (App.Start(this)) return;
+        int runs = 0;
+        var plan = new RunPlan().Builder1(new GameObject("Plan").AddComponent<UISizeSetter>(), -1);
+        plan.Start(new System.Action[] { () => { if (++runs > 10) throw new System.Exception("the plan never yields"); } }, new float[] { 0 });
+        StandIn.RunFrames(3);
+        Assert.Equal(4, runs);
     }
 
     [Fact]
