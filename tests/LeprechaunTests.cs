@@ -126,12 +126,12 @@ public class LeprechaunTests
         Enter();
         int asked = 0;
         EventBus.bus.AddListener<LackCoinsEvent>(e => asked++);
-        GameData.Instance.Coins = TotalBet;
+        GameData.Instance.Coins = TotalBet - 1;
         Click(Spin);
         Assert.Equal(1, asked);
         Assert.NotNull(Find("SlotGameMenus/MallBuyCoins(Clone)"));
         Assert.False(Spinning());
-        Assert.Equal(TotalBet, GameData.Instance.Coins);
+        Assert.Equal(TotalBet - 1, GameData.Instance.Coins);
     }
 
     [Fact]

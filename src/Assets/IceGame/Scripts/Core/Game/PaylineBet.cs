@@ -137,7 +137,7 @@ public class PaylineBet {
 	
 	public bool CanBet {
 		get {
-			return this.Total < GameData.Instance.Coins;
+			return this.Total <= GameData.Instance.Coins;
 		}
 	}
 	
