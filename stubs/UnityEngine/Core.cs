@@ -409,6 +409,15 @@ namespace UnityEngine
             }
         }
 
+        public void GetLocalCorners(Vector3[] corners)
+        {
+            Rect r = rect;
+            corners[0] = new Vector3(r.x, r.y, 0);
+            corners[1] = new Vector3(r.x, r.y + r.height, 0);
+            corners[2] = new Vector3(r.x + r.width, r.y + r.height, 0);
+            corners[3] = new Vector3(r.x + r.width, r.y, 0);
+        }
+
         public void SetSizeWithCurrentAnchors(Axis axis, float value)
         {
             var p = parent as RectTransform;

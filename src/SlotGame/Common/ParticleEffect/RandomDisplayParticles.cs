@@ -34,6 +34,7 @@ public class RandomDisplayParticles : MonoBehaviour
 
         randomLength = wf + wf + hf + hf;
         type = new Vector3(wf, wf + hf, wf + hf + wf);
+        rect.GetLocalCorners(rectCorners);
     }
 
     public Vector3 RandPosition()

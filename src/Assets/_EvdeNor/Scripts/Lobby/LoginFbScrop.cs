@@ -20,6 +20,7 @@ public class LoginFbScrop : EasyMonoBehaviour {
 
     public Image[] crossStarts = new Image[7];
     private Sequence[] starSeq;
+    private Sequence leftLightSeq, rightLightSeq;
     // 光芒闪烁持续时间
     public float showDuration = 1f;
     public float hideDuration = 1f;
@@ -65,8 +66,8 @@ public class LoginFbScrop : EasyMonoBehaviour {
     // 启动动画
     void StartAnimation() {
         float duration = 2.5f;
-        DOTween.Sequence().Append(leftLight.DORotate(new Vector3(0f, 0f, 32f), duration).SetEase(Ease.InSine)).Append(leftLight.DORotate(new Vector3(0f, 0f, 0f), duration).SetEase(Ease.InSine)).SetLoops(-1);
-        DOTween.Sequence().Append(rightLight.DORotate(new Vector3(0f, 0f, -20f), duration).SetEase(Ease.InSine)).Append(rightLight.DORotate(new Vector3(0f, 0f, 10f), duration).SetEase(Ease.InSine)).SetLoops(-1);
+        leftLightSeq = DOTween.Sequence().Append(leftLight.DORotate(new Vector3(0f, 0f, 32f), duration).SetEase(Ease.InSine)).Append(leftLight.DORotate(new Vector3(0f, 0f, 0f), duration).SetEase(Ease.InSine)).SetLoops(-1);
+        rightLightSeq = DOTween.Sequence().Append(rightLight.DORotate(new Vector3(0f, 0f, -20f), duration).SetEase(Ease.InSine)).Append(rightLight.DORotate(new Vector3(0f, 0f, 10f), duration).SetEase(Ease.InSine)).SetLoops(-1);
 
         PileCoins pile = fallCoinsPart.GetComponent<PileCoins>();
         pile.Play();
@@ -95,6 +96,8 @@ public class LoginFbScrop : EasyMonoBehaviour {
     }
 
     void OnDisable() {
+        leftLightSeq.Kill();
+        rightLightSeq.Kill();
         if (null != starSeq) {
             foreach (var s in starSeq) {
                 s.Kill();

@@ -98,7 +98,7 @@ public class SlotUIScrop : EasyMonoBehaviour
         }
     }
 
-    public void TrySyncTournament(int win) {
+    public void TrySyncTournament(long win) {
         if (tournament != null && PlayerPrefs.HasKey(Tournament.mainKey)) {
             tournament.UpdatePlayerGetFromPlayerData(win);
         }

@@ -9,10 +9,10 @@ public class Tournament : MonoBehaviour
 {
     public static string mainKey = "key_tournament";
 
-    private static int staticPlayerGet;
+    private static long staticPlayerGet;
 
     public Text playerGetText;
-    private int playerGet;
+    private long playerGet;
 
     public void SyncDataFromStaticInstance()
     {
@@ -30,7 +30,7 @@ public class Tournament : MonoBehaviour
         staticPlayerGet = playerGet;
     }
 
-    public void UpdatePlayerGetFromPlayerData(int win)
+    public void UpdatePlayerGetFromPlayerData(long win)
     {
         playerGet += win;
         playerGetText.text = playerGet.ToString("N0");

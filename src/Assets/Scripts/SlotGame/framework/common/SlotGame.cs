@@ -531,7 +531,7 @@ namespace slotgame.toolkit
             if (addToBalance > 0)
             {
                 MonoSingleton<GameContext>.Instance.UpdateCoins(addToBalance);
-                gameUIHelper.TrySyncTournament((int)addToBalance);
+                gameUIHelper.TrySyncTournament(addToBalance);
                 if (winProcesser.IsHugWin(addToBalance, paylineBet.Total))
                 {
                     AccessRtpj.DecideRtpj(AfterDoRtpj);
