@@ -78,13 +78,13 @@ public class LoginFbScrop : EasyMonoBehaviour {
 
             starSeq = new Sequence[crossStarts.Length];
             for (int i = 0; i < crossStarts.Length; i++) {
-                starSeq[i] = FlashStart (crossStarts [i], showDuration, hideDuration);
+                starSeq[i] = FlashStar (crossStarts [i], showDuration, hideDuration);
             }
         }, 2.6f);
     }
 
     // 十字光闪烁
-    Sequence FlashStart(Image img, float showDuration, float hideDuration)
+    Sequence FlashStar(Image img, float showDuration, float hideDuration)
     {
         Color c = img.color;
         c.a = 0;

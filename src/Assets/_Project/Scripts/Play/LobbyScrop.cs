@@ -160,7 +160,7 @@ namespace EvdeNor
 
             // 수집뽑기 바퀴 번들 로딩
             var bundleMgr = GameContext.PresetBundles;
-            bundleMgr.LoadBundle(PresetGameAssetBundle.dailywheel.ToString(), (AssetBundle) =>
+            bundleMgr.LoadBundle(PresetGameAssetBundle.dailywheel.ToString(), (bundle) =>
             {
                 SlotMenus.Current.ShowHourlyRewardWheel();
                 calledShowHourlyWheel = false;

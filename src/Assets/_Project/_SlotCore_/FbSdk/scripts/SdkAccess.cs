@@ -98,13 +98,13 @@ namespace AccessFacebookSdk
 
 		void OnInitComplete ()
 		{
-			List<string> dddd = new List<string> ();
+			List<string> permissions = new List<string> ();
 
-			dddd.Add ("public_profile");
-			dddd.Add ("email");
-			dddd.Add ("user_friends");
+			permissions.Add ("public_profile");
+			permissions.Add ("email");
+			permissions.Add ("user_friends");
 
-			FB.LogInWithReadPermissions (dddd, HandleLogin);
+			FB.LogInWithReadPermissions (permissions, HandleLogin);
 		}	
 
 		void HandleLogin (ILoginResult result)
