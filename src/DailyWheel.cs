@@ -319,7 +319,7 @@ namespace EvdeNor
 
         public override void ShowPanel()
         {
-            root.GetComponent<Transform>().gameObject.SetActive(true);
+            root.gameObject.SetActive(true);
             wheelFXView.TintSpin(true);
             var vipPoints = GameData.Instance.VipPoint;
             var vipFeature = new VipFeature();
@@ -337,8 +337,8 @@ namespace EvdeNor
                 0.5f,
                 () =>
                 {
-                    finalReward = (long)wheelReward;
-                    wheelJumpTxt.Jump((long)wheelReward, true);
+                    finalReward = wheelReward;
+                    wheelJumpTxt.Jump(wheelReward, true);
                     rewardJumpTxt.Jump(finalReward, true);
                     monoCtx.DelayInvoke(
                         1.5f,
@@ -373,7 +373,7 @@ namespace EvdeNor
                 () =>
                 {
                     returnJumpTxt.Jump(loyaltyReward * vipOdds, true);
-                    wheelJumpTxt.Jump((long)(wheelReward * vipOdds), true);
+                    wheelJumpTxt.Jump(wheelReward * vipOdds, true);
                     rewardJumpTxt.Jump(finalReward *= vipOdds, true);
                     monoCtx.DelayInvoke(
                         0.5f,

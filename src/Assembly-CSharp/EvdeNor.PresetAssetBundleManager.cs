@@ -41,8 +41,7 @@ namespace EvdeNor {
 
 	    public override string Path(string id) {
 	        string filename = "GameBundles/" + id;
-	        string path = System.IO.Path.Combine(Application.streamingAssetsPath, filename);
-	        return path;
+	        return System.IO.Path.Combine(Application.streamingAssetsPath, filename);
 	    }
 	    
 	    public void LoadBundle(string id, System.Action<AssetBundle> onComplete) {
@@ -64,8 +63,7 @@ namespace EvdeNor {
 	    }
 	    
 	    public WWW CreateLoad(string id) {
-	        WWW www = new WWW(Path(id));
-	        return www;
+	        return new WWW(Path(id));
 	    }
 	    
 	    public AssetBundle LoadBundle(string id) {
@@ -84,8 +82,7 @@ namespace EvdeNor {
 	    }
 
 	    public static string GetSlotBundleId(SlotsGameType slot) {
-	        string id = slot.ToString().ToLower();
-	        return id;
+	        return slot.ToString().ToLower();
 	    }
 
 	    public static string GetLoadSlotBundleId(SlotsGameType slot) {

@@ -54,8 +54,7 @@ public class TipLevelInforamtion : SimpleHandler<LevelInformationEvent> {
 	}
 
 	private GameObject LoadLevelInformationPrefab(){
-		GameObject go = GameContext.PresetBundles.Instantiate(PresetGameAssetBundle.gamemenus, this.transform, "Assets/_EvdeNor/Game/Prefab/GameMenus/Tip_Level_Information.prefab");
-		return go;
+		return GameContext.PresetBundles.Instantiate(PresetGameAssetBundle.gamemenus, this.transform, "Assets/_EvdeNor/Game/Prefab/GameMenus/Tip_Level_Information.prefab");
 	}
 
 	public override void OnEvent (LevelInformationEvent e)

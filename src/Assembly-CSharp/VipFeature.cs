@@ -17,8 +17,7 @@ public class VipFeature {
         VipLevel next = level + 1;
         long levelMinPoint = GetLevelMinPoint(level);
         long nextMinPoint = GetLevelMinPoint(next);
-        float progress = (nowVipPoint - levelMinPoint) * 1.0f / (nextMinPoint - levelMinPoint);
-        return progress;
+        return (nowVipPoint - levelMinPoint) * 1.0f / (nextMinPoint - levelMinPoint);
     }
 
     public long GetLevelMinPoint(VipLevel level) {

@@ -88,10 +88,10 @@ public class WheelRewardLayout : EasyMonoBehaviour {
 		LayoutInfo layoutInfo = new LayoutInfo();
 		float angle = Mathf.PI*2 / count;
 
-		float currentAngle = 0.017453292f * start;
+		float currentAngle = Mathf.Deg2Rad * start;
 		float realAngle = index* angle +currentAngle;
 
-		float degree = realAngle *57.29578f;
+		float degree = realAngle *Mathf.Rad2Deg;
 
 		float y = Mathf.Sin(realAngle);
 		float x= Mathf.Cos(realAngle);

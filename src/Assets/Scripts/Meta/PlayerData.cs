@@ -55,7 +55,7 @@ public class PlayerData : MonoSingletion<PlayerData>
             var parsed = long.TryParse(PlayerPrefs.GetString("FirstLaunchForAdmob", string.Empty), out firstLaunchTime);
             if (parsed)
             {
-                var timeGap = (DateTime.Now.Ticks - firstLaunchTime) / 10000000;
+                var timeGap = (DateTime.Now.Ticks - firstLaunchTime) / TimeSpan.TicksPerSecond;
                 days = (int)timeGap / (24 * 3600);
             }
             if (days < 0) days = 0;

@@ -175,8 +175,7 @@ public class GameData {
 			return curTime;
 		}
 		
-		var lastCollectTime = PersistenceData.GetDate(key_time_bonus_collect_time, DateTime.Now);
-		return lastCollectTime;
+		return PersistenceData.GetDate(key_time_bonus_collect_time, DateTime.Now);
 	}
 
 	public int CollectedTimeBonusCount {
@@ -479,8 +478,7 @@ public class GameData {
 		if(visited == string.Empty) {
 			return 0;
 		}
-		var count = visited.Split(new char[]{','}).Length;
-		return count;
+		return visited.Split(new char[]{','}).Length;
 	}
 
 

@@ -124,7 +124,6 @@ public class PromotionDialog : MonoBehaviour
 
         float addition = vipFeature.GetBillingAddition(vm);
 
-        long totalCoins = (long)(data.coins * (1 + addition));
-        return totalCoins;
+        return (long)(data.coins * (1 + addition));
     }
 }
