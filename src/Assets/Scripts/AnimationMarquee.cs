@@ -147,7 +147,7 @@ public class AnimationMarquee : MonoBehaviour
 
         for (int i = 0; i < total; i++)
         {
-            GameObject prefab = GameObject.Instantiate(prefab_MarqueeItem, transform) as GameObject;
+            GameObject prefab = GameObject.Instantiate(prefab_MarqueeItem, transform);
             Transform tf = prefab.transform;
 
             // 左

@@ -75,7 +75,7 @@ public class ObjectPoolSimple : BaseObjectPoolSimple
         {
             return;
         }
-        GameObject newObj = Instantiate(prefab, transformCache) as GameObject;
+        GameObject newObj = Instantiate(prefab, transformCache);
         newObj.name = "id" + (avaiable.Count + used.Count);
         if (newObj.activeSelf) newObj.SetActive(false);
         avaiable.Push(newObj);
@@ -160,7 +160,7 @@ public class SimpleObjectPool
         {
             return;
         }
-        GameObject newObj = GameObject.Instantiate(prefab, transformCache) as GameObject;
+        GameObject newObj = GameObject.Instantiate(prefab, transformCache);
         newObj.name = "id" + (avaiable.Count + used.Count);
         if (newObj.activeSelf) newObj.SetActive(false);
         avaiable.Push(newObj);

@@ -55,7 +55,7 @@ public class SlotGameSymbol : MonoBehaviour
     {
         StopAnima();
 
-        var tz = (float)SlotAnimationConfig.payline_symbol_anima_duration / 8f;
+        var tz = SlotAnimationConfig.payline_symbol_anima_duration / 8f;
         paylineSq = DOTween.Sequence().
     Append(symbolImgTf.DOScale(0.925f, tz)).
     Append(symbolImgTf.DOScale(1.175f, tz * 2f)).
