@@ -72,8 +72,7 @@ public class ImageNmber : MonoBehaviour
             long currentValue = (long)Mathf.Lerp(start, endValue, (float)(span.TotalSeconds / duration));
             UpdateNumber(currentValue);
         }
-        long currentValue1 = endValue;
-        UpdateNumber(currentValue1);
+        UpdateNumber(endValue);
         if (onAnimationComplete != null)
         {
             onAnimationComplete();
