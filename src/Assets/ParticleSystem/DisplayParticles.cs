@@ -9,10 +9,10 @@ public class DisplayParticles
     public void EmitParticles(ParticleSystem ps, int count, Rect rt)
     {
         ps.Emit(count);
-        var ps1 = new ParticleSystem.Particle[count];
-        ps.GetParticles(ps1);
-        DisplayOutlineRect(rt, ps1, count);
-        ps.SetParticles(ps1, count);
+        var particles = new ParticleSystem.Particle[count];
+        ps.GetParticles(particles);
+        DisplayOutlineRect(rt, particles, count);
+        ps.SetParticles(particles, count);
     }
 
     public void DisplayOutlineRect(Rect rect, ParticleSystem.Particle[] particles,int count)
