@@ -33,14 +33,14 @@ public class EmitInColliderPath : MonoBehaviour
         }
         interval = ps.main.startLifetime.constant * 0.9f;
 
-        float in1 =interval/2;
+        float halfInterval =interval/2;
         sq=  DOTween.Sequence()
           .SetEase(Ease.Linear)
            .Append(
-               ps.transform.DOScale(power, in1)
+               ps.transform.DOScale(power, halfInterval)
            )
            .Append(
-               ps.transform.DOScale(1 / power, in1)
+               ps.transform.DOScale(1 / power, halfInterval)
            )
         .SetLoops(-1);
 
