@@ -147,15 +147,15 @@ public class AnimationMarquee : MonoBehaviour
 
         for (int i = 0; i < total; i++)
         {
-            GameObject prefab = GameObject.Instantiate(prefab_MarqueeItem, transform);
-            Transform tf = prefab.transform;
+            GameObject item = GameObject.Instantiate(prefab_MarqueeItem, transform);
+            Transform tf = item.transform;
 
             // 左
             if (i <= height)
             {
                 tf.localPosition = new Vector3(0, i * eachHeight) + anchorPosition;
 
-                prefab.name = "0";
+                item.name = "0";
             }
             // 上
             else if (i < helf)
@@ -164,7 +164,7 @@ public class AnimationMarquee : MonoBehaviour
 
                 tf.localPosition = new Vector3(index * eachWidth, originRect.height) + anchorPosition;
 
-                prefab.name = "1";
+                item.name = "1";
             }
             // 右
             else if (i <= helf + height)
@@ -173,7 +173,7 @@ public class AnimationMarquee : MonoBehaviour
                 int index = height - temp;
                 tf.localPosition = new Vector3(originRect.width, index * eachHeight) + anchorPosition;
 
-                prefab.name = "2";
+                item.name = "2";
             }
             // 下
             else
@@ -182,7 +182,7 @@ public class AnimationMarquee : MonoBehaviour
                 int index = width - temp;
                 tf.localPosition = new Vector3(index * eachWidth, 0) + anchorPosition;
 
-                prefab.name = "3";
+                item.name = "3";
             }
         }
 
