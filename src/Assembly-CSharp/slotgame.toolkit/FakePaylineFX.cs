@@ -9,7 +9,7 @@ namespace slotgame.toolkit
 
 		slotgame.toolkit.line.PaylineFX PaylineFx{
 			get{
-				return GetComponent<slotgame.toolkit.line.PaylineFX>() as slotgame.toolkit.line.PaylineFX;
+				return GetComponent<slotgame.toolkit.line.PaylineFX>();
 			}
 		}
 

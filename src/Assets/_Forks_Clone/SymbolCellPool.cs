@@ -11,7 +11,7 @@ namespace slotgame.toolkit
 
         public void Setup()
         {
-            var tf = (Transform) this.transform;
+            var tf = this.transform;
             var initialCapacity = 4;
             for (var i = 0; i < symbolsParent.transform.childCount; i++)
             {

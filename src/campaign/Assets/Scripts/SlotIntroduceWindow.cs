@@ -35,7 +35,7 @@ public class SlotIntroduceWindow : MonoBehaviour
         {
             Transform parent = SlotMenus.Current.transform;
             GameObject go;
-            go = Instantiate(slotInstroducePrefab, parent) as GameObject;
+            go = Instantiate(slotInstroducePrefab, parent);
             ShowHideView menu = go.GetComponent<ShowHideView>();
             go.transform.Find("YellowGradientCloseBtn").GetComponent<Button>()
                 .onClick.AddListener(() =>

@@ -132,7 +132,7 @@ namespace slotgame.toolkit
         {
             var wlineIdx = feature.payline;
             var lineIdx = initialSlotConfig.GetPaylineIndex(wlineIdx);
-            var win = (long)paylineBet.OneLineBet * feature.odds;
+            var win = paylineBet.OneLineBet * feature.odds;
             gameUIHelper.ShowLineWin(lineIdx, (int)win);
         }
 
