@@ -17,8 +17,7 @@ namespace EvdeNor.SlotConfig {
 	        if (type.IsValueType) {
 	            return JsonUtility.FromJson<ValueTypeHelper<T>>("{\"t\":" + node.Value + "}").t;
 	        }
-	        T result = JsonUtility.FromJson<T>(node.ToString());
-	        return result;
+	        return JsonUtility.FromJson<T>(node.ToString());
 	    }
 
 	    public T[] ConvertArray<T>(JSONNode node) {

@@ -151,8 +151,7 @@ namespace slotgame.toolkit
         {
             var start = pickIndexes[x] + additionalCount - finder.ycount + 1;
             var id = loopWheels[x].Pick(start + y);
-            var symbol = slotConfig[id];
-            return symbol;
+            return slotConfig[id];
         }
     }
 }

@@ -9,8 +9,7 @@ namespace slotgame.toolkit.line
         public Vector2 ComputeCellSize(RectTransform rectTransform, int xcount, int ycount)
         {
             var r1 = rectTransform.rect;
-            var cellSize = new Vector2(r1.width / xcount, r1.height / ycount);
-            return cellSize;
+            return new Vector2(r1.width / xcount, r1.height / ycount);
         }
 
 

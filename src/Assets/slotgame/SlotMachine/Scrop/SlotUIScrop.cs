@@ -84,17 +84,15 @@ public class SlotUIScrop : EasyMonoBehaviour
     }
 
     void Start() {
-        Tournament tourn = tournament;
         if (PlayerPrefs.HasKey(Tournament.mainKey)) {
-            tourn.SyncDataFromStaticInstance();
+            tournament.SyncDataFromStaticInstance();
         };
-        tourn.TryStartTournament();
+        tournament.TryStartTournament();
     }
 
     void OnDestroy() {
         if (PlayerPrefs.HasKey(Tournament.mainKey)) {
-            Tournament tourn = tournament;
-            tourn.SaveDataToStaticInstance();
+            tournament.SaveDataToStaticInstance();
         }
     }
 

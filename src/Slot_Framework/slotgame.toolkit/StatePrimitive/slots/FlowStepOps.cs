@@ -25,9 +25,8 @@ namespace slotgame.toolkit
         /// </summary>
         public void NextStep(System.Action action, float delay)
         {
-            var self = this;
             flowStep.action = action;
-            flowStep.nextStep = monoCtx.StartCoroutine(self._NextStep(action, delay));
+            flowStep.nextStep = monoCtx.StartCoroutine(_NextStep(action, delay));
         }
 
         public void Cancel()

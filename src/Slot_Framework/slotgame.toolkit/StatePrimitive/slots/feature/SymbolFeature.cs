@@ -28,8 +28,7 @@ namespace slotgame.toolkit
         {
             int front = Count(symbol, grid, SymbolFeature.CreateIndexes(x - 1));
             //最好情况下可能的个数
-            int back = ((grid.finder.xcount - x) * columnMax) + front;
-            return back;
+            return ((grid.finder.xcount - x) * columnMax) + front;
         }
 
         public static int GetMaxPossiableCount(EvdeNor.SlotConfig.Symbol symbol, SymbolGrid grid, int x, int endIndex,
@@ -38,8 +37,7 @@ namespace slotgame.toolkit
         {
             int front = Count(symbol, grid, SymbolFeature.CreateIndexes(x - 1));
             //最好情况下可能的个数            
-            int back = ((endIndex + 1 - x) * columnMax) + front;
-            return back;
+            return ((endIndex + 1 - x) * columnMax) + front;
         }
 
         public static int[] CreateIndexes(int maxIndex)
