@@ -132,9 +132,9 @@ namespace slotgame.toolkit
         public int GetFeatureSymbolCount(int x, int additionalCount, EvdeNor.SlotConfig.Symbol symbol)
         {
             var count = 0;
-            var start = pickIndexes[x] + additionalCount;
-            var end = start - slotConfig.YCount + 1;
-            for (int i = end; i <= start; i++)
+            var end = pickIndexes[x] + additionalCount;
+            var start = end - slotConfig.YCount + 1;
+            for (int i = start; i <= end; i++)
             {
                 var id = loopWheels[x].Pick(i);
                 var slotSymbol = slotConfig[id];
