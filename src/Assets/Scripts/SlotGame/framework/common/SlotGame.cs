@@ -130,8 +130,8 @@ namespace slotgame.toolkit
 
         public virtual void OnShowPaylineFeature(WildPaylineFeature feature)
         {
-            var wlineIdx = feature.payline;
-            var lineIdx = initialSlotConfig.GetPaylineIndex(wlineIdx);
+            var payline = feature.payline;
+            var lineIdx = initialSlotConfig.GetPaylineIndex(payline);
             var win = paylineBet.OneLineBet * feature.odds;
             gameUIHelper.ShowLineWin(lineIdx, (int)win);
         }
