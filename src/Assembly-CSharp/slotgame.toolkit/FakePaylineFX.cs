@@ -52,12 +52,12 @@ namespace slotgame.toolkit
 
 		public int[] FakePayline(int xcount,int ycount)
 		{
-			int[] player = new int[xcount];
+			int[] payline = new int[xcount];
 			for(int i = 0;i<xcount;i++){
 				int j = Random.Range(0,ycount);
-				player[i] = j;
+				payline[i] = j;
 			}
-			return player;
+			return payline;
 		}
 	}
 }
