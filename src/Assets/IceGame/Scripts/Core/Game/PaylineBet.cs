@@ -64,7 +64,7 @@ public class PaylineBet {
 			return Mathf.Min(maxIndex, GetLegalBetIndex(GetLevelMaxOneLineBet(GameData.Instance.Level)));
 		}
 		var query = -1;
-		for(int i = payline_bet_array.Length - 2; i >= 1; i--) {
+		for(int i = maxIndex; i >= minIndex; i--) {
 			if(payline_bet_array[i] * paylineCount <= maxBet) {
 				query = i;
 				break;
