@@ -116,14 +116,14 @@ namespace slotgame.toolkit
 				return ;
 			}
 			float cellHeight = (transform as RectTransform).rect.height / viewYCount;
-			float ach = cellHeight * SlotAnimationConfig.overTurnDistancePercentage;
+			float overTurnDistance = cellHeight * SlotAnimationConfig.overTurnDistancePercentage;
 			reels = new SlotMachineReel[this.transform.childCount];
 			for(int i = reels.Length ; --i>=0;){
 				SlotMachineReel reel = new SlotMachineReel();
 				reel.index = i;
 				reel.tf = transform.GetChild(i);
 				float localY = reel.tf.localPosition.y;
-				reel.positionConfig = new TurnPositionConfig(reel.tf.localPosition.y , localY - cellHeight , localY - ach);
+				reel.positionConfig = new TurnPositionConfig(reel.tf.localPosition.y , localY - cellHeight , localY - overTurnDistance);
 				reel.OnTurn1Complete = Turn1Complete;
 				reel.OnLoopTurnComplete = LoopTurnComplete;
 				reel.OnOutbackComplete = OutbackComplete;
