@@ -296,13 +296,13 @@ public class ExitConfirmDialog
 
     public void Setup(GameObject root)
     {
-        ShowHideView showhalf = root.GetComponent<ShowHideView>();
+        ShowHideView showhide = root.GetComponent<ShowHideView>();
         // close button
         root.transform.Find("CloseButton").GetComponent<Button>()
-            .onClick.AddListener(showhalf.Hide);
+            .onClick.AddListener(showhide.Hide);
         // no button
         root.transform.Find("No").GetComponent<Button>()
-            .onClick.AddListener(showhalf.Hide);
+            .onClick.AddListener(showhide.Hide);
         // yes button
         root.transform.Find("Yes").GetComponent<Button>()
             .onClick.AddListener(Application.Quit);
