@@ -130,9 +130,9 @@ namespace slotgame.toolkit
 
         public virtual void OnShowPaylineFeature(WildPaylineFeature feature)
         {
-            var wlineIdx = feature.payline;
-            var lineIdx = initialSlotConfig.GetPaylineIndex(wlineIdx);
-            var win = (long)paylineBet.OneLineBet * feature.odds;
+            var payline = feature.payline;
+            var lineIdx = initialSlotConfig.GetPaylineIndex(payline);
+            var win = paylineBet.OneLineBet * feature.odds;
             gameUIHelper.ShowLineWin(lineIdx, (int)win);
         }
 
