@@ -106,7 +106,7 @@ public class MarqueeRect : MonoBehaviour
 
         for (int i = 0; i < xCount; i++)
         {
-            firstRow[i] = Instantiate(marqueeItemTemplate, transform) as GameObject;
+            firstRow[i] = Instantiate(marqueeItemTemplate, transform);
             children[counter] = firstRow[i];
             counter++;
             var rt = firstRow[i].transform as RectTransform;
@@ -115,7 +115,7 @@ public class MarqueeRect : MonoBehaviour
 
         for (int i = 0; i < yCount; i++)
         {
-            firstColumn[i] = Instantiate(marqueeItemTemplate, transform) as GameObject;
+            firstColumn[i] = Instantiate(marqueeItemTemplate, transform);
             children[counter] = firstColumn[i];
             counter++;
             var rt = firstColumn[i].transform as RectTransform;
@@ -124,7 +124,7 @@ public class MarqueeRect : MonoBehaviour
 
         for (int i = xCount - 1; i >= 0; i--)
         {
-            secondRow[i] = Instantiate(marqueeItemTemplate, transform) as GameObject;
+            secondRow[i] = Instantiate(marqueeItemTemplate, transform);
             children[counter] = secondRow[i];
             counter++;
             var rt = secondRow[i].transform as RectTransform;
@@ -133,7 +133,7 @@ public class MarqueeRect : MonoBehaviour
 
         for (int i = yCount - 1; i >= 0; i--)
         {
-            secondColumn[i] = Instantiate(marqueeItemTemplate, transform) as GameObject;
+            secondColumn[i] = Instantiate(marqueeItemTemplate, transform);
             children[counter] = secondColumn[i];
             counter++;
             var rt = secondColumn[i].transform as RectTransform;
