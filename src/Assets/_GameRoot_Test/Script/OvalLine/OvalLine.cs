@@ -121,8 +121,7 @@ namespace slotgame.toolkit.line.OvalLine
         LineFrag CreateLineFrag()
         {
             GameObject gameObject = TakFromPool();
-            LineFrag lineFrag = new LineFrag(gameObject);
-            return lineFrag;
+            return new LineFrag(gameObject);
         }
 
         class LineFrag
