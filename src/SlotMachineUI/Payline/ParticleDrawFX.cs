@@ -14,7 +14,7 @@ namespace slotgame.toolkit.line.particleline
         Tween tweenColor;
         public float stayDuration = 0.2f;
         Color2 startColor;
-        Color2 endEndColor;
+        Color2 endColor;
 
         public void SetColor(Color color, Color fadeColor)
         {
@@ -23,7 +23,7 @@ namespace slotgame.toolkit.line.particleline
             mainModule.startColor = fadeColor;
 
             startColor = new Color2(color, color);
-            endEndColor = new Color2(fadeColor, fadeColor);
+            endColor = new Color2(fadeColor, fadeColor);
         }
         public void Builder1(MonoBehaviour monoCtx, LineRenderer lineRenderer, ParticleSystem particleSystem, float stayDuration)
         {
@@ -38,8 +38,8 @@ namespace slotgame.toolkit.line.particleline
             lineRenderer.startColor = color;
             lineRenderer.endColor = color;
             tweenColor = DOTween.Sequence()
-                .Append(lineRenderer.DOColor(startColor, endEndColor, stayDuration))
-                .Append(lineRenderer.DOColor(endEndColor, startColor, stayDuration))
+                .Append(lineRenderer.DOColor(startColor, endColor, stayDuration))
+                .Append(lineRenderer.DOColor(endColor, startColor, stayDuration))
                 .SetLoops(-1);
         }
         public void Stop()
