@@ -38,8 +38,8 @@ namespace slot.PirateLife
 
         public bool MayGetTreasure(int x)
         {
-            var count1 = SymbolFeature.Count(slotConfig.Bounus, symbolGrid, SymbolFeature.CreateIndexes(x - 1));
-            return IsGotTreasure(count1 + 1);
+            var count = SymbolFeature.Count(slotConfig.Bounus, symbolGrid, SymbolFeature.CreateIndexes(x - 1));
+            return IsGotTreasure(count + 1);
         }
         public bool IsGotTreasure()
         {
