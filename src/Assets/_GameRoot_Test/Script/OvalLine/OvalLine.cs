@@ -51,9 +51,9 @@ namespace slotgame.toolkit.line.OvalLine
                 Vector3 second = pathPos[i + 2];
                 Vector3 pos = (first + second) / 2.0f;
                 float k = MathEx.ComputeLineK(first, second);
-                float angle1 = Mathf.Atan(k);
-                float angle2 = Mathf.Rad2Deg * angle1;
-                Quaternion q = Quaternion.Euler(0, 0, angle2);
+                float radians = Mathf.Atan(k);
+                float degrees = Mathf.Rad2Deg * radians;
+                Quaternion q = Quaternion.Euler(0, 0, degrees);
 
                 int rowFirst = payline[i];
                 int rowSecond = payline[i + 1];
