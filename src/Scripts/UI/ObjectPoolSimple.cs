@@ -104,8 +104,7 @@ public class SimpleObjectPool
         {
             AddAvaiable(prefab);
         }
-        GameObject retObj = avaiable.Peek();
-        return retObj;
+        return avaiable.Peek();
     }
     public GameObject New()
     {

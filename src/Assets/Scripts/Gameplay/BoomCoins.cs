@@ -64,8 +64,7 @@ public class BoomCoins : EasyMonoBehaviour
     {
         var x = Random.Range(posRangeX.x, posRangeX.y);
         var y = Random.Range(posRangeY.x, posRangeY.y);
-        var pos = new Vector3(ReverseHalf(x), ReverseHalf(y));
-        return pos;
+        return new Vector3(ReverseHalf(x), ReverseHalf(y));
     }
 
     Vector3 BuildCirclePos(Vector2 range, int i)
