@@ -92,7 +92,7 @@ public class GUITopBarController : MonoBehaviour {
 		if (levelExImage != null) {
 			if(jindu > PlayerData.Instance.Experience / PlayerData.Instance.LevelupEX) {
 				levelExImage.fillAmount = 0;
-				jindu = PlayerData.Instance.Experience / (float)PlayerData.Instance.LevelupEX;
+				jindu = PlayerData.Instance.Experience / PlayerData.Instance.LevelupEX;
 				levelExImage.DOFillAmount(Mathf.Min(jindu, 1), 0.5f);
 			}
 			else {
@@ -102,7 +102,7 @@ public class GUITopBarController : MonoBehaviour {
 		}
 
 		if(ParticleMask != null) {
-			ParticleMask.fillAmount = PlayerData.Instance.Experience/(float)PlayerData.Instance.LevelupEX;
+			ParticleMask.fillAmount = PlayerData.Instance.Experience/PlayerData.Instance.LevelupEX;
 			jingdutiao.anchoredPosition = new Vector2((ParticleMask.fillAmount - 1) * 175, 0);
 			LevelText.text = PlayerData.Instance.Level.ToString();
 		}
@@ -169,19 +169,19 @@ public class GUITopBarController : MonoBehaviour {
 			LevelText.text = "LEVEL " + PlayerData.Instance.Level.ToString();
 
 		if (levelExImage != null) {
-			if(jindu > PlayerData.Instance.Experience / (float)PlayerData.Instance.LevelupEX) {
+			if(jindu > PlayerData.Instance.Experience / PlayerData.Instance.LevelupEX) {
 				levelExImage.fillAmount = 0;
-				jindu = PlayerData.Instance.Experience / (float)PlayerData.Instance.LevelupEX;
+				jindu = PlayerData.Instance.Experience / PlayerData.Instance.LevelupEX;
 				levelExImage.DOFillAmount(Mathf.Min(jindu, 1), 0.5f);
 			}
 			else {
-				jindu = PlayerData.Instance.Experience / (float)PlayerData.Instance.LevelupEX;
+				jindu = PlayerData.Instance.Experience / PlayerData.Instance.LevelupEX;
 				levelExImage.DOFillAmount(Mathf.Min(jindu, 1), 0.5f);
 			}
 		}
 
-		if (ParticleMask != null && Mathf.Abs(jindu - PlayerData.Instance.Experience/(float)PlayerData.Instance.LevelupEX) >= 0.001f) {
-			float scaleX = PlayerData.Instance.Experience/(float)PlayerData.Instance.LevelupEX;
+		if (ParticleMask != null && Mathf.Abs(jindu - PlayerData.Instance.Experience/PlayerData.Instance.LevelupEX) >= 0.001f) {
+			float scaleX = PlayerData.Instance.Experience/PlayerData.Instance.LevelupEX;
 			float particlePos = scaleX +0.01f;
 			if(particlePos >= 1)
 				particlePos = 1f;

@@ -33,7 +33,7 @@ public class SlotUpgradeViewController : MonoBehaviour {
     {
         GameObject slotUpgrade = ResourcesEx.Load<GameObject>("fire_cannon/Prefabs/LevelUpBg33");
         
-        GameObject newSlotUpgrade = Instantiate(slotUpgrade) as GameObject;
+        GameObject newSlotUpgrade = Instantiate(slotUpgrade);
         SlotUpgradeViewController vc = newSlotUpgrade.GetComponentInChildren<SlotUpgradeViewController>();
         var canvas = GameObject.Find("Canvas");
         newSlotUpgrade.transform.SetParent(canvas.transform, false);

@@ -241,7 +241,7 @@ public class SlotResultAnimationController : MonoBehaviour
 
         GameObject canvas = GameObject.Find ("Canvas");
         GameObject prefab = ResourcesEx.Load(string.Format("prefab/game/L{0}Animation", level));
-        GameObject instance = GameObject.Instantiate (prefab) as GameObject;
+        GameObject instance = GameObject.Instantiate (prefab);
         ResultBoard = instance.GetComponent<SlotResultBoard> ();
 
         Transform instaTrans = instance.transform;

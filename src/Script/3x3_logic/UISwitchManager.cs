@@ -69,7 +69,7 @@ public class UISwitchManager : MonoBehaviour {
 
     public void createUI(GameObject destinationUI) {
 
-        GameObject panelInstance = Instantiate(destinationUI) as GameObject;
+        GameObject panelInstance = Instantiate(destinationUI);
         GameObject canvas = GameObject.Find("Canvas");
         
         Transform instaTrans = panelInstance.transform;

@@ -39,7 +39,7 @@ public class SlotTileManagerFactory<T>:SlotTileManager where T:MonoBehaviour {
 					if (SlotTileManagerFactory<T>.instance == null)
 					{ 
 						//没有找到”子组件模板“就脚本挂接上
-						SlotTileManagerFactory<T>.instance = SlotTileManagerFactory<T>.animationRoot.AddComponent<T>() as T;
+						SlotTileManagerFactory<T>.instance = SlotTileManagerFactory<T>.animationRoot.AddComponent<T>();
 					}
 				}
 			}

@@ -93,7 +93,7 @@ public class MerryChirsmasAnimationController : GUIAnimationController<MerryChir
 
     private ImageSpriteFrameAnimation PlayAnimationAt(int animationIdx, int rectIdx, AnimationAction action, Vector2 anchorPosition, System.Action completion, bool fadeOut = true)
     {
-        var animation = GameObject.Instantiate(animationsPrefabs[animationIdx]) as GameObject;
+        var animation = GameObject.Instantiate(animationsPrefabs[animationIdx]);
         RectTransform animationRT = animation.GetComponent<RectTransform>();
         ImageSpriteFrameAnimation spriteAnimation = animation.GetComponent<ImageSpriteFrameAnimation>();
         spriteAnimation.fadeOut = fadeOut;

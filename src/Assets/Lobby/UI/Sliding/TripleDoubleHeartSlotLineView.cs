@@ -29,7 +29,7 @@ public class TripleDoubleHeartSlotLineView: SlotLineView {
 		attachedLine.tiles = new SlotTile[sensorWindowHeight];
 		
 		for (int i=0; i<sensorWindowHeight; ++i) {
-			GameObject tile = GameObject.Instantiate (attachedLine.tilePrefab) as GameObject;
+			GameObject tile = GameObject.Instantiate (attachedLine.tilePrefab);
 			RectTransform tileRT = tile.GetComponent<RectTransform> ();
 			tile.transform.SetParent (attachedLine.tileRollRect.transform, false);
 			tile.transform.localScale = attachedLine.sceneLineManager.tileLocalScale;

@@ -51,7 +51,7 @@ public class TripleDoubleHeartBonusFSMManager : BonusFSMManager
     void InitFreeSpinTips()
     {
         GameObject resource = ResourcesEx.Load<GameObject>("fire_cannon/Prefabs/TripleDoubleHeart/freespin-bar");
-        GameObject clone = (GameObject)Instantiate(resource);
+        GameObject clone = Instantiate(resource);
         GameObject parentGO = GameObject.Find("Canvas");
         clone.transform.SetParent(parentGO.transform);
         freespinTips = clone.GetComponent<RectTransform>();

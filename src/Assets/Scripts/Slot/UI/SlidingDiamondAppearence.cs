@@ -14,7 +14,7 @@ public class SlidingDiamondAppearence : SceneViewAppearenceFactory<SlidingDiamon
 	}
 	public override void SetupViewAppearence() {
 		GameObject lightRes = ResourcesEx.Load<GameObject>(lightPath);
-		GameObject temp = GameObject.Instantiate(lightRes) as GameObject;
+		GameObject temp = GameObject.Instantiate(lightRes);
 		GameObject middleRoot = GameObject.Find("Canvas/slotMachineObject/addon-middle");
 		temp.transform.SetParent(middleRoot.transform,false);
 		temp.GetComponent<RectTransform>().anchoredPosition = Vector2.zero;

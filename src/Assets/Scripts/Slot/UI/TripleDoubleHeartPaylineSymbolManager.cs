@@ -33,7 +33,7 @@ public class TripleDoubleHeartPaylineSymbolManager : SlotPaylineSymbolManager
 
 		GameObject paylines = ResourcesEx.Load<GameObject> ("fire_cannon/Prefabs/TripleDoubleHeart/Paylines");
 
-		GameObject paylineObj = Instantiate (paylines) as GameObject;
+		GameObject paylineObj = Instantiate (paylines);
 		paylineObj.transform.SetParent (lineContainer.transform);
 		paylineObj.transform.localScale = Vector3.one;
 		paylineObj.GetComponent<RectTransform> ().anchoredPosition = Vector2.zero;
